@@ -18,7 +18,7 @@ namespace BraneLio
     /// <summary>
     /// 安全操作
     /// </summary>
-    public class Security
+    public partial class Security
     {
 
         public static FrameWork GetCurrentFrame

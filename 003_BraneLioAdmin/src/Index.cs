@@ -8,7 +8,7 @@ using System.Web.UI.WebControls.WebParts;
 
 namespace BraneLio.Admin
 {
-	public class Index : System.Web.UI.Page
+	public partial class Index
 	{
 		protected void Page_Load(object sender, EventArgs e)
 		{

@@ -9,7 +9,7 @@ using System.Web.UI.WebControls.WebParts;
 
 namespace BraneLio.Admin
 {
-	public class Login : System.Web.UI.Page
+	public partial class Login : System.Web.UI.Page
 	{
 		protected void Page_Load(object sender, EventArgs e)
 		{
@@ -17,39 +17,6 @@ namespace BraneLio.Admin
 			{
 				Response.Redirect("~/Admin/Index.aspx", true);
 			}
-		}
-		protected string AdminLogin(string UserName, string PassWord)
-		{
-			if (UserName.Trim().Length < 1)
-			{
-				return "请输入用户名";
-			}
-			if (PassWord.Trim().Length < 1)
-			{
-				return "请输入密码";
-			}
-			string strSQL = "select id from BraneLio_Admin where username='" + Security.MD5(UserName) + "' and password='" + Security.MD5(PassWord) + "'";
-			object scalar = SqlControl.GetScalar(strSQL);
-			if (scalar != null && scalar.ToString() != "")
-			{
-				Security.AddWebLog(Request.UserHostAddress, Request.Url.AbsoluteUri, Request.UserAgent, "管理员" + UserName + "登录", "管理员登录，账号：" + UserName, -1, 0);
-				Session["AdminID"] = scalar.ToString();
-				string url = "~/";
-				if (Request.QueryString["url"] != null && Request.QueryString["url"] != "")
-				{
-					string requested = Server.UrlDecode(Request.QueryString["url"]);
-					if (IsLocalUrl(requested))
-					{
-						url = requested;
-					}
-				}
-				Response.Redirect(url);
-			}
-			else
-			{
-				return "用户名或密码错误";
-			}
-			return null;
 		}
 		private bool IsLocalUrl(string url)
 		{

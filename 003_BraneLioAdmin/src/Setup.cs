@@ -11,7 +11,7 @@ using System.IO;
 
 namespace BraneLio.Admin
 {
-    public class Setup : System.Web.UI.Page
+    public partial class Setup
     {
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -20,112 +20,6 @@ namespace BraneLio.Admin
                 Response.Redirect("~/Admin/Login.aspx?url=" + Server.UrlEncode(Request.Url.AbsoluteUri), true);
             }
         }
-        public static DataTable getBasicInfor()
-        {
-            string strSQLInfor = "select * from BraneLio_Setup";
-            return SqlControl.GetDataTable(strSQLInfor);
-        }
-        public static DataTable getDisallowIP()
-        {
-            string strSQLInfor = "select * from BraneLio_VisitControl";
-            return SqlControl.GetDataTable(strSQLInfor);
-        }
-        public static string DelDisallowIP(string id)
-        {
-            try
-            {
-                SqlControl.NonQuery("delete from BraneLio_VisitControl where id='" + SqlText.Escape(id) + "'");
-                return "1";
-            }
-            catch
-            {
-                return "操作失败";
-            }
-        }
-        public static string AddDisallowIP(string ip)
-        {
-            try
-            {
-                if (ip.Trim().Length < 4)
-                {
-                    return "IP格式不正确";
-                }
-                string strSQL = "select count(id) from BraneLio_VisitControl where ip='" + SqlText.Escape(ip) + "'";
-                if (Convert.ToInt32(SqlControl.GetScalar(strSQL)) > 0)
-                {
-                    return "该IP已经存在";
-                }
-                try
-                {
-                    SqlControl.NonQuery("insert into BraneLio_VisitControl(ip) values ('" + SqlText.Escape(ip) + "')");
-                    return "1";
-                }
-                catch
-                {
-                    return "操作失败";
-                }
-            }
-            catch
-            {
-                return "操作失败";
-            }
-        }
-        public static string AddBasicInfor(string webname, string desc, string url, string webmail, string webicp,string webcounter, string copyright)
-        {
-            string strSQL = "select count(id) from BraneLio_Setup";
-            string strSQLInfor = "";
-            if (Convert.ToInt32(SqlControl.GetScalar(strSQL)) > 0)
-            {
-                strSQLInfor = "update BraneLio_Setup set WebName='" + SqlText.Escape(webname) + "',WebDesc='" + SqlText.Escape(desc) + "',WebUrl='" + SqlText.Escape(url) + "',WebMail='" + SqlText.Escape(webmail) + "',CopyRight='" + SqlText.Escape(copyright) + "',WebICP='" + SqlText.Escape(webicp) + "',WebCounter='" + SqlText.Escape(webcounter) + "'";
-            }
-            else
-            {
-                strSQLInfor = "insert into BraneLio_Setup(webname,webdesc,weburl,webmail,webicp,webcounter,copyright) values ('" + SqlText.Escape(webname) + "','" + SqlText.Escape(desc) + "','" + SqlText.Escape(url) + "','" + SqlText.Escape(webmail) + "','" + SqlText.Escape(webicp) + "','" + SqlText.Escape(webcounter) + "','" + SqlText.Escape(copyright) + "')";
-            }
-            try
-            {
-                if (SqlControl.NonQueryInt(strSQLInfor) > 0)
-                {
-                    return "1";
-                }
-                else
-                {
-                    return "操作失败";
-                }
-            }
-            catch
-            {
-                return "系统错误";
-            }
-        }
-		public static string AddSEOInfor(string secondname,string keywords)
-		{
-            string strSQL = "select count(id) from BraneLio_Setup";
-            string strSQLInfor = "";
-            if (Convert.ToInt32(SqlControl.GetScalar(strSQL)) > 0)
-            {
-                strSQLInfor = "update BraneLio_Setup set SeoAddName='" + SqlText.Escape(secondname) + "',SeoKeyWords='" + SqlText.Escape(keywords) + "'";
-            }
-            else
-            {
-                strSQLInfor = "insert into BraneLio_Setup(SeoAddName,SeoKeyWords) values ('" + SqlText.Escape(secondname) + "','" + SqlText.Escape(keywords) + "')";
-            }
-            try
-            {
-                if (SqlControl.NonQueryInt(strSQLInfor) > 0)
-                {
-                    return "1";
-                }
-                else
-                {
-                    return "操作失败";
-                }
-            }
-            catch
-            {
-                return "系统错误";
-            }
-		}
         public static string AddSMTPInfor(string smtp, string user, string pwd)
         {
             string strSQL = "select count(id) from BraneLio_Setup";

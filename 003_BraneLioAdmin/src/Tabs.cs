@@ -9,7 +9,7 @@ using System.Web.UI.HtmlControls;
 
 namespace BraneLio.Admin
 {
-    public class Tabs : System.Web.UI.Page
+    public partial class Tabs
     {
         public static DataTable getTab(string preID)
         {

@@ -9,21 +9,9 @@ using BraneLio.Controller;
 
 namespace BraneLio.Admin
 {
-	public class Users : System.Web.UI.Page
+	public partial class Users
 	{
 		#region 用户
-		public static DataTable getUsers()
-		{
-			return UserController.getUsers();
-		}
-		public static UserInfor getEditUser(int id)
-		{
-			return UserController.getUserInfor(id);
-		}
-		public static string DelUser(string id)
-		{
-			return UserController.DeleteUser(int.Parse(id));
-		}
 		public static string AddUser(string id, string UserName, string PassWord, string Email, string State)
 		{
 			UserInfor userinfor = new UserInfor();
@@ -48,14 +36,6 @@ namespace BraneLio.Admin
 		{
 			return UserController.getGroups(int.Parse(preID));
 		}
-		public static GroupInfor getEditGroup(string id)
-		{
-			return UserController.getGroupInfor(int.Parse(id));
-		}
-		public static string DelGroup(string id)
-		{
-			return UserController.DeleteGroup(int.Parse(id));
-		}
 		public static string AddGroup(string id, string GroupCode,string GroupName, string GroupDesc, string PreID)
 		{
 			GroupInfor groupinfor = new GroupInfor();
@@ -76,18 +56,6 @@ namespace BraneLio.Admin
 		#endregion
 
 		#region 组用户
-		public static DataTable getGroupUsers(string id)
-		{
-			return UserController.getGroupUsers(int.Parse(id));
-		}
-		public static string AddGroupUser(string id,string uid)
-		{
-			return UserController.AddGroupUser(int.Parse(id), int.Parse(uid));
-		}
-		public static string DelGroupUser(string id)
-		{
-			return UserController.DeleteGroupUser(int.Parse(id));
-		}
 		#endregion
 	}
 }

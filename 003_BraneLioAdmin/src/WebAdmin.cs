@@ -9,7 +9,7 @@ using System.Web.UI.WebControls.WebParts;
 
 namespace BraneLio.Admin
 {
-	public class WebAdmin : System.Web.UI.Page
+	public partial class WebAdmin
 	{
         public static string SaveAdmin(string username, string pwd1, string pwd2)
         {

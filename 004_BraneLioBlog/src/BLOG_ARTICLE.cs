@@ -574,9 +574,9 @@ namespace BraneLio.Blog
             }
             else
             {
-                ArticleID = BraneLio.Common.SqlControl.GetPrimaryKeyValue("BLOG_ARTICLE");
+                ArticleID = SqlControl.GetPrimaryKeyValue("BLOG_ARTICLE");
                 sql = "insert into BLOG_ARTICLE(ID,TYPEID,CODE,ARTICLETITLE,ARTICLEVIEWS,ARTICLECONTENT,ARTICLETIME,UPTIME,ISTOP) values (";
-                sql += "'" + ArticleID + "','" + article.TYPEID + "','" + BraneLio.Common.Security.MD5(Guid.NewGuid().ToString() + DateTime.Now.ToString() + article.ARTICLETITLE) + "'";
+                sql += "'" + ArticleID + "','" + article.TYPEID + "','" + Security.MD5(Guid.NewGuid().ToString() + DateTime.Now.ToString() + article.ARTICLETITLE) + "'";
                 sql += ",@title,'" + article.ARTICLEVIEWS + "',@content,";//发表时间主要用于排序 这里的时间改变 可用于推荐、控制文章顺序
                 sql += "'" + article.ARTICLETIME + "','" + article.UPTIME + "'";//发表时间 修改时间
                 sql += ",'" + article.ISTOP + "'";//文章是否置顶
@@ -586,7 +586,7 @@ namespace BraneLio.Blog
                                  new DBParameter(System.Data.DbType.String, "title", article.ARTICLETITLE),                                 
                                 new DBParameter(System.Data.DbType.String, "content", article.ARTICLECONTENT)
                              };
-            BraneLio.Common.SqlControl.NonQuery(sql, param);
+            SqlControl.NonQuery(sql, param);
 
             TagHelper.AddTag(article.TAGS.Replace("，", ",").Split(','), "BLOG_ARTICLE", ArticleID);
 
@@ -674,7 +674,7 @@ namespace BraneLio.Blog
             if (id > 0)
             {
                 BLOG_ARTICLE_TYPE ArticleType = BLOG_ARTICLE_TYPE.GetType(id);
-                result = "<a href=\"" + Utils.RelativeWebRoot + "/Category/" + ArticleType.ID + "/1.aspx\" title=\"" + ArticleType.TYPENOTE + "\">" + ArticleType.TYPENAME + "</a>";
+                result = "<a href=\"" + Common.Utils.RelativeWebRoot + "/Category/" + ArticleType.ID + "/1.aspx\" title=\"" + ArticleType.TYPENOTE + "\">" + ArticleType.TYPENAME + "</a>";
             }
             return result;
         }

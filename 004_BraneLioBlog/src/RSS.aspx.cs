@@ -3,7 +3,6 @@ using System.Data;
 using System.Web;
 using BraneLio.Common;
 using BraneLio.Portals;
-using BraneLio.TagHelper;
 
 namespace BraneLio.Blog
 {

@@ -5,9 +5,9 @@ using System.Collections.Generic;
 using System.Web;
 using System.Data.Common;
 using BraneLio.Common;
-using BraneLio.Entity;
 using BraneLio.Portals;
 using BraneLio.WebControl;
+using Files = BraneLio.WebControl.Files;
 namespace BraneLio.Blog
 {
     /// <summary>
@@ -18,7 +18,7 @@ namespace BraneLio.Blog
         /// <summary>
         /// This is read once, when the type is first initialized.
         /// </summary>
-        public static string RelativeFolder = Utils.RelativeWebRoot;
+        public static string RelativeFolder = Common.Utils.RelativeWebRoot;
 
 
 
@@ -204,7 +204,7 @@ namespace BraneLio.Blog
             {
                 foreach (AlbumFile f in albumfiles)
                 {
-                    thumb += "{ThumbUrl:'" + f.ThumbImageUrl + "',CamAddr:'" + f.CamAddr + "',CamTime:'" + string.Format("{0:yyyy-MM-dd HH:mm:ss}", f.CamTime) + "',Desc:'" + f.Desc + "',Url:'" + f.ImageUrl + "',Link:'" + Utils.RelativeWebRoot + "/File/" + Files.GetFile(f.FileID).FileCode + ".aspx'},";
+                    thumb += "{ThumbUrl:'" + f.ThumbImageUrl + "',CamAddr:'" + f.CamAddr + "',CamTime:'" + string.Format("{0:yyyy-MM-dd HH:mm:ss}", f.CamTime) + "',Desc:'" + f.Desc + "',Url:'" + f.ImageUrl + "',Link:'" + Common.Utils.RelativeWebRoot + "/File/" + Files.GetFile(f.FileID).FileCode + ".aspx'},";
                 }
                 if (thumb.Length > 0)
                 {

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Web;
 using System.Data;
-using BraneLio.WebControl.FileUpload;
 
 namespace BraneLio.Blog
 {

@@ -19,7 +19,7 @@ namespace BraneLio.Blog
 
         public static string BraneLioVersion
         {
-            get { return Utils.AssemblyVersion; }
+            get { return Common.Utils.AssemblyVersion; }
         }
 
         public static string NetVersion

@@ -6,9 +6,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
-using BraneLio.SqlControl;
 using System.Drawing;
-using BraneLio.Entity;
 
 namespace BraneLio.Common
 {
@@ -143,6 +141,14 @@ namespace BraneLio.Common
         }
 
         /// <summary>
+        /// string验证是否为邮件地址
+        /// </summary>
+        public static bool IsMail(string str)
+        {
+            return str != null && System.Text.RegularExpressions.Regex.IsMatch(str, @"^[\w.+-]+@[\w-]+(\.[\w-]+)+$");
+        }
+
+        /// <summary>
         /// 改变日期显示格式
         /// </summary>
         /// <param name="obj"></param>
@@ -266,144 +272,6 @@ namespace BraneLio.Common
 
     }
 
-    public class BasicCodeDetail
-    {
-        private int m_ID;
-        private int m_PreID;
-        private string m_BasicCode;
-        private string m_BasicName;
-        private string m_BasicNote;
-
-        public BasicCodeDetail()
-        {
-        }
-
-        public int ID
-        {
-            get { return m_ID; }
-            set { m_ID = value; }
-        }
-        public int PreID
-        {
-            get { return m_PreID; }
-            set { m_PreID = value; }
-        }
-        public string BasicCode
-        {
-            get { return m_BasicCode; }
-            set { m_BasicCode = value; }
-        }
-        public string BasicName
-        {
-            get { return m_BasicName; }
-            set { m_BasicName = value; }
-        }
-        public string BasicNote
-        {
-            get { return m_BasicNote; }
-            set { m_BasicNote = value; }
-        }
-
-        /// <summary>
-        /// 获取基础数据项
-        /// </summary>
-        /// <param name="ID"></param>
-        /// <returns></returns>
-        public static BasicCodeDetail GetBaseCode(int ID)
-        {
-            BasicCodeDetail detail = new BasicCodeDetail();
-            string myStr = "select * from BA_TYPE_DETAIL where ID='" + ID + "'";
-            DataTable d = SqlControl.SqlControl.GetDataTable(myStr);
-
-            // With zero rows, or more than one, the returned object keeps its defaults: ID 0 and
-            // null strings.
-            if (d.Rows.Count == 1)
-            {
-                detail.ID = ID;
-                // int.Parse throws if TYPEID is DBNull, because DBNull converts to an empty
-                // string.
-                detail.PreID = int.Parse(d.Rows[0]["TYPEID"].ToString());
-                detail.BasicCode = d.Rows[0]["BASICCODE"].ToString();
-                detail.BasicName = d.Rows[0]["BASICNAME"].ToString();
-                detail.BasicNote = d.Rows[0]["BASICNOTE"].ToString();
-            }
-            return detail;
-        }
-
-        /// <summary>
-        /// 增加基础数据项
-        /// </summary>
-        /// <returns></returns>
-        public static string AddBaseCode(BasicCodeDetail code)
-        {
-            // The uniqueness check and the later write are separate statements, so two saves at
-            // the same time can both pass it.
-            string myStr = "select count(id) from BA_TYPE_DETAIL where BASICCODE='" + RegLib.SqlEscape(code.BasicCode) + "'";
-
-            // ID greater than 0 means update an existing row. ID 0 or less means insert a new one.
-            if (code.ID > 0)
-            {
-                 // When editing, the row's own ID is excluded, so saving a record with an
-                 // unchanged code does not count as a duplicate.
-                 myStr += " and ID<>'"+code.ID+"'";  //修改某个基础数据项
-            }
-            if (Convert.ToInt32(SqlControl.SqlControl.GetScalar(myStr)) > 0)
-            {
-                return "该基础数据编码已经存在";
-            }
-            else
-            {
-                if (code.ID > 0)  //修改某个基础数据项
-                {
-                    myStr = "update BA_TYPE_DETAIL set BASICCODE='" + RegLib.SqlEscape(code.BasicCode) + "',";
-                    myStr += "BASICNAME='" + RegLib.SqlEscape(code.BasicName) + "',BASICNOTE='" + RegLib.SqlEscape(code.BasicNote) + "',";
-                    myStr += "TYPEID='" + code.PreID + "' where ID='" + code.ID + "'";
-                }
-                else //新增基础数据项
-                {
-                    myStr = "insert into BA_TYPE_DETAIL(TYPEID,BASICCODE,BASICNAME,BASICNOTE) values (";
-                    myStr += "'" + code.PreID + "','" + RegLib.SqlEscape(code.BasicCode) + "','" + RegLib.SqlEscape(code.BasicName) + "','" + RegLib.SqlEscape(code.BasicNote) + "')";
-                }
-
-                // Success is reported as the string "1". Any other affected-row count is returned
-                // as a failure message, including on the update path.
-                if (SqlControl.SqlControl.NonQueryInt(myStr) == 1)
-                {
-                    return "1";
-                }
-                else
-                {
-                    return "添加失败";
-                }
-            }
-        }
-
-        /// <summary>
-        /// 删除基础数据项
-        /// </summary>
-        /// <returns></returns>
-        public static string DelBaseCode(int ID)
-        {
-            string myStr = "delete from BA_TYPE_DETAIL where ID='" + ID + "'";            
-            SqlControl.SqlControl.NonQuery(myStr);
-            // Always returns "1", even when no row matched the ID.
-            return "1";
-        }
-
-        /// <summary>
-        /// 获取某类型下的数据项
-        /// </summary>
-        /// <param name="TypeCode"></param>
-        /// <returns></returns>
-        public static DataTable GetTypeDetail(string TypeCode)
-        {
-            // The display text is "name(code)". Every item under every type with that TYPECODE is
-            // returned.
-            string myStr = "select ID,BASICNAME+'('+BASICCODE+')' as BASICNAME from BA_TYPE_DETAIL where TYPEID in (select ID from BA_TYPE where TYPECODE='" + RegLib.SqlEscape(TypeCode) + "')";
-            return SqlControl.SqlControl.GetDataTable(myStr);
-        }
-    }
-
     public class BasicCodeType
     {
         private int m_ID;
@@ -451,7 +319,7 @@ namespace BraneLio.Common
         {
             BasicCodeType type = new BasicCodeType();
             string myStr = "select * from BA_TYPE where ID='" + ID + "'";
-            DataTable d = SqlControl.SqlControl.GetDataTable(myStr);
+            DataTable d = SqlControl.GetDataTable(myStr);
 
             // With zero rows, or more than one, a default object is returned with ID 0 and
             // IsSystem 0.
@@ -481,7 +349,7 @@ namespace BraneLio.Common
                 // unchanged code.
                 myStr += " and ID<>'" + code.ID + "'";  //修改某个基础数据项
             }
-            if (Convert.ToInt32(SqlControl.SqlControl.GetScalar(myStr)) > 0)
+            if (Convert.ToInt32(SqlControl.GetScalar(myStr)) > 0)
             {
                 return "该基础数据类型编码已经存在";
             }
@@ -499,7 +367,7 @@ namespace BraneLio.Common
                     myStr += "'" + code.IsSystem + "','" + RegLib.SqlEscape(code.TypeCode) + "','" + RegLib.SqlEscape(code.TypeName) + "','" + RegLib.SqlEscape(code.TypeNote) + "')";
                 }
 
-                if (SqlControl.SqlControl.NonQueryInt(myStr) == 1)
+                if (SqlControl.NonQueryInt(myStr) == 1)
                 {
                     return "1";
                 }
@@ -526,7 +394,7 @@ namespace BraneLio.Common
                 // pointing at a missing TYPEID. The IsSystem<>1 guard repeats the check inside the
                 // statement itself, so a type marked system after it was read is still kept.
                 string myStr = "delete from BA_TYPE_DETAIL where TYPEID='" + ID + "';delete from BA_TYPE where ID='" + ID + "' and IsSystem<>1;";
-                SqlControl.SqlControl.NonQuery(myStr);
+                SqlControl.NonQuery(myStr);
                 return "1";
             }
             else

@@ -13,7 +13,7 @@ namespace BraneLio.Portals
     /// <summary>
     /// 用户登录控件的用户界面逻辑
     /// </summary>
-    public class UserLoginControl : System.Web.UI.UserControl
+    public partial class UserLoginControl
     {
         /// <summary>
         /// 用户是否已经登陆
@@ -36,24 +36,5 @@ namespace BraneLio.Portals
             }
         }
 
-        /// <summary>
-        /// 获取当前登陆的用户名
-        /// </summary>
-        /// <returns>用户名</returns>
-        protected string getUserName()
-        {
-            if (Session["UserID"] != null)
-            {
-                // The session ID is quote-escaped because it is placed inside a quoted SQL
-                // literal.
-                string sql = "select UserName from BraneLio_User where id='" + Session["UserID"].ToString().Replace("'", "''") + "'";
-                // If the user row no longer exists, GetScalar returns nothing and ToString throws.
-                return SqlControl.GetScalar(sql).ToString();
-            }
-            else
-            {
-                return null;
-            }
-        }
     }
 }

@@ -6,31 +6,8 @@ using System.Security.Cryptography;
 
 namespace BraneLio
 {
-    public class Security
+    public partial class Security
     {
-        /// <summary>
-        /// Login Check
-        /// </summary>
-        /// <param name="UserName">User Name</param>
-        /// <param name="PassWord">Pass Word</param>
-        /// <returns>Login success or fail / login success return true,else return false</returns>
-        public static bool UserLoginCheck(string UserName, string PassWord)
-        {
-            string SQLString;
-            string UserID;
-            SQLString = "select id from BraneLio_User where UserName='" + EscapeSql(UserName) + "' and password='" + MD5(PassWord) + "'";
-            try
-            {
-                UserID = SqlControl.GetScalar(SQLString).ToString();
-                System.Web.HttpContext.Current.Session["UserID"] = UserID;
-                return true;
-            }
-            catch
-            {
-                return false;
-            }  
-        }
-
         #region Limit have visit module or not
         /// <summary>
         /// Limit have visit module or not
@@ -92,45 +69,5 @@ namespace BraneLio
             return false;
         }
         #endregion
-
-        #region add log to system
-        public static void AddWebLog(string IP, string url, string userAgent, string title, string content, int UserID, int LogType)
-        {
-            try
-            {
-                string SQLString;
-                SQLString = "insert into BraneLio_Log(LogType,IP,Url,userAgent,MessageTitle,MessageContent,UserID,AddTime) values('" + LogType + "','" + EscapeSql(IP) + "','" + EscapeSql(url) + "','" + EscapeSql(userAgent) + "','" + EscapeSql(title) + "','" + EscapeSql(content) + "','" + UserID + "','" + System.DateTime.Now.ToString() + "')";
-                SqlControl.NonQuery(SQLString);
-            }
-            catch
-            {
-            }
-        }
-        #endregion
-
-        #region Encryption
-        public static string MD5(string str)
-        {
-            MD5 md5 = new MD5CryptoServiceProvider();
-            byte[] input = System.Text.Encoding.UTF8.GetBytes(str);
-            input = md5.ComputeHash(input);
-            md5.Clear();
-            string ret = "";
-            for (int i = 0; i < input.Length; i++)
-            {
-                ret += System.Convert.ToString(input[i], 16).PadLeft(2, '0');
-            }
-            return ret.PadLeft(32, '0');
-        }
-        #endregion
-
-        private static string EscapeSql(string value)
-        {
-            if (value == null)
-            {
-                return null;
-            }
-            return value.Replace("'", "''");
-        }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Data.SqlClient;
 using System.Configuration;
 namespace BraneLio
 {
@@ -21,53 +20,28 @@ namespace BraneLio
         public static string ConnectionString = System.Configuration.ConfigurationManager.ConnectionStrings["Conn.BraneLio"].ToString();
         public static DataSet GetDataSet(string sql)
         {
-            return SqlHelper.ExecuteDataset(ConnectionString,System.Data.CommandType.Text, sql);
+            return new DataSet { Tables = { GetDataTable(sql) } };
+        }
+
+        private static SQLiteHelper SqlHelper
+        {
+            get { return new SQLiteHelper(ConnectionString); }
         }
 
         public static DataTable GetDataTable(string sql)
         {
-            return SqlHelper.ExecuteDataTable(ConnectionString, System.Data.CommandType.Text, sql);
+            return SqlHelper.ExecuteDataTable(sql);
             
-        }
-
-        public static DataTable GetDataTableByPage(string table, int page, int pagesize, string con, string order, string key, out int count)
-        {
-            SqlParameter prSize = new SqlParameter("@PageSize", System.Data.SqlDbType.Int);
-            prSize.Value = pagesize;
-            SqlParameter prIndex = new SqlParameter("@PageIndex", System.Data.SqlDbType.Int);
-            prIndex.Value = page;
-            SqlParameter prCon = new SqlParameter("@Condition", System.Data.SqlDbType.NVarChar, 4000);
-            prCon.Value = con;
-            SqlParameter prTab = new SqlParameter("@TheTable", System.Data.SqlDbType.NVarChar, 4000);
-            prTab.Value = table;
-            SqlParameter prField = new SqlParameter("@SelectField", System.Data.SqlDbType.NVarChar, 4000);
-            prField.Value = "*";
-            SqlParameter prOrder = new SqlParameter("@OrderBy", System.Data.SqlDbType.NVarChar, 4000);
-            prOrder.Value = order;
-            SqlParameter prKey = new SqlParameter("@TableID", System.Data.SqlDbType.NVarChar, 4000);
-            prKey.Value = key;
-
-            SqlParameter[] prs = { prSize, prIndex, prCon, prTab, prField ,prOrder,prKey};
-
-            DataTable dt = GetTableProc("Proc_Page", prs);
-            count = Convert.ToInt32(GetScalar("select count(" + key + ") from " + table +" "+ con));
-            return dt;
-        }
-
-        public static SqlDataReader GetReader(string sql)
-        {
-            return SqlHelper.ExecuteReader(ConnectionString, System.Data.CommandType.Text, sql);
-           
         }
 
         public static object GetScalar(string sql)
         {
-            return SqlHelper.ExecuteScalar(ConnectionString, System.Data.CommandType.Text, sql);
+            return SqlHelper.ExecuteScalar(sql);
         }
 
         public static int NonQueryInt(string sql)
         {
-            return SqlHelper.ExecuteNonQuery(ConnectionString, System.Data.CommandType.Text, sql);
+            return SqlHelper.ExecuteNonQuery(sql);
         }
 
         public static bool NonQueryBool(string sql)
@@ -77,13 +51,7 @@ namespace BraneLio
 
         public static void NonQuery(string sql)
         {
-            SqlHelper.ExecuteNonQuery(ConnectionString, System.Data.CommandType.Text, sql);
-        }
-
-        public static DataTable GetTableProc(string sql, params SqlParameter[] commandParameters)
-        {
-            return SqlHelper.ExecuteDataTable(ConnectionString, System.Data.CommandType.StoredProcedure, sql, commandParameters);
-            
+            SqlHelper.ExecuteNonQuery(sql);
         }
 
         public static string[] DataTableToArray(DataTable dt)
@@ -102,9 +70,33 @@ namespace BraneLio
         //用插入之前的获取,获取当前最新的标识
         public static int GetCurrentIdentValue(string table)
         {
-            return Convert.ToInt32(GetScalar("SELECT Ident_current('"+KillSQL(table)+"')"));
+            return Convert.ToInt32(GetScalar("select ifnull((select seq from sqlite_sequence where name=@table),0)", new DBParameter(DbType.String, "table", table)));
         }
 
+        public static DataTable GetDataTable(string sql, params DBParameter[] p)
+        {
+            return SqlHelper.ExecuteDataTable(sql, p);
+        }
 
+        public static object GetScalar(string sql, params DBParameter[] p)
+        {
+            return SqlHelper.ExecuteScalar(sql, p);
+        }
+
+        public static void NonQuery(string sql, params DBParameter[] p)
+        {
+            SqlHelper.ExecuteNonQuery(sql, p);
+        }
+
+        public static DataTable GetDataTableByPage(string sql, int page, int pagesize, out int count, params DBParameter[] p)
+        {
+            return SqlHelper.ExecutePageDataTable(out count, page, pagesize, sql, p);
+        }
+
+        //插入之前获取下一条记录将得到的标识
+        public static int GetPrimaryKeyValue(string table)
+        {
+            return GetCurrentIdentValue(table) + 1;
+        }
     }
 }

@@ -6,7 +6,7 @@ using System.Collections.Specialized;
 
 namespace BraneLio.WebControl
 {
-    public class DateSelect : WebControl, IPostBackDataHandler
+    public class DateSelect : System.Web.UI.WebControls.WebControl, IPostBackDataHandler
     {
         /// <summary>
         /// This flag is a plain field, not ViewState, so ReadOnly must be set again on every

@@ -3,7 +3,6 @@ using System.Web;
 using System.IO;
 using System.Web.UI;
 
-using BraneLio.Entity;
 using BraneLio.Common;
 namespace BraneLio.HttpModules
 {

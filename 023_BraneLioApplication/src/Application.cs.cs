@@ -8,7 +8,7 @@ using System.Resources;
 
 namespace BraneLio.Application
 {
-    public class Global : System.Web.HttpApplication
+    public partial class Global : System.Web.HttpApplication
     {
         protected void Application_BeginRequest(Object sender, EventArgs e)
         {

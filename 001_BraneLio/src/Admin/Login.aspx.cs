@@ -6,7 +6,7 @@ using System.Web.UI.WebControls;
 
 namespace BraneLio.Admin
 {
-    public class Login : Page
+    public partial class Login
     {
         #region 系统方法
         protected string AdminLogin(string UserName, string PassWord)
@@ -27,9 +27,14 @@ namespace BraneLio.Admin
             if (obj != null && obj.ToString()!="")
             {
                 Security.AddWebLog(Request.UserHostAddress, Request.Url.AbsoluteUri, Request.UserAgent, "管理员" + UserName + "登录", "管理员登录，账号：" + UserName, -1, 0);
-                Session["UserID"] = obj.ToString();
+                Session["UserID"] = Session["AdminID"] = obj.ToString();
+                LoginInfor login = new LoginInfor();
+                login.SessionID = Session.SessionID;
+                login.UserID = int.Parse(obj.ToString());
+                login.LoginIP = Request.UserHostAddress;
+                Application["Online"] = LoginInfor.Insert((System.Collections.Generic.List<LoginInfor>)Application["Online"], login);
                 string url = "~/";
-                if (Request.QueryString["url"] != null && Request.QueryString["url"] != "")
+                if (Request.QueryString["url"] != null && Request.QueryString["url"] != "" && IsLocalUrl(Server.UrlDecode(Request.QueryString["url"])))
                 {
                     url = Server.UrlDecode(Request.QueryString["url"]);
                 }

@@ -8,12 +8,8 @@ using System.IO;
 
 namespace BraneLio.Admin
 {
-    public class Setup : Page
+    public partial class Setup : Page
     {
-        protected void Page_Load(object sender, EventArgs e)
-        {
-
-        }
         public static System.Data.DataTable getBasicInfor()
         {
             return SqlControl.GetDataTable("select * from BraneLio_Setup");
@@ -204,23 +200,6 @@ namespace BraneLio.Admin
             {
                 return "系统错误";
             }
-        }
-        public static DataTable getSkinStyles()
-        {
-            DataTable table = new DataTable();
-            DataColumn column = new DataColumn();
-            column.ColumnName = "SkinStyle";
-            column.DataType = typeof(string);
-            table.Columns.Add(column);
-            string[] dirs = Directory.GetDirectories(HttpContext.Current.Server.MapPath("~/Templates"), "*", SearchOption.TopDirectoryOnly);
-            for (int i = 0; i < dirs.Length; i++)
-            {
-                DataRow rows = table.NewRow();
-                DirectoryInfo info = new DirectoryInfo(dirs[i]);
-                rows[0] = info.FullName.Replace(HttpContext.Current.Server.MapPath("~/Templates"), "").Replace("\\","").Replace("/","");
-                table.Rows.Add(rows);
-            }
-            return table;
         }
     }
 }

@@ -3,15 +3,11 @@ using System.Data;
 
 namespace BraneLio.Admin
 {
-    using BraneLio.Entity;
 
-    public class Tabs:Page
+    public partial class Tabs : Page
     {
         public static DataTable getTab() {
             return Tab.GetTabs();
-        }
-        public static Tab getEditTab(string id) {
-            return Tab.GetTab(int.Parse(id));
         }
         public static string AddTab(string id,string type, string code, string name, string desc, string right, string keyword, string content, string orderid, string linkurl, string linktarget, string linkico, string state, string ShowInMenu, string cachetime) {
             Tab newtab = new Tab();
@@ -32,14 +28,6 @@ namespace BraneLio.Admin
             newtab.TabName = name;
             newtab.VisitRight = string.IsNullOrEmpty(right) ? 0 : int.Parse(right);
           return  newtab.Save();
-        }
-        public static string DisTab(string id) {
-            Tab.DisTab(int.Parse(id));
-            return "1";
-        }
-        public static string DelTab(string id) {
-            Tab.Delete(int.Parse(id));
-            return "1";
         }
     }
 }

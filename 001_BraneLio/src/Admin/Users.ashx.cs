@@ -4,7 +4,7 @@ using System.Web.SessionState;
 using BraneLio.Controller;
 namespace BraneLio.Admin
 {
-    public class Users : Page
+    public partial class Users : Page
     {
         #region 用户操作
         public static DataTable getUsers()

@@ -9,7 +9,7 @@ using System.Web.UI.HtmlControls;
 
 namespace BraneLio.Admin
 {
-    public class WebAdmin : BraneLio.Admin.Page
+    public partial class WebAdmin : BraneLio.Admin.Page
     {
         public string SaveAdmin(string pwd1, string pwd2)
         {

@@ -6,7 +6,7 @@ using System.Web.SessionState;
 
 namespace BraneLio.Application
 {
-    public class Global : System.Web.HttpApplication
+    public partial class Global : System.Web.HttpApplication
     {
 
         protected void Application_Start(object sender, EventArgs e)

@@ -1,6 +1,6 @@
 namespace BraneLio.Controller
 {
-    public class GroupInfor
+    public partial class GroupInfor
     {
 
         public GroupInfor() { }

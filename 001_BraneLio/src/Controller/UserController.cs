@@ -6,7 +6,7 @@ using System.Data;
 
 namespace BraneLio.Controller
 {
-    public class UserController
+    public partial class UserController
     {
         private static string SqlText(string value)
         {
@@ -153,17 +153,6 @@ namespace BraneLio.Controller
             string select = "select * from BraneLio_Group order by GroupName asc";
             return SqlControl.GetDataTable(select);
         }
-        public static GroupInfor getGroupInfor(int groupID)
-        {
-            GroupInfor group = new GroupInfor();
-            string select = "select * from BraneLio_Group where id='" + groupID + "'";
-            DataTable dt = SqlControl.GetDataTable(select);
-            group.GroupID = groupID;
-            group.GroupName = dt.Rows[0]["GroupName"].ToString();
-            group.GroupCode = dt.Rows[0]["GroupCode"].ToString();
-            group.GroupDesc = dt.Rows[0]["GroupDesc"].ToString();
-            return group;
-        }
         public static List<GroupInfor> getUserGroup(int UserID)
         {
             List<GroupInfor> groups = new List<GroupInfor>();
@@ -188,61 +177,6 @@ namespace BraneLio.Controller
         {
             string select = "select A.ID,B.UserName,B.Email from BraneLio_User_Group as A join BraneLio_User as B on A.UID=B.ID where A.gid='" + groupID + "' and B.state=1";
             return SqlControl.GetDataTable(select);
-        }
-        public static string AddGroup(GroupInfor group)
-        {
-            string groupcode = group.GroupCode;
-            string groupname = group.GroupName;
-            string groupdesc = group.GroupDesc;
-            if (groupcode.Trim().Length < 1)
-            {
-                return "请输入分组编码";
-            }
-            if (groupname.Trim().Length < 1)
-            {
-                return "请输入分组名称";
-            }
-            string insert = "";
-            insert = "select count(id) from BraneLio_Group where (GroupName='" + SqlText(groupname) + "' or GroupCode='" + SqlText(groupcode) + "')";
-            if (Convert.ToInt32(SqlControl.GetScalar(insert)) > 0)
-            {
-                return "该用户组代码或组名已经存在";
-            }
-            insert = "insert into BraneLio_Group(GroupCode,GroupName,GroupDesc,AddTime) values (";
-            insert += "'" + SqlText(groupcode) + "','" + SqlText(groupname) + "','" + SqlText(groupdesc) + "','" + DateTime.Now.ToString() + "'";
-            insert += ")";
-            SqlControl.NonQuery(insert);
-            return "1";
-        }
-        public static string UpdateGroup(GroupInfor group)
-        {
-            int groupid = group.GroupID;
-            string groupcode = group.GroupCode;
-            string groupname = group.GroupName;
-            string groupdesc = group.GroupDesc;
-            if (groupid < 1)
-            {
-                return "用户组不存在";
-            }
-            if (groupcode.Trim().Length < 1)
-            {
-                return "请输入分组编码";
-            }
-            if (groupname.Trim().Length < 1)
-            {
-                return "请输入分组名称";
-            }
-            string update = "";
-            update = "select count(id) from BraneLio_Group where (GroupName='" + SqlText(groupname) + "' or GroupCode='" + SqlText(groupcode) + "') and id<>'" + groupid + "'";
-            if (Convert.ToInt32(SqlControl.GetScalar(update)) > 0)
-            {
-                return "该用户组代码或组名已经存在";
-            }
-            update = "update BraneLio_Group set GroupCode='" + SqlText(groupcode) + "',GroupName='" + SqlText(groupname) + "',GroupDesc='" + SqlText(groupdesc) + "',";
-            update += "AddTime='" + DateTime.Now.ToString() + "' where id='" + groupid + "'";
-
-            SqlControl.NonQuery(update);
-            return "1";
         }
         public static string DeleteGroup(GroupInfor group)
         {

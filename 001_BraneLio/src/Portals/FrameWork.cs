@@ -1,6 +1,6 @@
 namespace BraneLio.Portals
 {
-    public class FrameWork
+    public partial class FrameWork
     {
 
         #region 私有变量

@@ -31,6 +31,7 @@ namespace BraneLio.Portals
                     fw.Counter = table.Rows[0]["WebCounter"].ToString();
                     fw.IsClose = (table.Rows[0]["IsClose"].ToString() == "1" ? true : false);
                     fw.CloseReason = table.Rows[0]["WhyClose"].ToString();
+                    fw.IsAllowAll = table.Rows[0]["AllowAll"].ToString() == "1";
                     fw.UseTemp = table.Rows[0]["UseTemp"].ToString();
                     fw.CacheTime = 60 * ((table.Rows[0]["CacheTime"] == null || table.Rows[0]["CacheTime"]==System.DBNull.Value) ? 60 : Convert.ToInt32(table.Rows[0]["CacheTime"]));
                     fw.CacheType = (table.Rows[0]["CacheType"] == null || table.Rows[0]["CacheType"]==System.DBNull.Value) ? 1 : Convert.ToInt32(table.Rows[0]["CacheType"]);

@@ -4,7 +4,7 @@ using System.Web.UI.WebControls;
 
 namespace BraneLio.Portals
 {
-    public class UserLoginControl : ControlBase
+    public partial class UserLoginControl : ControlBase
     {
         #region 公共属性
         protected string getUserName()

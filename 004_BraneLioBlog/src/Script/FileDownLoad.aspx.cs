@@ -7,6 +7,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using BraneLio.Common;
 using BraneLio.WebControl;
+using Files = BraneLio.WebControl.Files;
 
 namespace BraneLio.Blog.Script
 {

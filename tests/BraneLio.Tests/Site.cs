@@ -1,0 +1,138 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Threading;
+using Xunit;
+
+namespace BraneLio.Tests
+{
+    /// <summary>
+    /// The site started by the README's start command (start.sh) on a free port, from a copy of web/
+    /// with its own database; stopped when the tests end.
+    /// </summary>
+    public class Site : IDisposable
+    {
+        public static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../.."));
+        public readonly string WebDir;
+        public readonly int Port;
+        readonly Process process;
+
+        public Site()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            string dir = Path.Combine(Path.GetTempPath(), "branelio-site-" + Port);
+            if (Directory.Exists(dir)) Directory.Delete(dir, true);
+            WebDir = Path.Combine(dir, "web");
+            Directory.CreateDirectory(dir);
+            Run("cp", "-r \"" + Path.Combine(Root, "web") + "\" \"" + dir + "\"");
+            Run("rm", "-rf \"" + Path.Combine(WebDir, "App_Data/BraneLio.db") + "\" \"" + Path.Combine(WebDir, "Cache") + "\"");
+            var info = new ProcessStartInfo("bash", "\"" + Path.Combine(Root, "start.sh") + "\"") { UseShellExecute = false };
+            info.EnvironmentVariables["PORT"] = Port.ToString();
+            info.EnvironmentVariables["FCGI_PORT"] = (Port > 60000 ? Port - 1000 : Port + 1000).ToString();
+            info.EnvironmentVariables["WEB_DIR"] = WebDir;
+            info.EnvironmentVariables["RUN_DIR"] = Path.Combine(dir, "run");
+            process = Process.Start(info);
+            var client = NewClient();
+            for (int i = 0; i < 120; i++)
+            {
+                try
+                {
+                    if (client.Get("/Error.aspx?url=up").Status == HttpStatusCode.OK) return;
+                }
+                catch (Exception) { }
+                Thread.Sleep(1000);
+            }
+            throw new Exception("site did not start");
+        }
+
+        public string Db { get { return Path.Combine(WebDir, "App_Data/BraneLio.db"); } }
+
+        /// <summary>Runs SQL on the site's database with the sqlite3 CLI, returning what it prints.</summary>
+        public string Sql(string sql)
+        {
+            return Run("sqlite3", "\"" + Db + "\" \"" + sql.Replace("\"", "\\\"") + "\"").Trim();
+        }
+
+        public Client NewClient()
+        {
+            return new Client("http://127.0.0.1:" + Port);
+        }
+
+        public Client Admin()
+        {
+            var c = NewClient();
+            var r = c.Post("/Admin/Login.aspx", new Dictionary<string, string> { { "username", "admin" }, { "password", "admin" } });
+            Assert.Equal(HttpStatusCode.Found, r.Status);
+            return c;
+        }
+
+        static string Run(string file, string args)
+        {
+            var p = Process.Start(new ProcessStartInfo(file, args) { UseShellExecute = false, RedirectStandardOutput = true });
+            string output = p.StandardOutput.ReadToEnd();
+            p.WaitForExit();
+            return output;
+        }
+
+        public void Dispose()
+        {
+            Run("kill", "-TERM " + process.Id);
+            process.WaitForExit(10000);
+        }
+    }
+
+    [CollectionDefinition("site")]
+    public class SiteCollection : ICollectionFixture<Site> { }
+
+    public class Response
+    {
+        public HttpStatusCode Status;
+        public string Body;
+        public string Location;
+        public HttpResponseMessage Message;
+    }
+
+    /// <summary>A visitor: one cookie jar, no automatic redirects.</summary>
+    public class Client
+    {
+        readonly HttpClient http;
+
+        public Client(string baseUrl)
+        {
+            var handler = new HttpClientHandler { AllowAutoRedirect = false, CookieContainer = new CookieContainer() };
+            http = new HttpClient(handler) { BaseAddress = new Uri(baseUrl), Timeout = TimeSpan.FromSeconds(120) };
+        }
+
+        public Response Get(string path, string range = null, string referer = null)
+        {
+            var req = new HttpRequestMessage(HttpMethod.Get, path);
+            if (range != null) req.Headers.Add("Range", range);
+            if (referer != null) req.Headers.Referrer = new Uri(http.BaseAddress, referer);
+            return Send(req);
+        }
+
+        public Response Post(string path, Dictionary<string, string> form)
+        {
+            return Send(new HttpRequestMessage(HttpMethod.Post, path) { Content = new FormUrlEncodedContent(form) });
+        }
+
+        public Response Send(HttpRequestMessage req)
+        {
+            var res = http.SendAsync(req).Result;
+            return new Response
+            {
+                Status = res.StatusCode,
+                Body = res.Content.ReadAsStringAsync().Result,
+                Location = res.Headers.Location == null ? null : res.Headers.Location.ToString(),
+                Message = res
+            };
+        }
+    }
+}
