@@ -57,6 +57,7 @@ namespace BraneLio
             SQLiteDataAdapter adapter = new SQLiteDataAdapter(cmd);
             DataTable data = new DataTable();
             adapter.Fill(data);
+            cmd.Connection.Dispose();
             // The parameters are cleared after execution so the command holds none once the result
             // is returned.
             cmd.Parameters.Clear();
@@ -84,6 +85,7 @@ namespace BraneLio
             SQLiteCommand cmd = new SQLiteCommand();
             PrepareCommand(cmd, commandText, commandParameters);
             int val = cmd.ExecuteNonQuery();
+            cmd.Connection.Dispose();
             cmd.Parameters.Clear();
             return val;
         }
@@ -109,6 +111,7 @@ namespace BraneLio
             SQLiteCommand cmd = new SQLiteCommand();
             PrepareCommand(cmd, commandText, commandParameters);
             object val = cmd.ExecuteScalar();
+            cmd.Connection.Dispose();
             cmd.Parameters.Clear();
             return val;
         }
@@ -217,6 +220,7 @@ namespace BraneLio
             // skipped rows are read and dropped. A pageIndex below 1 gives a negative start, which
             // Fill rejects.
             adapter.Fill(ds, (pageIndex - 1) * pageSize, pageSize, "result");
+            cmd.Connection.Dispose();
             return ds.Tables[0];
         }
 
@@ -227,6 +231,8 @@ namespace BraneLio
             SQLiteConnection connection = GetSQLiteConnection();
             if (connection.State != ConnectionState.Open)
                 connection.Open();
+            if (cmdText.Contains("GetChild"))
+                SQLiteTreeFunctions.Register(connection);
             // The command starts with no parameters, so only the ones in p end up bound.
             cmd.Parameters.Clear();
             cmd.Connection = connection;

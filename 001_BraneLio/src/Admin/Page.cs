@@ -13,9 +13,9 @@ namespace BraneLio.Admin
     {
         protected override void OnLoad(EventArgs e)
         {
-            if (UserID < 1)
+            if (UserID < 1 || Session["AdminID"] == null)
             {
-                Response.Redirect("~/Login.aspx?url=" + this.Server.UrlEncode(this.Request.Url.AbsoluteUri), true);
+                Response.Redirect("~/Admin/Login.aspx?url=" + this.Server.UrlEncode(this.Request.Url.AbsoluteUri), true);
             }
             base.OnLoad(e);
         }
