@@ -467,7 +467,7 @@ namespace BraneLio.Blog
         public static BLOG_ARTICLE GetUpArticle(int id)
         {
             BLOG_ARTICLE article = new BLOG_ARTICLE();
-            DataTable dt = SqlControl.GetDataTable("select * from BLOG_ARTICLE where ID<'" + id + "' limit 0,1");
+            DataTable dt = SqlControl.GetDataTable("select * from BLOG_ARTICLE where ID<'" + id + "' order by ID desc limit 0,1");
             if (dt.Rows.Count == 1)
             {
                 article.ID = Convert.ToInt32(dt.Rows[0]["ID"]);

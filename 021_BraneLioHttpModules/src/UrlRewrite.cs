@@ -2,6 +2,7 @@ using System;
 using System.Web;
 using System.IO;
 using System.Web.UI;
+using System.Text.RegularExpressions;
 
 using BraneLio.Common;
 namespace BraneLio.HttpModules
@@ -38,6 +39,10 @@ namespace BraneLio.HttpModules
             {
                 RewriteTab(context, rawUrl);
             }
+            else
+            {
+                RewriteFriendlyUrl(context, context.Request.Path.Substring(Utils.RelativeWebRoot.Length));
+            }
         }
         private void RewriteTab(HttpContext context, string url)
         {
@@ -50,6 +55,51 @@ namespace BraneLio.HttpModules
             context.RewritePath(Utils.RelativeWebRoot + strUrl + "?key=" + strKey, false);
 
         }
+        private static readonly Regex BlogUrl = new Regex("^/(Post|Tag|File|Archive|Search)/([^/]+)\\.aspx$", RegexOptions.IgnoreCase);
+        private static readonly Regex CategoryUrl = new Regex("^/Category/(\\d+)/(\\d+)\\.aspx$", RegexOptions.IgnoreCase);
+        private static readonly Regex TabsUrl = new Regex("^/Tabs/(\\d+)\\.aspx$", RegexOptions.IgnoreCase);
+        private static readonly Regex TabControlUrl = new Regex("^/Tab/(\\d+)(/TabControl/([^/]+))?(/Params/(.+))?/Default\\.aspx$", RegexOptions.IgnoreCase);
+
+        /// <summary>
+        /// Maps the friendly URLs the code builds: the blog's /Post/&lt;id&gt;.aspx, /Tag/, /File/,
+        /// /Archive/, /Search/ and /Category/&lt;id&gt;/&lt;page&gt;.aspx onto the blog front controller,
+        /// /Tabs/&lt;id&gt;.aspx onto the tab's module page, and ControlBase.LinkUrl's
+        /// /Tab/&lt;tabID&gt;/TabControl/&lt;key&gt;/Params/&lt;k&gt;/&lt;v&gt;/Default.aspx onto the tab's module page
+        /// with tabID, TabControl and Paras.
+        /// </summary>
+        private void RewriteFriendlyUrl(HttpContext context, string path)
+        {
+            Match m = BlogUrl.Match(path);
+            if (m.Success)
+            {
+                string type = char.ToUpperInvariant(m.Groups[1].Value[0]) + m.Groups[1].Value.Substring(1).ToLowerInvariant();
+                string name = type == "Post" ? "id" : type == "Tag" ? "tag" : type == "File" ? "code" : type == "Archive" ? "date" : "key";
+                context.RewritePath(Utils.RelativeWebRoot + "/Blog.aspx", null, "type=" + type + "&" + name + "=" + HttpUtility.UrlEncode(m.Groups[2].Value), false);
+                return;
+            }
+            m = CategoryUrl.Match(path);
+            if (m.Success)
+            {
+                context.RewritePath(Utils.RelativeWebRoot + "/Blog.aspx", null, "type=Category&id=" + m.Groups[1].Value + "&page=" + m.Groups[2].Value, false);
+                return;
+            }
+            m = TabsUrl.Match(path);
+            if (m.Success)
+            {
+                context.RewritePath(Utils.RelativeWebRoot + Tab.GetTabModuleURL(m.Groups[1].Value) + "?key=" + m.Groups[1].Value, false);
+                return;
+            }
+            m = TabControlUrl.Match(path);
+            if (m.Success)
+            {
+                string tabID = m.Groups[1].Value;
+                string query = "key=" + tabID + "&tabID=" + tabID;
+                if (m.Groups[3].Success) query += "&TabControl=" + HttpUtility.UrlEncode(m.Groups[3].Value);
+                if (m.Groups[5].Success) query += "&Paras=" + HttpUtility.UrlEncode(m.Groups[5].Value);
+                context.RewritePath(Utils.RelativeWebRoot + Tab.GetTabModuleURL(tabID) + "?" + query, false);
+            }
+        }
+
         private static string GetQueryString(HttpContext context)
         {
             string queryString = context.Request.QueryString.ToString();

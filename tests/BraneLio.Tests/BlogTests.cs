@@ -1,0 +1,201 @@
+using System.IO;
+using System.Net;
+using System.Text.RegularExpressions;
+using System.Xml;
+using Xunit;
+
+namespace BraneLio.Tests
+{
+    /// <summary>The public blog (JOBS B1-B14), through HTTP against the started site.</summary>
+    [Collection("site")]
+    public class BlogTests
+    {
+        static readonly object seedLock = new object();
+        static bool seeded;
+        readonly Site site;
+
+        public BlogTests(Site site)
+        {
+            this.site = site;
+            lock (seedLock)
+            {
+                if (seeded) return;
+                seeded = true;
+                // Category 1 comes with the schema; category 2 and twelve articles, tags, comments, an album and Laodao posts.
+                var sql = "insert into BLOG_ARTICLE_TYPE(TYPECODE,TYPENAME,PREID) values('B','分类乙',0);";
+                for (int i = 1; i <= 12; i++)
+                    sql += "insert into BLOG_ARTICLE(TYPEID,CODE,ARTICLETITLE,ARTICLECONTENT,ARTICLETIME,UPTIME) values(" + (i % 2 + 1) + ",'c" + i + "','文章" + i.ToString("00") + "','<p>正文" + i + "</p>','2025/" + (i % 3 + 10) + "/5 10:00:00','2025/1/1 0:00:00');";
+                sql += "insert into TAG(TAG_NAME,TAG_COUNT) values('mono',2);insert into TAG_RELATION(REF_TABLE,REF_ID,TAG_ID) values('BLOG_ARTICLE',3,1),('BLOG_ARTICLE',4,1);";
+                sql += "insert into Files(FILECODE,FILENAME,OLDNAME,FILETYPE,SAVEPATH,FILESIZE,UPTIME,LASTUPDATE,UPUID,REFID,EXTENSION) values('blogfile','f.txt','hello.txt','text/plain','/Files',16,'2025/1/1 0:00:00','2025/1/1 0:00:00',1,-1,'txt');";
+                sql += "insert into BLOG_Album(NAME,\"DESC\",ORDERID,ADDTIME,ISOPEN,DefaultPhotoID) values('旅行','desc',1,'2025/1/1 0:00:00',1,1);";
+                sql += "insert into BLOG_Album_File(AID,FILEID,\"DESC\",ORDERID,CAMTIME,CAMADDR) values(1,1,'海边',1,'2025/1/2 3:04:05','青岛');";
+                sql += "insert into Qutations(PreTitle,PreColor,Content,FromIP,FromExplor,FromTime,IsSuper) values('今天','red','唠叨一句','127.0.0.1','curl','2025/1/1 0:00:00',0);";
+                sql += "insert into QutationsComment(NID,FromUser,Content,FromIP,FromExplor,FromTime) values(1,'路人','回一句','127.0.0.1','curl','2025/1/1 0:00:00');";
+                sql += "insert into BLOG_NOTICE(NOTICECONTENT,NOTICETIME) values('站点公告内容','2025/1/1 0:00:00');";
+                site.Sql(sql);
+                Directory.CreateDirectory(Path.Combine(site.WebDir, "Files"));
+                File.WriteAllText(Path.Combine(site.WebDir, "Files/f.txt"), "0123456789abcdef");
+            }
+        }
+
+        string Get(string path)
+        {
+            var r = site.NewClient().Get(path);
+            Assert.Equal(HttpStatusCode.OK, r.Status);
+            return r.Body;
+        }
+
+        [Fact]
+        public void HomeShowsTenArticlesAPageWithPageLinksAndServesTheSecondRequestFromTheMemoryCache()
+        {
+            string page1 = Get("/Blog.aspx?type=Index");
+            Assert.Equal(10, Regex.Matches(page1, "class=\"post\"").Count);
+            Assert.Contains("文章12", page1);
+            Assert.Contains("type=Index&page=2", page1);
+            Assert.Contains("分类乙", page1);
+            string page2 = Get("/Blog.aspx?type=Index&page=2");
+            Assert.Contains("文章01", page2);
+            Assert.DoesNotContain("文章12", page2);
+            string cached = Regex.Match(page1, "Cached:[^\\r\\n]*").Value;
+            Assert.NotEqual("", cached);
+            Assert.Contains(cached, Get("/Blog.aspx?type=Index"));
+        }
+
+        [Fact]
+        public void CategoryListsOnlyItsOwnArticles()
+        {
+            string body = Get("/Category/2/1.aspx");
+            Assert.Contains("文章11", body);
+            Assert.DoesNotContain("文章12", body);
+        }
+
+        [Fact]
+        public void PostByFriendlyUrlShowsTagsNeighboursCommentsAndCountsViews()
+        {
+            string body = Get("/Post/4.aspx");
+            Assert.Contains("<p>正文4</p>", body);
+            Assert.Contains("/Tag/mono.aspx", body);
+            Assert.Matches("id=\"prev\" href=\"/Post/3.aspx\"", body);
+            Assert.Matches("id=\"next\" href=\"/Post/5.aspx\"", body);
+            string before = site.Sql("select ARTICLEVIEWS from BLOG_ARTICLE where ID=4");
+            Assert.Contains("document.write", Get("/Script/Counter.aspx?id=4"));
+            Assert.Equal(int.Parse(before) + 1, int.Parse(site.Sql("select ARTICLEVIEWS from BLOG_ARTICLE where ID=4")));
+        }
+
+        [Fact]
+        public void TagListShowsTheTaggedArticles()
+        {
+            string body = Get("/Tag/mono.aspx");
+            Assert.Contains("文章03", body);
+            Assert.Contains("文章04", body);
+            Assert.DoesNotContain("文章05", body);
+        }
+
+        [Fact]
+        public void ArchiveFindsArticlesByYearAndByMonth()
+        {
+            Assert.Equal(10, Regex.Matches(Get("/Blog.aspx?type=Archive&date=2025"), "class=\"post\"").Count);
+            string october = Get("/Blog.aspx?type=Archive&date=202510");
+            Assert.Contains("文章03", october);
+            Assert.DoesNotContain("文章04", october);
+            Assert.Contains("文章03", Get("/Blog.aspx?type=Archive&date=20251005"));
+        }
+
+        [Fact]
+        public void SearchFindsArticlesByTitle()
+        {
+            string body = Get("/Blog.aspx?type=Search&key=" + WebUtility.UrlEncode("文章07"));
+            Assert.Contains("文章07", body);
+            Assert.Contains("共 1 篇", body);
+        }
+
+        [Fact]
+        public void FileDownloadNeedsTheFilePageAndAnswersRanges()
+        {
+            Assert.Contains("FileDownLoad.aspx?code=blogfile", Get("/File/blogfile.aspx"));
+            var client = site.NewClient();
+            Assert.Equal("/File/blogfile.aspx", client.Get("/Script/FileDownLoad.aspx?code=blogfile").Location);
+            var whole = client.Get("/Script/FileDownLoad.aspx?code=blogfile", null, "/File/blogfile.aspx");
+            Assert.Equal("0123456789abcdef", whole.Body);
+            var tail = client.Get("/Script/FileDownLoad.aspx?code=blogfile", "bytes=10-", "/File/blogfile.aspx");
+            Assert.Equal(HttpStatusCode.PartialContent, tail.Status);
+            Assert.Equal("abcdef", tail.Body);
+        }
+
+        [Fact]
+        public void AboutAndNoticePagesShowTheNotices()
+        {
+            Assert.Contains("站点公告内容", Get("/Blog.aspx?type=Notice"));
+            Assert.Contains("版本 1.0.0.0", Get("/Blog.aspx?type=About"));
+        }
+
+        [Fact]
+        public void AlbumListAndAlbumViewShowThePhotos()
+        {
+            Assert.Contains("type=AlbumView&amp;ID=1", Get("/Blog.aspx?type=Album"));
+            string view = Get("/Blog.aspx?type=AlbumView&ID=1");
+            Assert.Contains("CamAddr:'青岛'", view);
+            Assert.Contains("Link:'/File/blogfile.aspx'", view);
+        }
+
+        [Fact]
+        public void LaodaoListShowsPostsWithTheirComments()
+        {
+            string body = Get("/Blog.aspx?type=Laodao");
+            Assert.Contains("唠叨一句", body);
+            Assert.Contains("路人：回一句", body);
+        }
+
+        [Fact]
+        public void NotFoundAndErrorPagesShowThePath()
+        {
+            Assert.Contains("页面不存在：/nowhere", Get("/Blog.aspx?path=/nowhere&type=404"));
+            Assert.Contains("发生错误：/broken", Get("/Blog.aspx?path=/broken&type=Error"));
+        }
+
+        [Fact]
+        public void CommentsArePostedVotedAndListed()
+        {
+            var c = site.NewClient();
+            Assert.Equal("邮件格式不正确", c.Get("/Script/Comment.aspx?id=2&nick=tester&email=bad&content=hello").Body);
+            Assert.Equal("1", c.Get("/Script/Comment.aspx?id=2&nick=tester&email=t@example.com&content=" + WebUtility.UrlEncode("很好的文章")).Body);
+            string id = site.Sql("select max(ID) from BLOG_ARTICLE_COMMENT where COMMENTAID=2");
+            c.Get("/Script/CommentDiscus.aspx?cmd=support&id=" + id);
+            c.Get("/Script/CommentDiscus.aspx?cmd=disagree&id=" + id);
+            Assert.Equal("1|1", site.Sql("select SUPPORTNUM||'|'||DISNUM from BLOG_ARTICLE_COMMENT where ID=" + id));
+            string list = c.Get("/Script/CommentList.aspx?id=2").Body;
+            Assert.Contains("很好的文章", list);
+            Assert.Contains("id=\"comments" + id + "\">1<", list);
+        }
+
+        [Fact]
+        public void GuestbookTakesEntriesAndPagesThem()
+        {
+            var c = site.NewClient();
+            for (int i = 1; i <= 11; i++)
+                Assert.Equal("1", c.Get("/Script/Guest.aspx?nick=guest" + i + "&email=g@example.com&content=entry" + i).Body);
+            Assert.Equal("邮件格式不正确", c.Get("/Script/Guest.aspx?nick=guest&email=nomail&content=entry").Body);
+            string page1 = c.Get("/Script/GuestList.aspx?page=1").Body;
+            Assert.Contains("entry11", page1);
+            Assert.Contains("getComments('2')", page1);
+            Assert.Contains("entry1<", c.Get("/Script/GuestList.aspx?page=2").Body);
+        }
+
+        [Fact]
+        public void OnlineCountComesFromTheSessionCount()
+        {
+            Assert.Matches("^document.write\\('[1-9][0-9]*'\\);$", Get("/Script/OnlineCount.aspx"));
+        }
+
+        [Fact]
+        public void RssFeedsAreValidXmlForAllAndForATag()
+        {
+            var all = new XmlDocument();
+            all.LoadXml(Get("/RSS.aspx"));
+            Assert.Equal(12, all.SelectNodes("/rss/channel/item").Count);
+            var tag = new XmlDocument();
+            tag.LoadXml(Get("/RSS.aspx?para=tag&id=mono"));
+            Assert.Equal(2, tag.SelectNodes("/rss/channel/item").Count);
+        }
+    }
+}
