@@ -47,7 +47,7 @@ namespace BraneLio.Admin
 				return false;
 			}
 			Uri target;
-			if (Uri.TryCreate(url, UriKind.Absolute, out target))
+			if (!url.StartsWith("/") && Uri.TryCreate(url, UriKind.Absolute, out target))
 			{
 				return (target.Scheme == Uri.UriSchemeHttp || target.Scheme == Uri.UriSchemeHttps)
 					&& string.Equals(target.Authority, Request.Url.Authority, StringComparison.OrdinalIgnoreCase);

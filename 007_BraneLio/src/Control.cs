@@ -26,7 +26,7 @@ namespace BraneLio
                 node.Value = dt.Rows[i]["ID"].ToString();
                 node.Text = dt.Rows[i]["TabName"].ToString();
                 node.NavigateUrl = "/Tabs/" + dt.Rows[i]["ID"].ToString() + ".aspx";
-                node.ChildNodes.Add(getTabTree(node));
+                getTabTree(node);
 
                 nodes.ChildNodes.Add(node);
             }

@@ -270,6 +270,20 @@ namespace BraneLio.WebControl
             }
 
         }
+        /// <summary>
+        /// Mono's DataGrid saves the control style in slot 9 of its view state but reads slot 9
+        /// back as the data-source columns, so a postback fails. The control style is set again
+        /// in OnInit and OnPreRender on every request, so it is not saved.
+        /// </summary>
+        protected override object SaveViewState()
+        {
+            object[] state = base.SaveViewState() as object[];
+            if (state != null && state.Length > 9)
+            {
+                state[9] = null;
+            }
+            return state;
+        }
         protected override void OnPreRender(EventArgs e)
         {
             base.OnPreRender(e);

@@ -43,7 +43,7 @@ namespace BraneLio.Application
             catch
             {
             }
-            return HttpContext.Current.Request.ApplicationPath + fileName;
+            return BraneLio.Common.Utils.RelativeWebRoot + fileName;
         }
 
     }

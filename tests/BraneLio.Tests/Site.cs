@@ -123,6 +123,27 @@ namespace BraneLio.Tests
             return Send(new HttpRequestMessage(HttpMethod.Post, path) { Content = new FormUrlEncodedContent(form) });
         }
 
+        /// <summary>
+        /// A WebForms postback: loads the page, keeps its hidden fields, ticks the row checkboxes
+        /// of the rows that contain each of <paramref name="rowTexts"/>, and submits with the given fields.
+        /// </summary>
+        public Response PostBack(string path, Dictionary<string, string> fields, params string[] rowTexts)
+        {
+            string page = Get(path).Body;
+            var form = new Dictionary<string, string>();
+            foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(page, "<input type=\"hidden\" name=\"([^\"]+)\" id=\"[^\"]*\" value=\"([^\"]*)\""))
+                form[m.Groups[1].Value] = WebUtility.HtmlDecode(m.Groups[2].Value);
+            foreach (System.Text.RegularExpressions.Match row in System.Text.RegularExpressions.Regex.Matches(page, "<tr[^>]*>(.*?)</tr>", System.Text.RegularExpressions.RegexOptions.Singleline))
+                foreach (string text in rowTexts)
+                    if (row.Value.Contains(text))
+                    {
+                        var box = System.Text.RegularExpressions.Regex.Match(row.Value, "<input name=\"([^\"]+ItemCheckBox)\"");
+                        if (box.Success) form[box.Groups[1].Value] = "on";
+                    }
+            foreach (var f in fields) form[f.Key] = f.Value;
+            return Post(path, form);
+        }
+
         public Response Send(HttpRequestMessage req)
         {
             var res = http.SendAsync(req).Result;

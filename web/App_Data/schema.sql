@@ -19,7 +19,7 @@ CREATE TABLE BraneLio_Tab_Module (ID INTEGER PRIMARY KEY AUTOINCREMENT, TabID IN
 CREATE TABLE BraneLio_Tab_User (ID INTEGER PRIMARY KEY AUTOINCREMENT, Type INTEGER, TMID INTEGER, UID INTEGER, GID INTEGER);
 CREATE TABLE BraneLio_Module (ID INTEGER PRIMARY KEY AUTOINCREMENT, ModuleName TEXT, Keywords TEXT, Description TEXT, AddTime TEXT,
   State INTEGER DEFAULT 1, DefaultFileID INTEGER);
-CREATE TABLE BraneLio_Module_File (ID INTEGER PRIMARY KEY AUTOINCREMENT, ModuleID INTEGER, FileName TEXT, FileNote TEXT, FileTitle TEXT,
+CREATE TABLE BraneLio_Module_File (ID INTEGER PRIMARY KEY AUTOINCREMENT, ModuleID INTEGER, FileName TEXT COLLATE NOCASE, FileNote TEXT, FileTitle TEXT,
   Show INTEGER DEFAULT 1);
 CREATE TABLE BraneLio_Log (ID INTEGER PRIMARY KEY AUTOINCREMENT, LogType INTEGER, IP TEXT, Url TEXT, UserAgent TEXT, MessageTitle TEXT,
   MessageContent TEXT, UserID INTEGER, AddTime TEXT);
@@ -74,6 +74,7 @@ INSERT INTO BraneLio_Module (ModuleName, Keywords, Description, AddTime, State, 
 INSERT INTO BraneLio_Module_File (ModuleID, FileName, FileNote, FileTitle, Show) VALUES (1, '/Modules/Default.aspx', 'Home page', '首页', 1);
 INSERT INTO BraneLio_Tab (TabCode, TabName, TabDesc, OrderID, State, ShowInMenu, AddTime) VALUES ('HOME', '首页', 'Home', 1, 1, 1, '2026/1/1 0:00:00');
 INSERT INTO BraneLio_Tab_Module (TabID, ModuleID, State, AddTime) VALUES (1, 1, 1, '2026/1/1 0:00:00');
+INSERT INTO BraneLio_Tab (TabCode, TabName, TabDesc, OrderID, LinkUrl, State, ShowInMenu, AddTime) VALUES ('BLOG', '博客', 'Blog', 2, '/Blog.aspx?type=Index', 1, 1, '2026/1/1 0:00:00');
 INSERT INTO FILE_TYPE (TYPECODE, TYPENAME, TYPENOTE, TYPESIZE) VALUES ('IMAGE', '图片', 'jpg,jpeg,gif,png,bmp', 2048);
 INSERT INTO FILE_TYPE (TYPECODE, TYPENAME, TYPENOTE, TYPESIZE) VALUES ('FILE', '文件', 'txt,zip,rar,pdf,doc,xls', 10240);
 INSERT INTO FILE_TYPE_EXTENSION (TYPEID, EXTENSION) VALUES (1, 'jpg'), (1, 'jpeg'), (1, 'gif'), (1, 'png'), (1, 'bmp'),

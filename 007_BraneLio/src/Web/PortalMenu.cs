@@ -42,7 +42,7 @@ namespace BraneLio.Web
                         node.Selected = true;
                     }
                 }
-                node.ChildItems.Add(getTabTree(node));
+                getTabTree(node);
 
                 Items.Add(node);
             }
@@ -109,7 +109,7 @@ namespace BraneLio.Web
             catch { }
 
 
-            return HttpContext.Current.Request.ApplicationPath + url;
+            return BraneLio.Common.Utils.RelativeWebRoot + url;
         }
     }
 }
