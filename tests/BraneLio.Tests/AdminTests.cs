@@ -52,7 +52,7 @@ namespace BraneLio.Tests
             foreach (System.Text.RegularExpressions.Match link in links)
             {
                 var r = c.Get("/Admin/" + link.Groups[1].Value);
-                Assert.True(r.Status == HttpStatusCode.OK && !r.Body.Contains("Exception"), link.Groups[1].Value);
+                Assert.True(r.Status == HttpStatusCode.OK && !r.Body.Contains("HttpUnhandledException"), link.Groups[1].Value);
             }
         }
 

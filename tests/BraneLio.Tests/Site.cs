@@ -19,6 +19,7 @@ namespace BraneLio.Tests
         public static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../.."));
         public readonly string WebDir;
         public readonly int Port;
+        public readonly string ShutdownLog;
         readonly Process process;
 
         public Site()
@@ -38,6 +39,7 @@ namespace BraneLio.Tests
             info.EnvironmentVariables["FCGI_PORT"] = (Port > 60000 ? Port - 1000 : Port + 1000).ToString();
             info.EnvironmentVariables["WEB_DIR"] = WebDir;
             info.EnvironmentVariables["RUN_DIR"] = Path.Combine(dir, "run");
+            info.EnvironmentVariables["BRANELIO_SHUTDOWN_LOG"] = ShutdownLog = Path.Combine(dir, "shutdown.log");
             process = Process.Start(info);
             var client = NewClient();
             for (int i = 0; i < 120; i++)
