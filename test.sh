@@ -12,6 +12,8 @@ if [ -n "$need" ]; then
     DEBIAN_FRONTEND=noninteractive apt-get install -y $need
 fi
 dotnet build BraneLio.csproj
+mkdir -p stubs/qqfeed/bin
+mcs -out:stubs/qqfeed/bin/QQFeed.exe stubs/qqfeed/QQFeed.cs
 dotnet build tests/BraneLio.Tests/BraneLio.Tests.csproj
 nuget_root=$(dotnet nuget locals global-packages --list | sed 's/^global-packages: //')
 MONO_IOMAP=all mono "$nuget_root/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \

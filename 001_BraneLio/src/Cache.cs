@@ -26,8 +26,15 @@ namespace BraneLio
             return GetCache(CacheName, CacheItemName);
         }
 
+        /// <summary>
+        /// 过期时间不大于 0 时不缓存
+        /// </summary>
         public void SetCache(object value)
         {
+            if (ExpireTime <= 0)
+            {
+                return;
+            }
             DateTime lost = DateTime.Now.AddSeconds(ExpireTime);
             HttpRuntime.Cache.Insert(Key, value, null, lost, System.Web.Caching.Cache.NoSlidingExpiration);
             HttpRuntime.Cache.Insert(Key + "_UpDateTime", DateTime.Now, null, lost, System.Web.Caching.Cache.NoSlidingExpiration);

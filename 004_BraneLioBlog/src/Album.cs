@@ -128,7 +128,7 @@ namespace BraneLio.Blog
             {
                 // Name and desc are passed as parameters. The numbers and the date are written
                 // into the statement text.
-                strSql = "update BLOG_Album set name=@name,desc=@desc,orderid='" + OrderID + "',addtime='" + AddTime + "',isopen='" + IsOpen + "' where id='" + ID + "'";
+                strSql = "update BLOG_Album set name=@name,[desc]=@desc,orderid='" + OrderID + "',addtime='" + AddTime + "',isopen='" + IsOpen + "' where id='" + ID + "'";
             }
             else
             {

@@ -62,7 +62,7 @@ namespace BraneLio.Tests
             var c = site.Admin();
             Assert.Contains("successmessage", c.Post("/Admin/Setup.aspx", Form("cmd", "basic", "webname", "测试站点", "webdesc", "d", "weburl", "http://127.0.0.1", "webmail", "a@b.c", "webicp", "", "webcounter", "", "copyright", "c")).Body);
             Assert.Contains("测试站点", site.NewClient().Get("/Top.aspx").Body);
-            var open = Form("cmd", "open", "isclose", "1", "whyclose", "维护中", "allowall", "1", "indexpage", "1", "cssurl", "Default", "useurlrewrite", "0", "usetemp", "Default", "cachetime", "60", "cachetype", "1");
+            var open = Form("cmd", "open", "isclose", "1", "whyclose", "维护中", "allowall", "1", "indexpage", "1", "cssurl", "Default", "useurlrewrite", "0", "usetemp", "Default", "cachetime", "0", "cachetype", "1");
             Assert.Contains("successmessage", c.Post("/Admin/Setup.aspx", open).Body);
             var visitor = site.NewClient();
             string location = visitor.Get("/Modules/Default.aspx?key=1").Location;
@@ -164,12 +164,22 @@ namespace BraneLio.Tests
         [Fact]
         public void CacheListsItemsAndClearsTheChosenOnes()
         {
-            site.NewClient().Get("/Top.aspx");
             var c = site.Admin();
-            Assert.Contains("FRAMEWORK", c.Get("/Admin/Cache.aspx").Body);
-            var r = c.PostBack("/Admin/Cache.aspx", Form("ClearButton", "清除选中的缓存"), "FRAMEWORK");
-            Assert.True(r.Body.Contains("已清除"), r.Body.Length > 3000 ? r.Body.Substring(r.Body.IndexOf("<body"), 3000) : r.Body);
-            Assert.DoesNotContain(">FRAMEWORK<", r.Body);
+            var open = Form("cmd", "open", "isclose", "0", "whyclose", "", "allowall", "1", "indexpage", "1", "cssurl", "Default", "useurlrewrite", "0", "usetemp", "Default", "cachetime", "60", "cachetype", "1");
+            c.Post("/Admin/Setup.aspx", open);
+            try
+            {
+                site.NewClient().Get("/Top.aspx");
+                Assert.Contains("FRAMEWORK", c.Get("/Admin/Cache.aspx").Body);
+                var r = c.PostBack("/Admin/Cache.aspx", Form("ClearButton", "清除选中的缓存"), "FRAMEWORK");
+                Assert.Contains("已清除", r.Body);
+                Assert.DoesNotContain(">FRAMEWORK<", r.Body);
+            }
+            finally
+            {
+                open["cachetime"] = "0";
+                c.Post("/Admin/Setup.aspx", open);
+            }
         }
 
         [Fact]

@@ -22,21 +22,26 @@ namespace BraneLio.Tests
                 if (seeded) return;
                 seeded = true;
                 // Category 1 comes with the schema; category 2 and twelve articles, tags, comments, an album and Laodao posts.
-                var sql = "insert into BLOG_ARTICLE_TYPE(TYPECODE,TYPENAME,PREID) values('B','分类乙',0);";
+                site.Sql("insert into BLOG_ARTICLE_TYPE(TYPECODE,TYPENAME,PREID) values('B','分类乙',0)");
+                string typeB = site.Sql("select ID from BLOG_ARTICLE_TYPE where TYPECODE='B'");
+                var sql = "";
                 for (int i = 1; i <= 12; i++)
-                    sql += "insert into BLOG_ARTICLE(TYPEID,CODE,ARTICLETITLE,ARTICLECONTENT,ARTICLETIME,UPTIME) values(" + (i % 2 + 1) + ",'c" + i + "','文章" + i.ToString("00") + "','<p>正文" + i + "</p>','2025/" + (i % 3 + 10) + "/5 10:00:00','2025/1/1 0:00:00');";
-                sql += "insert into TAG(TAG_NAME,TAG_COUNT) values('mono',2);insert into TAG_RELATION(REF_TABLE,REF_ID,TAG_ID) values('BLOG_ARTICLE',3,1),('BLOG_ARTICLE',4,1);";
+                    sql += "insert into BLOG_ARTICLE(TYPEID,CODE,ARTICLETITLE,ARTICLECONTENT,ARTICLETIME,UPTIME) values(" + (i % 2 == 0 ? "1" : typeB) + ",'c" + i + "','文章" + i.ToString("00") + "','<p>正文" + i + "</p>','2025/" + (i % 3 + 10) + "/5 10:00:00','2025/1/1 0:00:00');";
+                sql += "insert into TAG(TAG_NAME,TAG_COUNT) values('mono',2);";
+                sql += "insert into TAG_RELATION(REF_TABLE,REF_ID,TAG_ID) select 'BLOG_ARTICLE',ID,(select ID from TAG where TAG_NAME='mono') from BLOG_ARTICLE where ARTICLETITLE in ('文章03','文章04');";
                 sql += "insert into Files(FILECODE,FILENAME,OLDNAME,FILETYPE,SAVEPATH,FILESIZE,UPTIME,LASTUPDATE,UPUID,REFID,EXTENSION) values('blogfile','f.txt','hello.txt','text/plain','/Files',16,'2025/1/1 0:00:00','2025/1/1 0:00:00',1,-1,'txt');";
-                sql += "insert into BLOG_Album(NAME,\"DESC\",ORDERID,ADDTIME,ISOPEN,DefaultPhotoID) values('旅行','desc',1,'2025/1/1 0:00:00',1,1);";
-                sql += "insert into BLOG_Album_File(AID,FILEID,\"DESC\",ORDERID,CAMTIME,CAMADDR) values(1,1,'海边',1,'2025/1/2 3:04:05','青岛');";
+                sql += "insert into BLOG_Album(NAME,\"DESC\",ORDERID,ADDTIME,ISOPEN) values('旅行','desc',1,'2025/1/1 0:00:00',1);";
+                sql += "insert into BLOG_Album_File(AID,FILEID,\"DESC\",ORDERID,CAMTIME,CAMADDR) values((select max(ID) from BLOG_Album where NAME='旅行'),(select ID from Files where FILECODE='blogfile'),'海边',1,'2025/1/2 3:04:05','青岛');";
                 sql += "insert into Qutations(PreTitle,PreColor,Content,FromIP,FromExplor,FromTime,IsSuper) values('今天','red','唠叨一句','127.0.0.1','curl','2025/1/1 0:00:00',0);";
-                sql += "insert into QutationsComment(NID,FromUser,Content,FromIP,FromExplor,FromTime) values(1,'路人','回一句','127.0.0.1','curl','2025/1/1 0:00:00');";
+                sql += "insert into QutationsComment(NID,FromUser,Content,FromIP,FromExplor,FromTime) values((select ID from Qutations where Content='唠叨一句'),'路人','回一句','127.0.0.1','curl','2025/1/1 0:00:00');";
                 sql += "insert into BLOG_NOTICE(NOTICECONTENT,NOTICETIME) values('站点公告内容','2025/1/1 0:00:00');";
                 site.Sql(sql);
                 Directory.CreateDirectory(Path.Combine(site.WebDir, "Files"));
                 File.WriteAllText(Path.Combine(site.WebDir, "Files/f.txt"), "0123456789abcdef");
             }
         }
+
+        string Article(string title) { return site.Sql("select ID from BLOG_ARTICLE where ARTICLETITLE='" + title + "'"); }
 
         string Get(string path)
         {
@@ -46,7 +51,7 @@ namespace BraneLio.Tests
         }
 
         [Fact]
-        public void HomeShowsTenArticlesAPageWithPageLinksAndServesTheSecondRequestFromTheMemoryCache()
+        public void HomeShowsTenArticlesAPageWithPageLinks()
         {
             string page1 = Get("/Blog.aspx?type=Index");
             Assert.Equal(10, Regex.Matches(page1, "class=\"post\"").Count);
@@ -56,15 +61,40 @@ namespace BraneLio.Tests
             string page2 = Get("/Blog.aspx?type=Index&page=2");
             Assert.Contains("文章01", page2);
             Assert.DoesNotContain("文章12", page2);
-            string cached = Regex.Match(page1, "Cached:[^\\r\\n]*").Value;
-            Assert.NotEqual("", cached);
-            Assert.Contains(cached, Get("/Blog.aspx?type=Index"));
+        }
+
+        void Caching(string cacheType, string cacheTime)
+        {
+            site.Admin().Post("/Admin/Setup.aspx", new System.Collections.Generic.Dictionary<string, string> {
+                { "cmd", "open" }, { "isclose", "0" }, { "whyclose", "" }, { "allowall", "1" }, { "indexpage", "1" }, { "cssurl", "Default" },
+                { "useurlrewrite", "0" }, { "usetemp", "Default" }, { "cachetime", cacheTime }, { "cachetype", cacheType } });
+        }
+
+        [Fact]
+        public void RenderedPagesAreServedAgainFromTheMemoryCacheOrTheCacheFiles()
+        {
+            try
+            {
+                Caching("1", "60");
+                string first = Regex.Match(Get("/Blog.aspx?type=Search&key=memory"), "Cached:[^\\r\\n]*").Value;
+                Assert.NotEqual("", first);
+                Assert.Contains(first, Get("/Blog.aspx?type=Search&key=memory"));
+                Assert.Contains("Template_Searchmemory", site.Admin().Get("/Admin/Cache.aspx").Body.Replace(">Template</td><td>Searchmemory<", "Template_Searchmemory"));
+                Caching("2", "60");
+                string firstFile = Regex.Match(Get("/Blog.aspx?type=Search&key=file"), "Cached:[^\\r\\n]*").Value;
+                Assert.True(File.Exists(Path.Combine(site.WebDir, "Cache/Template/Searchfile.temp")));
+                Assert.Contains(firstFile, Get("/Blog.aspx?type=Search&key=file"));
+            }
+            finally
+            {
+                Caching("1", "0");
+            }
         }
 
         [Fact]
         public void CategoryListsOnlyItsOwnArticles()
         {
-            string body = Get("/Category/2/1.aspx");
+            string body = Get("/Category/" + site.Sql("select ID from BLOG_ARTICLE_TYPE where TYPECODE='B'") + "/1.aspx");
             Assert.Contains("文章11", body);
             Assert.DoesNotContain("文章12", body);
         }
@@ -72,14 +102,15 @@ namespace BraneLio.Tests
         [Fact]
         public void PostByFriendlyUrlShowsTagsNeighboursCommentsAndCountsViews()
         {
-            string body = Get("/Post/4.aspx");
+            string id = Article("文章04");
+            string body = Get("/Post/" + id + ".aspx");
             Assert.Contains("<p>正文4</p>", body);
             Assert.Contains("/Tag/mono.aspx", body);
-            Assert.Matches("id=\"prev\" href=\"/Post/3.aspx\"", body);
-            Assert.Matches("id=\"next\" href=\"/Post/5.aspx\"", body);
-            string before = site.Sql("select ARTICLEVIEWS from BLOG_ARTICLE where ID=4");
-            Assert.Contains("document.write", Get("/Script/Counter.aspx?id=4"));
-            Assert.Equal(int.Parse(before) + 1, int.Parse(site.Sql("select ARTICLEVIEWS from BLOG_ARTICLE where ID=4")));
+            Assert.Contains("id=\"prev\" href=\"/Post/" + Article("文章03") + ".aspx\"", body);
+            Assert.Contains("id=\"next\" href=\"/Post/" + Article("文章05") + ".aspx\"", body);
+            string before = site.Sql("select ARTICLEVIEWS from BLOG_ARTICLE where ID=" + id);
+            Assert.Contains("document.write", Get("/Script/Counter.aspx?id=" + id));
+            Assert.Equal(int.Parse(before) + 1, int.Parse(site.Sql("select ARTICLEVIEWS from BLOG_ARTICLE where ID=" + id)));
         }
 
         [Fact]
@@ -132,8 +163,9 @@ namespace BraneLio.Tests
         [Fact]
         public void AlbumListAndAlbumViewShowThePhotos()
         {
-            Assert.Contains("type=AlbumView&amp;ID=1", Get("/Blog.aspx?type=Album"));
-            string view = Get("/Blog.aspx?type=AlbumView&ID=1");
+            string album = site.Sql("select max(ID) from BLOG_Album where NAME='旅行'");
+            Assert.Contains("type=AlbumView&amp;ID=" + album, Get("/Blog.aspx?type=Album"));
+            string view = Get("/Blog.aspx?type=AlbumView&ID=" + album);
             Assert.Contains("CamAddr:'青岛'", view);
             Assert.Contains("Link:'/File/blogfile.aspx'", view);
         }
@@ -157,13 +189,14 @@ namespace BraneLio.Tests
         public void CommentsArePostedVotedAndListed()
         {
             var c = site.NewClient();
-            Assert.Equal("邮件格式不正确", c.Get("/Script/Comment.aspx?id=2&nick=tester&email=bad&content=hello").Body);
-            Assert.Equal("1", c.Get("/Script/Comment.aspx?id=2&nick=tester&email=t@example.com&content=" + WebUtility.UrlEncode("很好的文章")).Body);
-            string id = site.Sql("select max(ID) from BLOG_ARTICLE_COMMENT where COMMENTAID=2");
+            string aid = Article("文章02");
+            Assert.Equal("邮件格式不正确", c.Get("/Script/Comment.aspx?id=" + aid + "&nick=tester&email=bad&content=hello").Body);
+            Assert.Equal("1", c.Get("/Script/Comment.aspx?id=" + aid + "&nick=tester&email=t@example.com&content=" + WebUtility.UrlEncode("很好的文章")).Body);
+            string id = site.Sql("select max(ID) from BLOG_ARTICLE_COMMENT where COMMENTAID=" + aid);
             c.Get("/Script/CommentDiscus.aspx?cmd=support&id=" + id);
             c.Get("/Script/CommentDiscus.aspx?cmd=disagree&id=" + id);
             Assert.Equal("1|1", site.Sql("select SUPPORTNUM||'|'||DISNUM from BLOG_ARTICLE_COMMENT where ID=" + id));
-            string list = c.Get("/Script/CommentList.aspx?id=2").Body;
+            string list = c.Get("/Script/CommentList.aspx?id=" + aid).Body;
             Assert.Contains("很好的文章", list);
             Assert.Contains("id=\"comments" + id + "\">1<", list);
         }

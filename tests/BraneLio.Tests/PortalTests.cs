@@ -21,7 +21,7 @@ namespace BraneLio.Tests
         Dictionary<string, string> Open(string allowAll, string urlRewrite)
         {
             return Form("cmd", "open", "isclose", "0", "whyclose", "", "allowall", allowAll, "indexpage", "1", "cssurl", "Default",
-                "useurlrewrite", urlRewrite, "usetemp", "Default", "cachetime", "60", "cachetype", "1");
+                "useurlrewrite", urlRewrite, "usetemp", "Default", "cachetime", "0", "cachetype", "1");
         }
 
         [Fact]

@@ -20,6 +20,8 @@ namespace BraneLio.Tests
         public readonly string WebDir;
         public readonly int Port;
         public readonly string ShutdownLog;
+        public readonly string FeedDir;
+        readonly Process feed;
         readonly Process process;
 
         public Site()
@@ -34,10 +36,16 @@ namespace BraneLio.Tests
             Directory.CreateDirectory(dir);
             Run("cp", "-r \"" + Path.Combine(Root, "web") + "\" \"" + dir + "\"");
             Run("rm", "-rf \"" + Path.Combine(WebDir, "App_Data/BraneLio.db") + "\" \"" + Path.Combine(WebDir, "Cache") + "\"");
+            // The QQ feed stand-in, reached by the site through http_proxy.
+            FeedDir = Path.Combine(dir, "feeds");
+            Directory.CreateDirectory(FeedDir);
+            int feedPort = Port > 60000 ? Port - 2000 : Port + 2000;
+            feed = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(Root, "stubs/qqfeed/bin/QQFeed.exe") + "\" " + feedPort + " \"" + FeedDir + "\"") { UseShellExecute = false });
             var info = new ProcessStartInfo("bash", "\"" + Path.Combine(Root, "start.sh") + "\"") { UseShellExecute = false };
             info.EnvironmentVariables["PORT"] = Port.ToString();
             info.EnvironmentVariables["FCGI_PORT"] = (Port > 60000 ? Port - 1000 : Port + 1000).ToString();
             info.EnvironmentVariables["WEB_DIR"] = WebDir;
+            info.EnvironmentVariables["http_proxy"] = "http://127.0.0.1:" + feedPort;
             info.EnvironmentVariables["RUN_DIR"] = Path.Combine(dir, "run");
             info.EnvironmentVariables["BRANELIO_SHUTDOWN_LOG"] = ShutdownLog = Path.Combine(dir, "shutdown.log");
             process = Process.Start(info);
@@ -46,7 +54,12 @@ namespace BraneLio.Tests
             {
                 try
                 {
-                    if (client.Get("/Error.aspx?url=up").Status == HttpStatusCode.OK) return;
+                    if (client.Get("/Error.aspx?url=up").Status == HttpStatusCode.OK)
+                    {
+                        // Pages are not cached unless a test turns caching on, so each test sees the data it wrote.
+                        Sql("update BraneLio_Setup set CacheTime=0");
+                        return;
+                    }
                 }
                 catch (Exception) { }
                 Thread.Sleep(1000);
@@ -87,6 +100,7 @@ namespace BraneLio.Tests
         {
             Run("kill", "-TERM " + process.Id);
             process.WaitForExit(10000);
+            feed.Kill();
         }
     }
 
