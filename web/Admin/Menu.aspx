@@ -8,6 +8,8 @@
 <a href="Cache.aspx" target="mainFrame">缓存管理</a><br />
 <a href="Online.aspx" target="mainFrame">在线用户</a><br />
 <a href="Logs.aspx" target="mainFrame">日志</a><br />
+<a href="Files.aspx" target="mainFrame">文件</a><br />
+<a href="Controls.aspx" target="mainFrame">控件示例</a><br />
 <a href="WebAdmin.aspx" target="mainFrame">管理员账号</a><br />
 <b>门户</b><br />
 <a href="Tabs.aspx" target="mainFrame">栏目</a><br />
