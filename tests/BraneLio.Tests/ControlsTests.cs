@@ -114,6 +114,14 @@ namespace BraneLio.Tests
             Assert.Contains("contenteditable", c.Get("/HtmlEditor/editor.htm?id=content").Body);
         }
 
+        [Fact]
+        public void RedirectHelperRedirectsInPlaceOrOpensANewWindow()
+        {
+            var c = site.Admin();
+            Assert.Equal("/Blog.aspx", c.Get("/Admin/Controls.aspx?redirect=/Blog.aspx&target=_self").Location);
+            Assert.Contains("window.open(\"/Blog.aspx\", \"_blank\", \"width=300\");", c.Get("/Admin/Controls.aspx?redirect=/Blog.aspx&target=_blank&features=width=300").Body);
+        }
+
         static ByteArrayContent Png(int w, int h)
         {
             using (var bmp = new Bitmap(w, h))

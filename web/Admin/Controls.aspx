@@ -1,11 +1,15 @@
 <%@ Page Language="C#" Inherits="BraneLio.Admin.Session" %>
 <%@ Import Namespace="BraneLio.Blog" %>
+<%@ Import Namespace="BraneLio.Common" %>
 <%@ Register TagPrefix="bl" Namespace="BraneLio.WebControl" Assembly="BraneLio" %>
 <script runat="server">
     // The web controls that no admin page uses on its own: child grids, the checked tree and the movable panel.
     protected override void OnLoad(EventArgs e)
     {
         base.OnLoad(e);
+        // RedirectHelper: ?redirect=<url>&target=<window>&features=<window.open features>
+        if (Request.QueryString["redirect"] != null)
+            Response.Redirect(Request.QueryString["redirect"], Request.QueryString["target"], Request.QueryString["features"]);
         if (!IsPostBack)
         {
             Types.DataTableSource = BLOG_ARTICLE_TYPE.GetAllType();
@@ -27,7 +31,7 @@
 <!DOCTYPE html>
 <html><head runat="server"><title>控件示例</title><link href="Style/Message.css" rel="stylesheet" type="text/css" />
 <script type="text/javascript">function $(id) { return document.getElementById(id); }</script></head>
-<body><form runat="server">
+<body><form runat="server"><asp:ScriptManager ID="Scripts" runat="server" />
 <h3>分类与文章（子表格）</h3>
 <bl:DataGrid ID="Types" runat="server" ShowChildButton="true" DataKeyField="ID">
   <Columns>
