@@ -22,7 +22,8 @@ namespace BraneLio.Tests
         public void AdminLoginGivesItsMessagesOpensTheFramesetAndLogsOut()
         {
             var c = site.NewClient();
-            Assert.StartsWith("/Admin/Login.aspx?url=", c.Get("/Admin/Setup.aspx").Location);
+            foreach (string page in new[] { "/Admin/Setup.aspx", "/Admin/Logs.aspx", "/Admin/Menu.aspx", "/Admin/Blog/Articles.aspx" })
+                Assert.StartsWith("/Admin/Login.aspx?url=", c.Get(page).Location);
             Assert.Contains("请输入用户名", c.Post("/Admin/Login.aspx", Form("username", "", "password", "x")).Body);
             Assert.Contains("请输入密码", c.Post("/Admin/Login.aspx", Form("username", "admin", "password", "")).Body);
             Assert.Contains("用户名或密码错误", c.Post("/Admin/Login.aspx", Form("username", "admin", "password", "wrong")).Body);
@@ -62,6 +63,12 @@ namespace BraneLio.Tests
             var c = site.Admin();
             Assert.Contains("successmessage", c.Post("/Admin/Setup.aspx", Form("cmd", "basic", "webname", "测试站点", "webdesc", "d", "weburl", "http://127.0.0.1", "webmail", "a@b.c", "webicp", "", "webcounter", "", "copyright", "c")).Body);
             Assert.Contains("测试站点", site.NewClient().Get("/Top.aspx").Body);
+            Assert.Contains("successmessage", c.Post("/Admin/Setup.aspx", Form("cmd", "seo", "seoaddname", " - 附加标题", "seokeywords", "seo1,seo2")).Body);
+            Assert.Contains("home,seo1,seo2", site.NewClient().Get("/Modules/Default.aspx?key=1").Body);
+            c.Post("/Admin/Setup.aspx", Form("cmd", "smtp", "smtp", "smtp.example", "smtpuser", "u", "smtppassword", "p", "smtpemail", "m@example.com", "smtpport", "465", "smtpssl", "1"));
+            Assert.Equal("smtp.example|465|1", site.Sql("select SMTP||'|'||SMTPPORT||'|'||SMTPSSL from BraneLio_Setup"));
+            c.Post("/Admin/Setup.aspx", Form("cmd", "smtpserver", "smtp", "mail.example", "smtpuser", "u2", "smtppassword", "p2"));
+            Assert.Equal("mail.example|u2|465", site.Sql("select SMTP||'|'||SMTPUser||'|'||SMTPPORT from BraneLio_Setup"));
             var open = Form("cmd", "open", "isclose", "1", "whyclose", "维护中", "allowall", "1", "indexpage", "1", "cssurl", "Default", "useurlrewrite", "0", "usetemp", "Default", "cachetime", "0", "cachetype", "1");
             Assert.Contains("successmessage", c.Post("/Admin/Setup.aspx", open).Body);
             var visitor = site.NewClient();
