@@ -4,6 +4,8 @@ using System.IO;
 using System.Net.Http;
 using Xunit;
 
+using static BraneLio.Tests.Forms;
+
 namespace BraneLio.Tests
 {
     /// <summary>Blog administration (JOBS BA1-BA9), through HTTP against the started site.</summary>
@@ -13,12 +15,6 @@ namespace BraneLio.Tests
         readonly Site site;
         public BlogAdminTests(Site site) { this.site = site; }
 
-        static Dictionary<string, string> Form(params string[] pairs)
-        {
-            var d = new Dictionary<string, string>();
-            for (int i = 0; i + 1 < pairs.Length; i += 2) d[pairs[i]] = pairs[i + 1];
-            return d;
-        }
 
         [Fact]
         public void ArticlesAreWrittenWithTagsEditedAndDeleted()
@@ -92,16 +88,6 @@ namespace BraneLio.Tests
             Assert.Equal("", site.Sql("select ID from BLOG_GUEST where ID=" + id));
         }
 
-        static ByteArrayContent Png(int w, int h)
-        {
-            using (var bmp = new Bitmap(w, h))
-            using (var ms = new MemoryStream())
-            {
-                using (var g = Graphics.FromImage(bmp)) g.Clear(Color.SteelBlue);
-                bmp.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
-                return new ByteArrayContent(ms.ToArray());
-            }
-        }
 
         [Fact]
         public void AlbumsTakeUploadedPhotosWithThumbnailsAndADefaultPhoto()

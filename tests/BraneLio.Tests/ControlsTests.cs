@@ -6,6 +6,8 @@ using System.Net.Http;
 using System.Text.RegularExpressions;
 using Xunit;
 
+using static BraneLio.Tests.Forms;
+
 namespace BraneLio.Tests
 {
     /// <summary>The web controls and file handling (JOBS W1-W10) on the pages that use them.</summary>
@@ -15,12 +17,6 @@ namespace BraneLio.Tests
         readonly Site site;
         public ControlsTests(Site site) { this.site = site; }
 
-        static Dictionary<string, string> Form(params string[] pairs)
-        {
-            var d = new Dictionary<string, string>();
-            for (int i = 0; i + 1 < pairs.Length; i += 2) d[pairs[i]] = pairs[i + 1];
-            return d;
-        }
 
         static string Ids(string body)
         {
@@ -39,25 +35,17 @@ namespace BraneLio.Tests
             string sortById = Regex.Match(page, "__doPostBack\\(&#39;([^&]+)&#39;,&#39;&#39;\\)\">ID<").Groups[1].Value;
             var asc = c.PostBack("/Admin/Blog/Comments.aspx", Form("__EVENTTARGET", sortById));
             Assert.Contains("class=\"ASC\"", asc.Body);
-            var desc = c.Send(new HttpRequestMessage(HttpMethod.Post, "/Admin/Blog/Comments.aspx") { Content = new FormUrlEncodedContent(Hidden(asc.Body, "__EVENTTARGET", sortById)) });
+            var desc = c.PostBack("/Admin/Blog/Comments.aspx", asc.Body, Form("__EVENTTARGET", sortById));
             Assert.Contains("class=\"DESC\"", desc.Body);
             string ascIds = Ids(asc.Body), descIds = Ids(desc.Body);
             Assert.NotEqual("", ascIds);
             Assert.NotEqual(ascIds, descIds);
             string pageTwo = Regex.Match(asc.Body, "__doPostBack\\(&#39;([^&]+)&#39;,&#39;&#39;\\)\">2<").Groups[1].Value;
             Assert.NotEqual("", pageTwo);
-            var second = c.Send(new HttpRequestMessage(HttpMethod.Post, "/Admin/Blog/Comments.aspx") { Content = new FormUrlEncodedContent(Hidden(asc.Body, "__EVENTTARGET", pageTwo)) });
+            var second = c.PostBack("/Admin/Blog/Comments.aspx", asc.Body, Form("__EVENTTARGET", pageTwo));
             Assert.Contains("<span>2</span>", second.Body);
         }
 
-        static Dictionary<string, string> Hidden(string page, params string[] extra)
-        {
-            var form = new Dictionary<string, string>();
-            foreach (Match m in Regex.Matches(page, "<input type=\"hidden\" name=\"([^\"]+)\" id=\"[^\"]*\" value=\"([^\"]*)\""))
-                form[m.Groups[1].Value] = System.Net.WebUtility.HtmlDecode(m.Groups[2].Value);
-            for (int i = 0; i + 1 < extra.Length; i += 2) form[extra[i]] = extra[i + 1];
-            return form;
-        }
 
         [Fact]
         public void ChildGridsExpandWithTheTreeImagesAndResourcesAreServed()
@@ -122,16 +110,6 @@ namespace BraneLio.Tests
             Assert.Contains("window.open(\"/Blog.aspx\", \"_blank\", \"width=300\");", c.Get("/Admin/Controls.aspx?redirect=/Blog.aspx&target=_blank&features=width=300").Body);
         }
 
-        static ByteArrayContent Png(int w, int h)
-        {
-            using (var bmp = new Bitmap(w, h))
-            using (var ms = new MemoryStream())
-            {
-                using (var g = Graphics.FromImage(bmp)) g.Clear(Color.Olive);
-                bmp.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
-                return new ByteArrayContent(ms.ToArray());
-            }
-        }
 
         void Upload(Client c, string code, string mode, params string[] names)
         {

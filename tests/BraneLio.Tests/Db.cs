@@ -10,7 +10,8 @@ namespace BraneLio.Tests
 
         public static string Fresh()
         {
-            string file = Path.Combine(Path.GetTempPath(), "branelio-test-" + Guid.NewGuid().ToString("N") + ".db");
+            string file = Path.Combine(Path.GetTempPath(), "branelio-test.db");
+            File.Delete(file);
             Assert("1", SQLiteHelper.CreatDataFile(file));
             new SQLiteHelper(file).ExecuteNonQuery(File.ReadAllText(Path.Combine(Root, "web/App_Data/schema.sql")));
             SqlControl.ConnectionString = file;

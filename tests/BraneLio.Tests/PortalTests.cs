@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using System.Net;
 using Xunit;
 
+using static BraneLio.Tests.Forms;
+
 namespace BraneLio.Tests
 {
     /// <summary>The portal (JOBS P1-P11), through HTTP against the started site.</summary>
@@ -11,12 +13,6 @@ namespace BraneLio.Tests
         readonly Site site;
         public PortalTests(Site site) { this.site = site; }
 
-        static Dictionary<string, string> Form(params string[] pairs)
-        {
-            var d = new Dictionary<string, string>();
-            for (int i = 0; i + 1 < pairs.Length; i += 2) d[pairs[i]] = pairs[i + 1];
-            return d;
-        }
 
         Dictionary<string, string> Open(string allowAll, string urlRewrite)
         {

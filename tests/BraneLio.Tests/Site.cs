@@ -18,6 +18,7 @@ namespace BraneLio.Tests
     {
         public static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../.."));
         public readonly string WebDir;
+        readonly string dir;
         public readonly int Port;
         public readonly string ShutdownLog;
         public readonly string FeedDir;
@@ -30,7 +31,7 @@ namespace BraneLio.Tests
             listener.Start();
             Port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
-            string dir = Path.Combine(Path.GetTempPath(), "branelio-site-" + Port);
+            dir = Path.Combine(Path.GetTempPath(), "branelio-site-" + Port);
             if (Directory.Exists(dir)) Directory.Delete(dir, true);
             WebDir = Path.Combine(dir, "web");
             Directory.CreateDirectory(dir);
@@ -101,6 +102,30 @@ namespace BraneLio.Tests
             Run("kill", "-TERM " + process.Id);
             process.WaitForExit(10000);
             feed.Kill();
+            Directory.Delete(dir, true);
+        }
+    }
+
+    /// <summary>Helpers the HTTP tests share.</summary>
+    public static class Forms
+    {
+        public static Dictionary<string, string> Form(params string[] pairs)
+        {
+            var d = new Dictionary<string, string>();
+            for (int i = 0; i + 1 < pairs.Length; i += 2) d[pairs[i]] = pairs[i + 1];
+            return d;
+        }
+
+        /// <summary>A PNG picture of the given size, as upload content.</summary>
+        public static ByteArrayContent Png(int w, int h)
+        {
+            using (var bmp = new System.Drawing.Bitmap(w, h))
+            using (var ms = new MemoryStream())
+            {
+                using (var g = System.Drawing.Graphics.FromImage(bmp)) g.Clear(System.Drawing.Color.SteelBlue);
+                bmp.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+                return new ByteArrayContent(ms.ToArray());
+            }
         }
     }
 
@@ -145,7 +170,12 @@ namespace BraneLio.Tests
         /// </summary>
         public Response PostBack(string path, Dictionary<string, string> fields, params string[] rowTexts)
         {
-            string page = Get(path).Body;
+            return PostBack(path, Get(path).Body, fields, rowTexts);
+        }
+
+        /// <summary>The same postback from a page already loaded.</summary>
+        public Response PostBack(string path, string page, Dictionary<string, string> fields, params string[] rowTexts)
+        {
             var form = new Dictionary<string, string>();
             foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(page, "<input type=\"hidden\" name=\"([^\"]+)\" id=\"[^\"]*\" value=\"([^\"]*)\""))
                 form[m.Groups[1].Value] = WebUtility.HtmlDecode(m.Groups[2].Value);
