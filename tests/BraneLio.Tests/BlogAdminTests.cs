@@ -35,7 +35,6 @@ namespace BraneLio.Tests
             c.PostBack("/Admin/Blog/Articles.aspx?id=" + id, Form("title", "改过的文章", "typeid", "1", "tags", "alpha", "content", "<p>新正文</p>", "save", "保存"));
             Assert.Equal("改过的文章", site.Sql("select ARTICLETITLE from BLOG_ARTICLE where ID=" + id));
             string list = c.Get("/Admin/Blog/Articles.aspx").Body;
-            var button = System.Text.RegularExpressions.Regex.Match(list, "<a id=\"[^\"]*\" href=\"javascript:__doPostBack\\(&#39;([^&]+)&#39;,&#39;&#39;\\)\"[^>]*>删除</a>[^<]*</td></tr>\\s*$", System.Text.RegularExpressions.RegexOptions.Multiline);
             var rows = System.Text.RegularExpressions.Regex.Matches(list, "<td>" + id + "</td>.*?__doPostBack\\(&#39;([^&]+)&#39;", System.Text.RegularExpressions.RegexOptions.Singleline);
             Assert.Equal(1, rows.Count);
             c.PostBack("/Admin/Blog/Articles.aspx", Form("__EVENTTARGET", rows[0].Groups[1].Value));

@@ -46,7 +46,6 @@ namespace BraneLio.Tests
             Assert.Contains("<span>2</span>", second.Body);
         }
 
-
         [Fact]
         public void ChildGridsExpandWithTheTreeImagesAndResourcesAreServed()
         {
