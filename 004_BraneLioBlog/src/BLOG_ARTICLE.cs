@@ -337,11 +337,11 @@ namespace BraneLio.Blog
                         break;
                     //月
                     case 6:
-                        where = "articletime like '" + date.Substring(0, 4).Replace("'", "''") + "-" + Convert.ToInt32(date.Substring(4, 2)) + "%' or articletime like '" + Convert.ToInt32(date.Substring(0, 4)) + "/" + Convert.ToInt32(date.Substring(4, 2)) + "%'";
+                        where = "articletime like '" + date.Substring(0, 4).Replace("'", "''") + "-" + Convert.ToInt32(date.Substring(4, 2)) + "-%' or articletime like '" + Convert.ToInt32(date.Substring(0, 4)) + "/" + Convert.ToInt32(date.Substring(4, 2)) + "/%'";
                         break;
                     //日  
                     case 8:
-                        where = "articletime like '" + date.Substring(0, 4).Replace("'", "''") + "-" + Convert.ToInt32(date.Substring(4, 2)) + "-" + Convert.ToInt32(date.Substring(6, 2)) + "%' or articletime like '" + Convert.ToInt32(date.Substring(0, 4)) + "/" + Convert.ToInt32(date.Substring(4, 2)) + "/" + Convert.ToInt32(date.Substring(6, 2)) + "%'";
+                        where = "articletime like '" + date.Substring(0, 4).Replace("'", "''") + "-" + Convert.ToInt32(date.Substring(4, 2)) + "-" + Convert.ToInt32(date.Substring(6, 2)) + " %' or articletime like '" + Convert.ToInt32(date.Substring(0, 4)) + "/" + Convert.ToInt32(date.Substring(4, 2)) + "/" + Convert.ToInt32(date.Substring(6, 2)) + " %'";
                         break;
                 }
             }

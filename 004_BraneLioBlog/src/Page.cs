@@ -37,16 +37,16 @@ namespace BraneLio.Blog
                         CacheItemName = "Post" + Request.QueryString["id"];
                         break;
                     case "Tag":
-                        TempFileUrl = "Tag.aspx?tag=" + HttpUtility.UrlEncode(Request.QueryString["tag"]);
-                        CacheItemName = "Tag" + Request.QueryString["tag"];
+                        TempFileUrl = "Tag.aspx?tag=" + HttpUtility.UrlEncode(Request.QueryString["tag"]) + "&page=" + HttpUtility.UrlEncode(Request.QueryString["page"]);
+                        CacheItemName = "Tag" + Request.QueryString["tag"] + Request.QueryString["page"];
                         break;
                     case "Archive":
-                        TempFileUrl = "Archive.aspx?date=" + HttpUtility.UrlEncode(Request.QueryString["date"]);
-                        CacheItemName = "Archive" + Request.QueryString["date"];
+                        TempFileUrl = "Archive.aspx?date=" + HttpUtility.UrlEncode(Request.QueryString["date"]) + "&page=" + HttpUtility.UrlEncode(Request.QueryString["page"]);
+                        CacheItemName = "Archive" + Request.QueryString["date"] + Request.QueryString["page"];
                         break;
                     case "Search":
-                        TempFileUrl = "Search.aspx?key=" + HttpUtility.UrlEncode(Request.QueryString["key"]);
-                        CacheItemName = "Search" + Request.QueryString["key"];
+                        TempFileUrl = "Search.aspx?key=" + HttpUtility.UrlEncode(Request.QueryString["key"]) + "&page=" + HttpUtility.UrlEncode(Request.QueryString["page"]);
+                        CacheItemName = "Search" + Request.QueryString["key"] + Request.QueryString["page"];
                         break;
                     case "File":
                         TempFileUrl = "File.aspx?code=" + HttpUtility.UrlEncode(Request.QueryString["code"]);

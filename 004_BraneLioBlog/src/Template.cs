@@ -111,12 +111,12 @@ namespace BraneLio.Blog
                 {
                     case 4: sql = "articletime like '" + date.Replace("'", "''") + "%'"; break;
                     case 6:
-                        sql = "articletime like '" + date.Substring(0, 4).Replace("'", "''") + "-" + Convert.ToInt32(date.Substring(4, 2)) + "%' " +
-                              "or articletime like '" + date.Substring(0, 4).Replace("'", "''") + "/" + Convert.ToInt32(date.Substring(4, 2)) + "%'";
+                        sql = "articletime like '" + date.Substring(0, 4).Replace("'", "''") + "-" + Convert.ToInt32(date.Substring(4, 2)) + "-%' " +
+                              "or articletime like '" + date.Substring(0, 4).Replace("'", "''") + "/" + Convert.ToInt32(date.Substring(4, 2)) + "/%'";
                         break;
                     case 8:
-                        sql = "articletime like '" + date.Substring(0, 4).Replace("'", "''") + "-" + Convert.ToInt32(date.Substring(4, 2)) + "-" + Convert.ToInt32(date.Substring(6, 2)) + "%' " +
-                              "or articletime like '" + date.Substring(0, 4).Replace("'", "''") + "/" + Convert.ToInt32(date.Substring(4, 2)) + "/" + Convert.ToInt32(date.Substring(6, 2)) + "%'";
+                        sql = "articletime like '" + date.Substring(0, 4).Replace("'", "''") + "-" + Convert.ToInt32(date.Substring(4, 2)) + "-" + Convert.ToInt32(date.Substring(6, 2)) + " %' " +
+                              "or articletime like '" + date.Substring(0, 4).Replace("'", "''") + "/" + Convert.ToInt32(date.Substring(4, 2)) + "/" + Convert.ToInt32(date.Substring(6, 2)) + " %'";
                         break;
                 }
             }

@@ -74,7 +74,12 @@ namespace BraneLio.HttpModules
             {
                 string type = char.ToUpperInvariant(m.Groups[1].Value[0]) + m.Groups[1].Value.Substring(1).ToLowerInvariant();
                 string name = type == "Post" ? "id" : type == "Tag" ? "tag" : type == "File" ? "code" : type == "Archive" ? "date" : "key";
-                context.RewritePath(Utils.RelativeWebRoot + "/Blog.aspx", null, "type=" + type + "&" + name + "=" + HttpUtility.UrlEncode(m.Groups[2].Value), false);
+                // The value is read from the raw URL and decoded as Blog.Utils.GetUrl encoded it
+                // ("+" is a space, "%2b" a plus); the decoded path keeps "+" as it is.
+                string rawPath = context.Request.RawUrl.Split('?')[0];
+                string segment = rawPath.Substring(rawPath.LastIndexOf('/') + 1);
+                string value = HttpUtility.UrlDecode(segment.Substring(0, segment.Length - ".aspx".Length));
+                context.RewritePath(Utils.RelativeWebRoot + "/Blog.aspx", null, "type=" + type + "&" + name + "=" + HttpUtility.UrlEncode(value), false);
                 return;
             }
             m = CategoryUrl.Match(path);

@@ -92,7 +92,7 @@ namespace BraneLio.Tests
         public void AlbumsTakeUploadedPhotosWithThumbnailsAndADefaultPhoto()
         {
             var c = site.Admin();
-            c.Post("/Admin/Blog/Albums.aspx", Form("cmd", "save", "name", "上传相册", "desc", "d", "orderid", "9"));
+            c.Post("/Admin/Blog/Albums.aspx", Form("cmd", "save", "name", "上传相册", "desc", "d", "orderid", "9", "tags", "海边,山"));
             string aid = site.Sql("select ID from BLOG_Album where NAME='上传相册'");
             var upload = new MultipartFormDataContent();
             upload.Add(Png(200, 150), "photo1", "one.png");
@@ -115,6 +115,10 @@ namespace BraneLio.Tests
             Assert.Contains("/Files/Album/", blog);
             c.Post("/Admin/Blog/Albums.aspx", Form("cmd", "open", "aid", aid));
             Assert.Equal("0", site.Sql("select ISOPEN from BLOG_Album where ID=" + aid));
+            // An edit that changes only the name sends the tags field as the edit form shows it.
+            string tags = System.Net.WebUtility.HtmlDecode(System.Text.RegularExpressions.Regex.Match(c.Get(page).Body, "<input name=\"tags\" value=\"([^\"]*)\"").Groups[1].Value);
+            c.Post(page, Form("cmd", "save", "name", "改名相册", "desc", "d", "orderid", "9", "tags", tags));
+            Assert.Equal("2", site.Sql("select count(*) from TAG_RELATION where REF_TABLE='BLOG_ALBUM' and REF_ID=" + aid));
         }
 
         [Fact]

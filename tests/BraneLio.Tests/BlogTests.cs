@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Text.RegularExpressions;
 using System.Xml;
@@ -21,13 +23,16 @@ namespace BraneLio.Tests
             {
                 if (seeded) return;
                 seeded = true;
-                // Category 1 comes with the schema; category 2 and twelve articles, tags, comments, an album and Laodao posts.
+                // Category 1 comes with the schema; category 2 and twelve articles (even ones of 2025/1, odd ones of
+                // 2025/11; every third on day 1, the rest on day 15), tags, comments, an album and Laodao posts.
                 site.Sql("insert into BLOG_ARTICLE_TYPE(TYPECODE,TYPENAME,PREID) values('B','分类乙',0)");
                 string typeB = site.Sql("select ID from BLOG_ARTICLE_TYPE where TYPECODE='B'");
                 var sql = "";
                 for (int i = 1; i <= 12; i++)
-                    sql += "insert into BLOG_ARTICLE(TYPEID,CODE,ARTICLETITLE,ARTICLECONTENT,ARTICLETIME,UPTIME) values(" + (i % 2 == 0 ? "1" : typeB) + ",'c" + i + "','文章" + i.ToString("00") + "','<p>正文" + i + "</p>','2025/" + (i % 3 + 10) + "/5 10:00:00','2025/1/1 0:00:00');";
-                sql += "insert into TAG(TAG_NAME,TAG_COUNT) values('mono',2);";
+                    sql += "insert into BLOG_ARTICLE(TYPEID,CODE,ARTICLETITLE,ARTICLECONTENT,ARTICLETIME,UPTIME) values(" + (i % 2 == 0 ? "1" : typeB) + ",'c" + i + "','文章" + i.ToString("00") + "','<p>正文" + i + "</p>','2025/" + (i % 2 == 0 ? 1 : 11) + "/" + (i % 3 == 0 ? 1 : 15) + " 10:00:00','2025/1/1 0:00:00');";
+                sql += "insert into TAG(TAG_NAME,TAG_COUNT) values('mono',2),('misc',12),('river trip',1),('c++',1);";
+                sql += "insert into TAG_RELATION(REF_TABLE,REF_ID,TAG_ID) select 'BLOG_ARTICLE',ID,(select ID from TAG where TAG_NAME='misc') from BLOG_ARTICLE;";
+                sql += "insert into TAG_RELATION(REF_TABLE,REF_ID,TAG_ID) select 'BLOG_ARTICLE',(select ID from BLOG_ARTICLE where ARTICLETITLE='文章05'),ID from TAG where TAG_NAME in ('river trip','c++');";
                 sql += "insert into TAG_RELATION(REF_TABLE,REF_ID,TAG_ID) select 'BLOG_ARTICLE',ID,(select ID from TAG where TAG_NAME='mono') from BLOG_ARTICLE where ARTICLETITLE in ('文章03','文章04');";
                 sql += "insert into Files(FILECODE,FILENAME,OLDNAME,FILETYPE,SAVEPATH,FILESIZE,UPTIME,LASTUPDATE,UPUID,REFID,EXTENSION) values('blogfile','f.txt','hello.txt','text/plain','/Files',16,'2025/1/1 0:00:00','2025/1/1 0:00:00',1,-1,'txt');";
                 sql += "insert into BLOG_Album(NAME,\"DESC\",ORDERID,ADDTIME,ISOPEN) values('旅行','desc',1,'2025/1/1 0:00:00',1);";
@@ -49,6 +54,14 @@ namespace BraneLio.Tests
             Assert.Equal(HttpStatusCode.OK, r.Status);
             return r.Body;
         }
+
+        static string[] Titles(string list)
+        {
+            return Regex.Matches(list, "<div class=\"post\"><h2><a href=\"[^\"]*\">([^<]*)</a>").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
+        }
+
+        /// <summary>A value as the blog's comment and guestbook scripts send it (enc: encoded twice).</summary>
+        static string Enc(string value) { return Uri.EscapeDataString(Uri.EscapeDataString(value)); }
 
         [Fact]
         public void HomeShowsTenArticlesAPageWithPageLinks()
@@ -114,22 +127,33 @@ namespace BraneLio.Tests
         }
 
         [Fact]
-        public void TagListShowsTheTaggedArticles()
+        public void TagListShowsTheTaggedArticlesAlsoForTagsWithASpaceOrAPlus()
         {
-            string body = Get("/Tag/mono.aspx");
-            Assert.Contains("文章03", body);
-            Assert.Contains("文章04", body);
-            Assert.DoesNotContain("文章05", body);
+            Assert.Equal(new[] { "文章04", "文章03" }, Titles(Get("/Tag/mono.aspx")));
+            string post = Get("/Post/" + Article("文章05") + ".aspx");
+            foreach (string tag in new[] { "river trip", "c++" })
+            {
+                string link = Regex.Match(post, "href=\"([^\"]+)\"[^>]*>" + Regex.Escape(tag) + "</a>").Groups[1].Value;
+                Assert.Equal(new[] { "文章05" }, Titles(Get(link)));
+            }
         }
 
         [Fact]
-        public void ArchiveFindsArticlesByYearAndByMonth()
+        public void TagArchiveAndSearchListsPageThroughAllTheirArticles()
         {
-            Assert.Equal(10, Regex.Matches(Get("/Blog.aspx?type=Archive&date=2025"), "class=\"post\"").Count);
-            string october = Get("/Blog.aspx?type=Archive&date=202510");
-            Assert.Contains("文章03", october);
-            Assert.DoesNotContain("文章04", october);
-            Assert.Contains("文章03", Get("/Blog.aspx?type=Archive&date=20251005"));
+            foreach (string list in new[] { "/Tag/misc.aspx", "/Archive/2025.aspx", "/Blog.aspx?type=Search&key=" + WebUtility.UrlEncode("文章") })
+            {
+                string page1 = Get(list);
+                string page2 = Get(WebUtility.HtmlDecode(Regex.Match(page1, "<div class=\"page\">.*?href=\"([^\"]+)\"[^>]*>2</a>").Groups[1].Value));
+                Assert.Equal(12, Titles(page1).Concat(Titles(page2)).Where(t => Regex.IsMatch(t, "^文章[0-9]{2}$")).Distinct().Count());
+            }
+        }
+
+        [Fact]
+        public void ArchiveByMonthAndByDayListsOnlyThatMonthOrDay()
+        {
+            Assert.Equal(new[] { "文章12", "文章10", "文章08", "文章06", "文章04", "文章02" }, Titles(Get("/Archive/202501.aspx")));
+            Assert.Equal(new[] { "文章12", "文章06" }, Titles(Get("/Blog.aspx?type=Archive&date=20250101")));
         }
 
         [Fact]
@@ -191,13 +215,14 @@ namespace BraneLio.Tests
             var c = site.NewClient();
             string aid = Article("文章02");
             Assert.Equal("邮件格式不正确", c.Get("/Script/Comment.aspx?id=" + aid + "&nick=tester&email=bad&content=hello").Body);
-            Assert.Equal("1", c.Get("/Script/Comment.aspx?id=" + aid + "&nick=tester&email=t@example.com&content=" + WebUtility.UrlEncode("很好的文章")).Body);
+            Assert.Contains("function enc(v) { return encodeURIComponent(encodeURIComponent(v)); }", Get("/Post/" + aid + ".aspx"));
+            Assert.Equal("1", c.Get("/Script/Comment.aspx?id=" + aid + "&nick=tester&email=" + Enc("a+b@example.org") + "&content=" + Enc("很好的文章 1+1=2")).Body);
             string id = site.Sql("select max(ID) from BLOG_ARTICLE_COMMENT where COMMENTAID=" + aid);
             c.Get("/Script/CommentDiscus.aspx?cmd=support&id=" + id);
             c.Get("/Script/CommentDiscus.aspx?cmd=disagree&id=" + id);
             Assert.Equal("1|1", site.Sql("select SUPPORTNUM||'|'||DISNUM from BLOG_ARTICLE_COMMENT where ID=" + id));
             string list = c.Get("/Script/CommentList.aspx?id=" + aid).Body;
-            Assert.Contains("很好的文章", list);
+            Assert.Contains("很好的文章 1+1=2", list);
             Assert.Contains("id=\"comments" + id + "\">1<", list);
         }
 
@@ -208,8 +233,11 @@ namespace BraneLio.Tests
             for (int i = 1; i <= 11; i++)
                 Assert.Equal("1", c.Get("/Script/Guest.aspx?nick=guest" + i + "&email=g@example.com&content=entry" + i).Body);
             Assert.Equal("邮件格式不正确", c.Get("/Script/Guest.aspx?nick=guest&email=nomail&content=entry").Body);
+            Assert.Contains("function enc(v) { return encodeURIComponent(encodeURIComponent(v)); }", Get("/Blog.aspx?type=Guest"));
+            Assert.Equal("1", c.Get("/Script/Guest.aspx?nick=guest&email=" + Enc("a+b@example.org") + "&content=" + Enc("2+2=4")).Body);
             string page1 = c.Get("/Script/GuestList.aspx?page=1").Body;
             Assert.Contains("entry11", page1);
+            Assert.Contains("2+2=4", page1);
             Assert.Contains("getComments('2')", page1);
             Assert.Contains("entry1<", c.Get("/Script/GuestList.aspx?page=2").Body);
         }

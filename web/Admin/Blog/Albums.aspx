@@ -66,7 +66,7 @@
 <form method="post"><fieldset><legend><%= id > 0 ? "编辑相册 " + Server.HtmlEncode(edit.Name ?? "") : "新建相册" %> · <a href="Albums.aspx">新相册</a></legend><input type="hidden" name="cmd" value="save" />
 <label>名称</label><input name="name" value="<%= Server.HtmlEncode(edit.Name ?? "") %>" /><br />
 <label>说明</label><input name="desc" value="<%= Server.HtmlEncode(edit.Desc ?? "") %>" /><br />
-<label>标签</label><input name="tags" /><br />
+<label>标签</label><input name="tags" value="<%= Server.HtmlEncode(string.Join(",", BraneLio.TagHelper.getTags("BLOG_ALBUM", id))) %>" /><br />
 <label>排序</label><input name="orderid" value="<%= edit.OrderID %>" /><br />
 <input type="submit" value="保存" /></fieldset></form>
 <% if (id > 0) { %>

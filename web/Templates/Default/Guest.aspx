@@ -13,8 +13,10 @@
 var root = '<%= Template.RelativeFolder %>';
 function get(url, done) { var x = new XMLHttpRequest(); x.onreadystatechange = function () { if (x.readyState == 4) done(x.responseText); }; x.open('GET', url + '&t=' + new Date().getTime(), true); x.send(); }
 function getComments(page) { get(root + '/Script/GuestList.aspx?page=' + (page || 1), function (t) { document.getElementById('guestlist').innerHTML = t; }); }
+// The endpoint URL-decodes each value once more after the query string is read.
+function enc(v) { return encodeURIComponent(encodeURIComponent(v)); }
 function postGuest(f) {
-  get(root + '/Script/Guest.aspx?nick=' + encodeURIComponent(f.nick.value) + '&email=' + encodeURIComponent(f.email.value) + '&content=' + encodeURIComponent(f.content.value),
+  get(root + '/Script/Guest.aspx?nick=' + enc(f.nick.value) + '&email=' + enc(f.email.value) + '&content=' + enc(f.content.value),
     function (t) { if (t == '1') { f.content.value = ''; document.getElementById('guestresult').innerHTML = '留言成功'; getComments(1); } else document.getElementById('guestresult').innerHTML = t; });
   return false;
 }

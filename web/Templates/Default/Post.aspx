@@ -27,8 +27,10 @@ function get(url, done) { var x = new XMLHttpRequest(); x.onreadystatechange = f
 function getComments() { get(root + '/Script/CommentList.aspx?id=' + aid, function (t) { document.getElementById('comments').innerHTML = t; }); }
 function setSupport(link, span, id) { get(root + '/Script/CommentDiscus.aspx?cmd=support&id=' + id, getComments); }
 function setDisable(link, span, id) { get(root + '/Script/CommentDiscus.aspx?cmd=disagree&id=' + id, getComments); }
+// The endpoint URL-decodes each value once more after the query string is read.
+function enc(v) { return encodeURIComponent(encodeURIComponent(v)); }
 function postComment(f) {
-  get(root + '/Script/Comment.aspx?id=' + aid + '&nick=' + encodeURIComponent(f.nick.value) + '&email=' + encodeURIComponent(f.email.value) + '&content=' + encodeURIComponent(f.content.value),
+  get(root + '/Script/Comment.aspx?id=' + aid + '&nick=' + enc(f.nick.value) + '&email=' + enc(f.email.value) + '&content=' + enc(f.content.value),
     function (t) { if (t == '1') { f.content.value = ''; document.getElementById('commentresult').innerHTML = '发表成功'; getComments(); } else document.getElementById('commentresult').innerHTML = t; });
   return false;
 }
