@@ -4,7 +4,7 @@
 set -e
 cd "$(dirname "$0")"
 need=""
-for p in mono-complete mono-fastcgi-server4 nginx-light sqlite3 libgdiplus unzip; do
+for p in mono-complete mono-fastcgi-server4 nginx-light sqlite3 libgdiplus unzip gcc; do
     dpkg -s "$p" > /dev/null 2>&1 || need="$need $p"
 done
 if [ -n "$need" ]; then

@@ -206,7 +206,6 @@ namespace BraneLio
             }
             else
             {
-                Security.AddWebLog(Request.UserHostAddress, Request.Url.AbsoluteUri, Request.UserAgent, "没有访问权限", "没有访问该模块的权限", UserID, 1);
                 Server.Transfer("~/Error.aspx?url=" + Server.UrlEncode(Request.Url.AbsoluteUri) + "&message=" + Server.UrlEncode("您暂时没有访问该模块的权限"));
             }
 

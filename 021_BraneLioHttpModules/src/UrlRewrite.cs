@@ -63,7 +63,7 @@ namespace BraneLio.HttpModules
         /// <summary>
         /// Maps the friendly URLs the code builds: the blog's /Post/&lt;id&gt;.aspx, /Tag/, /File/,
         /// /Archive/, /Search/ and /Category/&lt;id&gt;/&lt;page&gt;.aspx onto the blog front controller,
-        /// /Tabs/&lt;id&gt;.aspx onto the tab's module page, and ControlBase.LinkUrl's
+        /// /Tabs/&lt;id&gt;.aspx onto the tab's module page (a link tab to its link), and ControlBase.LinkUrl's
         /// /Tab/&lt;tabID&gt;/TabControl/&lt;key&gt;/Params/&lt;k&gt;/&lt;v&gt;/Default.aspx onto the tab's module page
         /// with tabID, TabControl and Paras.
         /// </summary>
@@ -91,6 +91,13 @@ namespace BraneLio.HttpModules
             m = TabsUrl.Match(path);
             if (m.Success)
             {
+                // A link tab (the blog, say) has no module: it goes to its own link.
+                object link = SqlControl.GetScalar("select LinkUrl from BraneLio_Tab where ID=@id", new DBParameter(System.Data.DbType.String, "id", m.Groups[1].Value));
+                if (link != null && link.ToString() != "")
+                {
+                    context.Response.Redirect(link.ToString(), true);
+                    return;
+                }
                 context.RewritePath(Utils.RelativeWebRoot + Tab.GetTabModuleURL(m.Groups[1].Value) + "?key=" + m.Groups[1].Value, false);
                 return;
             }

@@ -20,6 +20,11 @@ namespace BraneLio.Tests
             var c = site.NewClient();
             foreach (string page in new[] { "/Admin/Setup.aspx", "/Admin/Logs.aspx", "/Admin/Menu.aspx", "/Admin/Blog/Articles.aspx" })
                 Assert.StartsWith("/Admin/Login.aspx?url=", c.Get(page).Location);
+            // Anonymous posts to the pages under the master page's guard change nothing.
+            site.Sql("insert into BraneLio_Log(LogType,MessageTitle) values(1,'留着')");
+            Assert.StartsWith("/Admin/Login.aspx?url=", c.Post("/Admin/Modules.aspx", Form("cmd", "save", "modulename", "匿名模块", "state", "1")).Location);
+            c.Post("/Admin/Logs.aspx", Form("id", site.Sql("select ID from BraneLio_Log where MessageTitle='留着'")));
+            Assert.Equal("0|1", site.Sql("select (select count(*) from BraneLio_Module where ModuleName='匿名模块')||'|'||count(*) from BraneLio_Log where MessageTitle='留着'"));
             Assert.Contains("请输入用户名", c.Post("/Admin/Login.aspx", Form("username", "", "password", "x")).Body);
             Assert.Contains("请输入密码", c.Post("/Admin/Login.aspx", Form("username", "admin", "password", "")).Body);
             Assert.Contains("用户名或密码错误", c.Post("/Admin/Login.aspx", Form("username", "admin", "password", "wrong")).Body);
@@ -28,8 +33,19 @@ namespace BraneLio.Tests
             Assert.Contains("<frame src=\"Menu.aspx\"", frames);
             Assert.Contains("<frame src=\"Main.aspx\"", frames);
             Assert.Equal(HttpStatusCode.OK, c.Get("/Admin/Setup.aspx").Status);
-            c.Get("/Admin/Logout.aspx");
+            Assert.Contains("<title>管理员登录", c.Open("/Admin/Logout.aspx").Body);
             Assert.StartsWith("/Admin/Login.aspx", c.Get("/Admin/Index.aspx").Location);
+        }
+
+        [Fact]
+        public void AnAdminSignedInAgainElsewhereIsSentToTheLoginAndCanSignInAgain()
+        {
+            var first = site.Admin();
+            site.Admin();
+            Assert.StartsWith("/Admin/Login.aspx", first.Get("/Admin/Index.aspx").Location);
+            Assert.Contains("<title>管理员登录", first.Get("/Admin/Login.aspx").Body);
+            first.Post("/Admin/Login.aspx", Form("username", "admin", "password", "admin"));
+            Assert.Contains("<frame src=\"Menu.aspx\"", first.Get("/Admin/Index.aspx").Body);
         }
 
         [Fact]
@@ -65,7 +81,10 @@ namespace BraneLio.Tests
             Assert.Equal("smtp.example|465|1", site.Sql("select SMTP||'|'||SMTPPORT||'|'||SMTPSSL from BraneLio_Setup"));
             c.Post("/Admin/Setup.aspx", Form("cmd", "smtpserver", "smtp", "mail.example", "smtpuser", "u2", "smtppassword", "p2"));
             Assert.Equal("mail.example|u2|465", site.Sql("select SMTP||'|'||SMTPUser||'|'||SMTPPORT from BraneLio_Setup"));
-            var open = Form("cmd", "open", "isclose", "1", "whyclose", "维护中", "allowall", "1", "indexpage", "1", "cssurl", "Default", "useurlrewrite", "0", "usetemp", "Default", "cachetime", "0", "cachetype", "1");
+            var open = Form("cmd", "open", "isclose", "1", "whyclose", "维护中", "allowall", "1", "indexpage", "1", "cssurl", "Default", "useurlrewrite", "0", "usetemp", "Default", "cachetime", "x", "cachetype", "1");
+            Assert.Contains("缓存时间格式不正确", c.Post("/Admin/Setup.aspx", open).Body);
+            Assert.Equal("0", site.Sql("select IsClose from BraneLio_Setup"));
+            open["cachetime"] = "0";
             Assert.Contains("successmessage", c.Post("/Admin/Setup.aspx", open).Body);
             var visitor = site.NewClient();
             string location = visitor.Get("/Modules/Default.aspx?key=1").Location;
@@ -125,16 +144,16 @@ namespace BraneLio.Tests
         }
 
         [Fact]
-        public void WebAdminChangesTheAdminPasswordAndStoresTheAdminRow()
+        public void WebAdminChangesTheSignedInAdminsPassword()
         {
             site.Sql("insert into BraneLio_User(UserName,PassWord,State,SuperAdmin,Email) values('boss','" + Security.MD5("old") + "',1,1,'boss@example.com')");
             var c = site.NewClient();
             c.Post("/Admin/Login.aspx", Form("username", "boss", "password", "old"));
-            Assert.Contains(">boss<", c.Get("/Admin/WebAdmin.aspx").Body);
+            string page = c.Get("/Admin/WebAdmin.aspx").Body;
+            Assert.Contains(">boss<", page);
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(page, "<form "));
             Assert.Contains("两次密码输入不一致", c.Post("/Admin/WebAdmin.aspx", Form("cmd", "password", "pwd1", "a", "pwd2", "b")).Body);
             Assert.Contains("successmessage", c.Post("/Admin/WebAdmin.aspx", Form("cmd", "password", "pwd1", "new", "pwd2", "new")).Body);
-            Assert.Contains("successmessage", c.Post("/Admin/WebAdmin.aspx", Form("cmd", "admin", "username", "root", "pwd1", "p", "pwd2", "p")).Body);
-            Assert.Equal(Security.MD5("root"), site.Sql("select UserName from BraneLio_Admin"));
             Assert.Equal(HttpStatusCode.Found, site.NewClient().Post("/Admin/Login.aspx", Form("username", "boss", "password", "new")).Status);
         }
 

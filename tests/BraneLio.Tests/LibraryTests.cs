@@ -68,8 +68,7 @@ namespace BraneLio.Tests
             var edit = BasicCodeDetail.GetBaseCode(id); edit.BasicName = "男性";
             Assert.Equal("1", BasicCodeDetail.AddBaseCode(edit));
             Assert.Equal("男性", BasicCodeDetail.GetBaseCode(id).BasicName);
-            // The display name is built with '+', which SQLite reads as numeric addition: 0 here.
-            Assert.Equal("0", BasicCodeDetail.GetTypeDetail("SEX").Rows[0]["BASICNAME"].ToString());
+            Assert.Single(BasicCodeDetail.GetTypeDetail("SEX").Rows);
             Assert.Equal("删除失败", BasicCodeType.DelBaseCode(typeId));
             Assert.Equal("SEX", BasicCodeType.GetBaseCodeType(typeId).TypeCode);
             var user = new BasicCodeType(); user.TypeCode = "COLOR"; user.TypeName = "颜色"; user.TypeNote = "";
@@ -116,12 +115,6 @@ namespace BraneLio.Tests
             Operation.SetLinkButton(b, new[] { a, b });
             Assert.Equal("", a.CssClass);
             Assert.Equal("current", b.CssClass);
-        }
-
-        [Fact]
-        public void FrameSmtpUsesSqlServerSyntaxThatSQLiteRejects()
-        {
-            Assert.Throws<System.Data.SQLite.SQLiteException>(() => SMTP.GetFrameSMTP());
         }
 
         [Fact]

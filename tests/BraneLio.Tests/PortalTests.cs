@@ -46,6 +46,21 @@ namespace BraneLio.Tests
         }
 
         [Fact]
+        public void TopMenuAndTabTreeLinksOpenTheirPages()
+        {
+            site.Sql("insert into BraneLio_Tab(TabCode,TabName,OrderID,PreID,State,ShowInMenu,AddTime) values('CHILD','子页面',1,1,1,1,'2026/1/1 0:00:00');" +
+                "insert into BraneLio_Tab_Module(TabID,ModuleID,State,AddTime) select ID,1,1,'2026/1/1 0:00:00' from BraneLio_Tab where TabCode='CHILD'");
+            var c = site.NewClient();
+            string menu = c.Get("/Modules/Default.aspx?key=1").Body, tree = c.Get("/Menu.aspx").Body;
+            foreach (string page in new[] { menu, tree })
+            {
+                foreach (string tab in new[] { "首页", "子页面" })
+                    Assert.Contains("id=\"module\">首页<", c.Open(WebUtility.HtmlDecode(System.Text.RegularExpressions.Regex.Match(page, "href=\"([^\"]+)\"[^>]*>" + tab + "</a>").Groups[1].Value)).Body);
+                Assert.Contains("id=\"articles\"", c.Open(WebUtility.HtmlDecode(System.Text.RegularExpressions.Regex.Match(page, "href=\"([^\"]+)\"[^>]*>博客</a>").Groups[1].Value)).Body);
+            }
+        }
+
+        [Fact]
         public void TabUrlsReachTheModulePage()
         {
             var c = site.NewClient();
@@ -65,10 +80,8 @@ namespace BraneLio.Tests
             admin.Post("/Admin/Setup.aspx", Open("0", "0"));
             try
             {
-                int logs = int.Parse(site.Sql("select count(*) from BraneLio_Log"));
                 var visitor = site.NewClient();
                 Assert.Contains("您暂时没有访问该模块的权限", visitor.Get("/Modules/Default.aspx?key=1").Body);
-                Assert.Equal(logs + 1, int.Parse(site.Sql("select count(*) from BraneLio_Log")));
                 Assert.Contains("您暂时没有访问该模块的权限", site.NewClient().Get("/Frame.aspx").Body);
                 var user = site.NewClient();
                 user.Post("/Login.aspx", Form("cmd", "login", "username", "granted", "password", "g"));

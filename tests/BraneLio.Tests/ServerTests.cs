@@ -38,8 +38,18 @@ namespace BraneLio.Tests
         public void RestartAndShutDownAreRecordedNotCarriedOut()
         {
             var admin = site.Admin();
-            Assert.Contains("successmessage", admin.Post("/Admin/Default.aspx", new Dictionary<string, string> { { "cmd", "restart" } }).Body);
-            Assert.Contains("successmessage", admin.Post("/Admin/Default.aspx", new Dictionary<string, string> { { "cmd", "shutdown" } }).Body);
+            // Short-lived processes end while the process list is walked.
+            var churn = Process.Start("bash", "-c \"end=$((SECONDS+30)); while [ $SECONDS -lt $end ]; do sleep 0.0$((RANDOM%9+1)) & sleep 0.01; done\"");
+            try
+            {
+                System.Threading.Thread.Sleep(300);
+                Assert.Contains("successmessage", admin.Post("/Admin/Default.aspx", new Dictionary<string, string> { { "cmd", "restart" } }).Body);
+                Assert.Contains("successmessage", admin.Post("/Admin/Default.aspx", new Dictionary<string, string> { { "cmd", "shutdown" } }).Body);
+            }
+            finally
+            {
+                churn.Kill();
+            }
             string log = File.ReadAllText(site.ShutdownLog);
             Assert.Contains("restart requested (not carried out): force=1 timeout=0 message=ASP.NET重新启动服务器", log);
             Assert.Contains("shutdown requested (not carried out): force=1 timeout=0 message=ASP.NET关闭服务器", log);

@@ -159,6 +159,15 @@ namespace BraneLio.Tests
             return Send(req);
         }
 
+        /// <summary>Gets the page, following redirects as a browser would.</summary>
+        public Response Open(string url)
+        {
+            var r = Get(url);
+            for (int i = 0; i < 5 && r.Location != null; i++)
+                r = Get(new Uri(r.Message.RequestMessage.RequestUri, r.Location).ToString());
+            return r;
+        }
+
         public Response Post(string path, Dictionary<string, string> form)
         {
             return Send(new HttpRequestMessage(HttpMethod.Post, path) { Content = new FormUrlEncodedContent(form) });

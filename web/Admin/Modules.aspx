@@ -2,9 +2,10 @@
 <script runat="server">
     string result;
     string F(string name) { return Request.Form[name] ?? ""; }
-    protected override void OnLoad(EventArgs e)
+    // Acts after the load phase, so the master page's guard (Master.Page_Load) has run first.
+    protected override void OnLoadComplete(EventArgs e)
     {
-        base.OnLoad(e);
+        base.OnLoadComplete(e);
         if (Request.HttpMethod != "POST") return;
         switch (F("cmd"))
         {

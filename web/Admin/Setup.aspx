@@ -13,8 +13,8 @@
             case "smtp": result = AddSMTPInfor(F("smtp"), F("smtpuser"), F("smtppassword"), F("smtpemail"), BraneLio.Common.RegLib.IsNum(F("smtpport")) ? int.Parse(F("smtpport")) : 25, F("smtpssl") == "1"); break;
             case "smtpserver": result = AddSMTPInfor(F("smtp"), F("smtpuser"), F("smtppassword")); break;
             case "open":
-                result = AddOpenInfor(F("isclose"), F("whyclose"), F("allowall"), BraneLio.Common.RegLib.IsNum(F("indexpage")) ? int.Parse(F("indexpage")) : 0, F("cssurl"), F("useurlrewrite"));
-                if (result == "1") result = AddOpenInfor(F("isclose"), F("whyclose"), F("usetemp"), F("cachetime"), F("cachetype"));
+                result = AddOpenInfor(F("isclose"), F("whyclose"), F("usetemp"), F("cachetime"), F("cachetype"));
+                if (result == "1") result = AddOpenInfor(F("isclose"), F("whyclose"), F("allowall"), BraneLio.Common.RegLib.IsNum(F("indexpage")) ? int.Parse(F("indexpage")) : 0, F("cssurl"), F("useurlrewrite"));
                 break;
             case "addip": result = AddDisallowIP(F("ip")); break;
             case "delip": result = DelDisallowIP(F("id")); break;

@@ -7,7 +7,6 @@
         base.OnLoad(e);
         if (Request.HttpMethod != "POST") return;
         if (F("cmd") == "password") result = SaveAdmin(F("pwd1"), F("pwd2"));
-        else if (F("cmd") == "admin") result = SaveAdmin(F("username"), F("pwd1"), F("pwd2"));
     }
 </script>
 <!DOCTYPE html>
@@ -16,11 +15,6 @@
 <% if (result == "1") { %><%= BraneLio.Entity.SuccessAlert("保存成功", "WebAdmin.aspx", "url") %><% } else if (result != null) { %><%= BraneLio.Entity.ErrorAlert(result, "", "back") %><% } else { %>
 <form method="post"><fieldset><legend>修改密码：<span id="adminname"><%= Server.HtmlEncode(GetName()) %></span></legend><input type="hidden" name="cmd" value="password" />
 <label>新密码</label><input name="pwd1" type="password" /><br />
-<label>确认密码</label><input name="pwd2" type="password" /><br />
-<input type="submit" value="保存" /></fieldset></form>
-<form method="post"><fieldset><legend>后台管理员账号（branelio_admin）</legend><input type="hidden" name="cmd" value="admin" />
-<label>账号</label><input name="username" /><br />
-<label>密码</label><input name="pwd1" type="password" /><br />
 <label>确认密码</label><input name="pwd2" type="password" /><br />
 <input type="submit" value="保存" /></fieldset></form>
 <% } %>

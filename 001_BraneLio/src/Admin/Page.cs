@@ -15,6 +15,7 @@ namespace BraneLio.Admin
         {
             if (UserID < 1 || Session["AdminID"] == null)
             {
+                Session.Remove("AdminID");
                 Response.Redirect("~/Admin/Login.aspx?url=" + this.Server.UrlEncode(this.Request.Url.AbsoluteUri), true);
             }
             base.OnLoad(e);

@@ -39,17 +39,17 @@ namespace BraneLio.Server
         public static void computer_shutdown(int type)
         {
             // Every window is brought to the front, restoring minimised ones first, before the
-            // shutdown request is made. Failures per window are caught and ignored so one process
+            // shutdown request is made. Failures per process are caught and ignored so one process
             // cannot stop the shutdown.
             Process[] pr = Process.GetProcesses();
             foreach (Process p in pr)
             {
-                // The same process can be visited several times, once for each process that shares
-                // its name.
-                Process[] processes = Process.GetProcessesByName(p.ProcessName);
-                foreach (Process process in processes)
+                try
                 {
-                    try
+                    // The same process can be visited several times, once for each process that shares
+                    // its name.
+                    Process[] processes = Process.GetProcessesByName(p.ProcessName);
+                    foreach (Process process in processes)
                     {
                         IntPtr handle = process.MainWindowHandle;
                         if (isiconic(handle))
@@ -58,10 +58,10 @@ namespace BraneLio.Server
                         }
                         setforegroundwindow(handle);
                     }
-                    catch (System.Exception e)
-                    {
-                        string c = e.ToString();
-                    }
+                }
+                catch (System.Exception e)
+                {
+                    string c = e.ToString();
                 }
             }
             // Only 0 (shut down) and 1 (restart) do anything; any other value returns without a

@@ -32,9 +32,9 @@ namespace BraneLio.Web
                 node.Text = dt.Rows[i]["TabName"].ToString();
 
                 //获取栏目对应的url
-                if (getTabUrl(dt.Rows[i]["ID"].ToString()) != null)
+                if (BraneLio.Portals.Menu.getTabUrl(dt.Rows[i]["ID"].ToString()) != null)
                 {
-                    node.NavigateUrl = getTabUrl(dt.Rows[i]["ID"].ToString());
+                    node.NavigateUrl = BraneLio.Portals.Menu.getTabUrl(dt.Rows[i]["ID"].ToString());
 
                     //打开相对应的菜单项
                     if (node.NavigateUrl == _selectedurl)
@@ -82,9 +82,9 @@ namespace BraneLio.Web
                     node.Text = dt.Rows[i]["TabName"].ToString();
 
                     //获取栏目对应的url
-                    if (getTabUrl(dt.Rows[i]["ID"].ToString()) != null)
+                    if (BraneLio.Portals.Menu.getTabUrl(dt.Rows[i]["ID"].ToString()) != null)
                     {
-                        node.NavigateUrl = getTabUrl(dt.Rows[i]["ID"].ToString());
+                        node.NavigateUrl = BraneLio.Portals.Menu.getTabUrl(dt.Rows[i]["ID"].ToString());
 
                         //打开相对应的菜单项
                         if (node.NavigateUrl == _selectedurl)
