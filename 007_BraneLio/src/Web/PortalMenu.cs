@@ -32,9 +32,10 @@ namespace BraneLio.Web
                 node.Text = dt.Rows[i]["TabName"].ToString();
 
                 //获取栏目对应的url
-                if (BraneLio.Portals.Menu.getTabUrl(dt.Rows[i]["ID"].ToString()) != null)
+                string url = BraneLio.Portals.Menu.getTabUrl(dt.Rows[i]["ID"].ToString());
+                if (url != null)
                 {
-                    node.NavigateUrl = BraneLio.Portals.Menu.getTabUrl(dt.Rows[i]["ID"].ToString());
+                    node.NavigateUrl = url;
 
                     //打开相对应的菜单项
                     if (node.NavigateUrl == _selectedurl)
@@ -82,9 +83,10 @@ namespace BraneLio.Web
                     node.Text = dt.Rows[i]["TabName"].ToString();
 
                     //获取栏目对应的url
-                    if (BraneLio.Portals.Menu.getTabUrl(dt.Rows[i]["ID"].ToString()) != null)
+                    string url = BraneLio.Portals.Menu.getTabUrl(dt.Rows[i]["ID"].ToString());
+                    if (url != null)
                     {
-                        node.NavigateUrl = BraneLio.Portals.Menu.getTabUrl(dt.Rows[i]["ID"].ToString());
+                        node.NavigateUrl = url;
 
                         //打开相对应的菜单项
                         if (node.NavigateUrl == _selectedurl)
