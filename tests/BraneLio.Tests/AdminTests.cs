@@ -20,11 +20,12 @@ namespace BraneLio.Tests
             var c = site.NewClient();
             foreach (string page in new[] { "/Admin/Setup.aspx", "/Admin/Logs.aspx", "/Admin/Menu.aspx", "/Admin/Blog/Articles.aspx" })
                 Assert.StartsWith("/Admin/Login.aspx?url=", c.Get(page).Location);
-            // Anonymous posts to the pages under the master page's guard change nothing.
+            // Anonymous posts to the admin pages change nothing.
             site.Sql("insert into BraneLio_Log(LogType,MessageTitle) values(1,'留着')");
-            Assert.StartsWith("/Admin/Login.aspx?url=", c.Post("/Admin/Modules.aspx", Form("cmd", "save", "modulename", "匿名模块", "state", "1")).Location);
+            Assert.StartsWith("/Admin/Login.aspx?url=", c.Post("/Admin/Module/Define.aspx", Form("cmd", "save", "modulename", "匿名模块", "state", "1")).Location);
+            Assert.StartsWith("/Admin/Login.aspx?url=", c.Post("/Admin/Tab/Define.aspx", Form("cmd", "save", "code", "ANON", "name", "匿名栏目", "state", "1")).Location);
             c.Post("/Admin/Logs.aspx", Form("id", site.Sql("select ID from BraneLio_Log where MessageTitle='留着'")));
-            Assert.Equal("0|1", site.Sql("select (select count(*) from BraneLio_Module where ModuleName='匿名模块')||'|'||count(*) from BraneLio_Log where MessageTitle='留着'"));
+            Assert.Equal("0|0|1", site.Sql("select (select count(*) from BraneLio_Module where ModuleName='匿名模块')||'|'||(select count(*) from BraneLio_Tab where TabCode='ANON')||'|'||count(*) from BraneLio_Log where MessageTitle='留着'"));
             Assert.Contains("请输入用户名", c.Post("/Admin/Login.aspx", Form("username", "", "password", "x")).Body);
             Assert.Contains("请输入密码", c.Post("/Admin/Login.aspx", Form("username", "admin", "password", "")).Body);
             Assert.Contains("用户名或密码错误", c.Post("/Admin/Login.aspx", Form("username", "admin", "password", "wrong")).Body);
@@ -112,13 +113,13 @@ namespace BraneLio.Tests
         public void TabsSaveDisableAndRefuseToDeleteAParent()
         {
             var c = site.Admin();
-            Assert.Contains("successmessage", c.Post("/Admin/Tabs.aspx", Form("cmd", "save", "code", "NEWS", "name", "新闻", "orderid", "5", "state", "1", "showinmenu", "1")).Body);
+            Assert.Contains("successmessage", c.Post("/Admin/Tab/Define.aspx", Form("cmd", "save", "code", "NEWS", "name", "新闻", "orderid", "5", "state", "1", "showinmenu", "1")).Body);
             string id = site.Sql("select ID from BraneLio_Tab where TabCode='NEWS'");
             Assert.Contains(">新闻<", site.NewClient().Get("/Top.aspx").Body);
-            Assert.Contains("successmessage", c.Post("/Admin/Tabs.aspx", Form("cmd", "savetree", "code", "NEWS2", "name", "子栏目", "orderid", "1", "preid", id, "state", "1", "showinmenu", "1", "mid", "1")).Body);
-            Assert.Contains("子栏目", c.Get("/Admin/Tabs.aspx").Body);
-            Assert.Contains("该页面还存在下级页面，不可删除", c.Post("/Admin/Tabs.aspx", Form("cmd", "delete", "id", id)).Body);
-            c.Post("/Admin/Tabs.aspx", Form("cmd", "disable", "id", id));
+            Assert.Contains("successmessage", c.Post("/Admin/Tab/Define.aspx", Form("cmd", "savetree", "code", "NEWS2", "name", "子栏目", "orderid", "1", "preid", id, "state", "1", "showinmenu", "1", "mid", "1")).Body);
+            Assert.Contains("子栏目", c.Get("/Admin/Tab/Define.aspx").Body);
+            Assert.Contains("该页面还存在下级页面，不可删除", c.Post("/Admin/Tab/Define.aspx", Form("cmd", "delete", "id", id)).Body);
+            c.Post("/Admin/Tab/Define.aspx", Form("cmd", "disable", "id", id));
             Assert.DoesNotContain(">新闻<", site.NewClient().Get("/Top.aspx").Body);
         }
 
@@ -136,7 +137,7 @@ namespace BraneLio.Tests
             string parent = site.Sql("select ID from BraneLio_Group where GroupCode='EDIT'");
             c.Post("/Admin/Users.aspx", Form("cmd", "savegroup", "groupcode", "EDIT2", "groupname", "编辑子组", "groupdesc", "", "preid", parent));
             Assert.Equal(parent, site.Sql("select PreID from BraneLio_Group where GroupCode='EDIT2'"));
-            Assert.Contains("编辑子组", c.Get("/Admin/Tabs.aspx?id=1").Body);
+            Assert.Contains("编辑子组", c.Get("/Admin/Tab/Define.aspx?id=1").Body);
             string uid = site.Sql("select ID from BraneLio_User where UserName='reader'");
             c.Post("/Admin/Users.aspx", Form("cmd", "addmember", "gid", parent, "uid", uid));
             Assert.Contains("r@example.com", c.Get("/Admin/Users.aspx?gid=" + parent).Body);
@@ -171,15 +172,22 @@ namespace BraneLio.Tests
         }
 
         [Fact]
-        public void ModulesAndModuleFilesAreSavedAndTheModuleFolderListed()
+        public void TabListModuleLinkOpensItsEditFormAndModulesAndModuleFilesAreSaved()
         {
             var c = site.Admin();
-            Assert.Contains("/Modules/Default.aspx", c.Get("/Admin/Modules.aspx?id=1").Body);
-            Assert.Contains("successmessage", c.Post("/Admin/Modules.aspx", Form("cmd", "save", "modulename", "新模块", "keywords", "k", "description", "d", "state", "1")).Body);
+            // The tab list links each tab's module to its edit form.
+            var link = System.Text.RegularExpressions.Regex.Match(c.Get("/Admin/Tab/Define.aspx").Body, "<a href=(\\S+)>首页</a>");
+            string edit = new System.Uri(new System.Uri("http://localhost/Admin/Tab/Define.aspx"), link.Groups[1].Value).PathAndQuery;
+            string form = c.Get(edit).Body;
+            Assert.Contains("编辑模块 首页", form);
+            Assert.Contains("/Modules/Default.aspx", form);
+            Assert.Contains("successmessage", c.Post(edit, Form("cmd", "save", "id", "1", "modulename", "首页", "keywords", "home", "description", "首页模块", "state", "1", "defaultfileid", "1")).Body);
+            Assert.Equal("首页模块", site.Sql("select Description from BraneLio_Module where ID=1"));
+            Assert.Contains("successmessage", c.Post("/Admin/Module/Define.aspx", Form("cmd", "save", "modulename", "新模块", "keywords", "k", "description", "d", "state", "1")).Body);
             string id = site.Sql("select ID from BraneLio_Module where ModuleName='新模块'");
-            c.Post("/Admin/Modules.aspx", Form("cmd", "savefile", "moduleid", id, "filename", "/Modules/Default.aspx", "filetitle", "t", "filenote", "n", "show", "1"));
+            c.Post("/Admin/Module/Define.aspx", Form("cmd", "savefile", "moduleid", id, "filename", "/Modules/Default.aspx", "filetitle", "t", "filenote", "n", "show", "1"));
             Assert.Equal("1", site.Sql("select count(*) from BraneLio_Module_File where ModuleID=" + id));
-            c.Post("/Admin/Modules.aspx", Form("cmd", "delete", "id", id));
+            c.Post("/Admin/Module/Define.aspx", Form("cmd", "delete", "id", id));
             Assert.Equal("0", site.Sql("select count(*) from BraneLio_Module_File where ModuleID=" + id));
         }
 

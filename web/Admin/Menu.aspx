@@ -12,8 +12,8 @@
 <a href="Controls.aspx" target="mainFrame">控件示例</a><br />
 <a href="WebAdmin.aspx" target="mainFrame">管理员账号</a><br />
 <b>门户</b><br />
-<a href="Tabs.aspx" target="mainFrame">栏目</a><br />
-<a href="Modules.aspx" target="mainFrame">模块</a><br />
+<a href="Tab/Define.aspx" target="mainFrame">栏目</a><br />
+<a href="Module/Define.aspx" target="mainFrame">模块</a><br />
 <a href="Users.aspx" target="mainFrame">用户与用户组</a><br />
 <b>博客</b><br />
 <a href="Blog/Articles.aspx" target="mainFrame">文章</a><br />

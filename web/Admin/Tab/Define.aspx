@@ -30,14 +30,14 @@
     string V(System.Data.DataRow r, string col) { return Server.HtmlEncode(r[col].ToString()); }
 </script>
 <!DOCTYPE html>
-<html><head><title>栏目</title><link href="Style/Message.css" rel="stylesheet" type="text/css" /></head>
+<html><head><title>栏目</title><link href="../Style/Message.css" rel="stylesheet" type="text/css" /></head>
 <body>
-<% if (result == "1") { %><%= BraneLio.Entity.SuccessAlert("操作成功", "Tabs.aspx", "url") %><% } else if (result != null) { %><%= BraneLio.Entity.ErrorAlert(result, "", "back") %><% } else { var tab = T; %>
+<% if (result == "1") { %><%= BraneLio.Entity.SuccessAlert("操作成功", "Define.aspx", "url") %><% } else if (result != null) { %><%= BraneLio.Entity.ErrorAlert(result, "", "back") %><% } else { var tab = T; %>
 <h3>栏目列表</h3>
 <table class="list"><tr><th>ID</th><th>编码</th><th>名称</th><th>上级</th><th>排序</th><th>状态</th><th>菜单</th><th></th></tr>
 <% foreach (System.Data.DataRow r in getTab().Rows) { %>
 <tr><td><%= r["ID"] %></td><td><%= V(r, "TabCode") %></td><td><%= V(r, "TabName") %></td><td><%= r["PreID"] %></td><td><%= r["OrderID"] %></td><td><%= r["State"] %></td><td><%= r["ShowInMenu"] %></td>
-<td><a href="Tabs.aspx?id=<%= r["ID"] %>">编辑</a>
+<td><a href="Define.aspx?id=<%= r["ID"] %>">编辑</a>
 <form method="post" style="display:inline"><input type="hidden" name="cmd" value="disable" /><input type="hidden" name="id" value="<%= r["ID"] %>" /><input type="submit" value="禁用" /></form>
 <form method="post" style="display:inline"><input type="hidden" name="cmd" value="delete" /><input type="hidden" name="id" value="<%= r["ID"] %>" /><input type="submit" value="删除" /></form></td></tr>
 <% } %></table>

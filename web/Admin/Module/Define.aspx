@@ -1,4 +1,4 @@
-<%@ Page Language="C#" MasterPageFile="Master.master" Inherits="BraneLio.Admin.Modules" %>
+<%@ Page Language="C#" MasterPageFile="../Master.master" Inherits="BraneLio.Admin.Modules" %>
 <script runat="server">
     string result;
     string F(string name) { return Request.Form[name] ?? ""; }
@@ -18,14 +18,14 @@
     string H(object o) { return Server.HtmlEncode(o == null ? "" : o.ToString()); }
 </script>
 <asp:Content ContentPlaceHolderID="Main" runat="server">
-<% if (result == "1") { %><%= BraneLio.Entity.SuccessAlert("操作成功", "Modules.aspx", "url") %><% } else if (result != null) { %><%= BraneLio.Entity.ErrorAlert(result, "", "back") %><% } else {
+<% if (result == "1") { %><%= BraneLio.Entity.SuccessAlert("操作成功", "Define.aspx", "url") %><% } else if (result != null) { %><%= BraneLio.Entity.ErrorAlert(result, "", "back") %><% } else {
    string id = Request.QueryString["id"];
    var mt = getEditModule(id ?? "0"); var m = mt.Rows.Count > 0 ? mt.Rows[0] : mt.NewRow(); %>
 <h3>模块</h3>
 <table class="list"><tr><th>ID</th><th>名称</th><th>关键字</th><th>状态</th><th>默认文件</th><th></th></tr>
 <% foreach (System.Data.DataRow r in getModules().Rows) { %>
 <tr><td><%= r["ID"] %></td><td><%= H(r["ModuleName"]) %></td><td><%= H(r["Keywords"]) %></td><td><%= r["State"] %></td><td><%= r["DefaultFileID"] %></td>
-<td><a href="Modules.aspx?id=<%= r["ID"] %>">编辑 / 文件</a> <form method="post" style="display:inline"><input type="hidden" name="cmd" value="delete" /><input type="hidden" name="id" value="<%= r["ID"] %>" /><input type="submit" value="删除" /></form></td></tr>
+<td><a href="Define.aspx?id=<%= r["ID"] %>">编辑 / 文件</a> <form method="post" style="display:inline"><input type="hidden" name="cmd" value="delete" /><input type="hidden" name="id" value="<%= r["ID"] %>" /><input type="submit" value="删除" /></form></td></tr>
 <% } %></table>
 <form method="post"><fieldset><legend><%= id == null ? "添加模块" : "编辑模块 " + H(m["ModuleName"]) %></legend><input type="hidden" name="cmd" value="save" /><input type="hidden" name="id" value="<%= H(id) %>" />
 <label>名称</label><input name="modulename" value="<%= H(m["ModuleName"]) %>" /><br />
