@@ -25,6 +25,8 @@ http {
     server {
         listen 127.0.0.1:$PORT;
         root $WEB_DIR;
+        # Mono sends text/html without a charset; the pages are UTF-8.
+        charset utf-8;
         location / {
             include /etc/nginx/fastcgi_params;
             fastcgi_param PATH_INFO "";

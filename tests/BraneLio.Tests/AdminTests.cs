@@ -178,9 +178,11 @@ namespace BraneLio.Tests
             // The tab list links each tab's module to its edit form.
             var link = System.Text.RegularExpressions.Regex.Match(c.Get("/Admin/Tab/Define.aspx").Body, "<a href=(\\S+)>首页</a>");
             string edit = new System.Uri(new System.Uri("http://localhost/Admin/Tab/Define.aspx"), link.Groups[1].Value).PathAndQuery;
-            string form = c.Get(edit).Body;
-            Assert.Contains("编辑模块 首页", form);
-            Assert.Contains("/Modules/Default.aspx", form);
+            var form = c.Get(edit);
+            Assert.Contains("编辑模块 首页", form.Body);
+            Assert.Contains("/Modules/Default.aspx", form.Body);
+            // A browser reads the page, and sends its form back, as UTF-8 only when the header says so.
+            Assert.Equal("utf-8", form.Message.Content.Headers.ContentType.CharSet);
             Assert.Contains("successmessage", c.Post(edit, Form("cmd", "save", "id", "1", "modulename", "首页", "keywords", "home", "description", "首页模块", "state", "1", "defaultfileid", "1")).Body);
             Assert.Equal("首页模块", site.Sql("select Description from BraneLio_Module where ID=1"));
             Assert.Contains("successmessage", c.Post("/Admin/Module/Define.aspx", Form("cmd", "save", "modulename", "新模块", "keywords", "k", "description", "d", "state", "1")).Body);
