@@ -49,7 +49,8 @@ namespace BraneLio
             {
                 if (Request.QueryString["tabID"] != null)
                 {
-                    return int.Parse(Request.QueryString["tabID"]);
+                    int tabID;
+                    return int.TryParse(Request.QueryString["tabID"], out tabID) ? tabID : -1;
                 }
                 else
                 {

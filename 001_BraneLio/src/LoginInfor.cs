@@ -30,6 +30,7 @@ namespace BraneLio
         public static LoginInfor GetLoginInfor(List<LoginInfor> list, string sessionID)
         {
             LoginInfor infor=new LoginInfor();
+            lock (list)
             foreach (LoginInfor li in list)
             {
                 if (li.SessionID == sessionID)
@@ -51,6 +52,7 @@ namespace BraneLio
         public static LoginInfor GetLoginInfor(List<LoginInfor> list, int userID)
         {
             LoginInfor infor = new LoginInfor();
+            lock (list)
             foreach (LoginInfor li in list)
             {
                 if (li.UserID == userID)
@@ -70,14 +72,18 @@ namespace BraneLio
         /// <returns></returns>
         public static List<LoginInfor> Insert(List<LoginInfor> list,LoginInfor login)
         {
-            LoginInfor infor = GetLoginInfor(list, login.SessionID);
-            list.Remove(infor);
+            // The list is the application's one online list, shared by every request thread.
+            lock (list)
+            {
+                LoginInfor infor = GetLoginInfor(list, login.SessionID);
+                list.Remove(infor);
 
-            LoginInfor infor2 = GetLoginInfor(list, login.UserID);
-            list.Remove(infor2);
+                LoginInfor infor2 = GetLoginInfor(list, login.UserID);
+                list.Remove(infor2);
 
-            list.Add(login);
-            return list;
+                list.Add(login);
+                return list;
+            }
         }
         /// <summary>
         /// 删除登录信息
@@ -88,12 +94,14 @@ namespace BraneLio
 
         public static List<LoginInfor> Delete(List<LoginInfor> list, LoginInfor login)
         {
-            LoginInfor infor = GetLoginInfor(list, login.SessionID);
-            list.Remove(infor);
-            LoginInfor infor2 = GetLoginInfor(list, login.UserID);
-            list.Remove(infor2);
-            return list;
-          
+            lock (list)
+            {
+                LoginInfor infor = GetLoginInfor(list, login.SessionID);
+                list.Remove(infor);
+                LoginInfor infor2 = GetLoginInfor(list, login.UserID);
+                list.Remove(infor2);
+                return list;
+            }
         }
 
         /// <summary>
@@ -104,12 +112,14 @@ namespace BraneLio
         public static List<LoginInfor> Delete(LoginInfor login)
         {
             List<LoginInfor> list= (List<LoginInfor>)HttpContext.Current.Application["Online"];
-            LoginInfor infor = GetLoginInfor(list, login.SessionID);
-            list.Remove(infor);
-            LoginInfor infor2 = GetLoginInfor(list, login.UserID);
-            list.Remove(infor2);
-            return list;
-
+            lock (list)
+            {
+                LoginInfor infor = GetLoginInfor(list, login.SessionID);
+                list.Remove(infor);
+                LoginInfor infor2 = GetLoginInfor(list, login.UserID);
+                list.Remove(infor2);
+                return list;
+            }
         }
 
         /// <summary>
@@ -127,6 +137,7 @@ namespace BraneLio
             dt.Columns.Add(c1);dt.Columns.Add(c2);dt.Columns.Add(c3);
             dt.Columns.Add(c4);dt.Columns.Add(c5);
            List<LoginInfor> list= (List<LoginInfor>)HttpContext.Current.Application["Online"] ;
+           lock (list)
            foreach(LoginInfor li in list)
            {
                DataRow row = dt.NewRow();

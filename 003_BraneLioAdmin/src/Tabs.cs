@@ -101,7 +101,8 @@ namespace BraneLio.Admin
                 }
                 else
                 {
-                    strSQL = strSQL + ";insert into BraneLio_Tab_Module(TabID,ModuleID,state,addtime) values ('" + SqlText.Escape(id) + "','" + SqlText.Escape(MID) + "','1','" + DateTime.Now.ToString() + "')";
+                    // A new tab has no id yet: it takes the id its insert, earlier in this batch, was given.
+                    strSQL = strSQL + ";insert into BraneLio_Tab_Module(TabID,ModuleID,state,addtime) values (" + (id != null && id != "" ? "'" + SqlText.Escape(id) + "'" : "last_insert_rowid()") + ",'" + SqlText.Escape(MID) + "','1','" + DateTime.Now.ToString() + "')";
                 }
             }
             else

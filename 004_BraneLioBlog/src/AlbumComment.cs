@@ -84,7 +84,7 @@ namespace BraneLio.Blog
         /// <returns></returns>
         public static DataTable GetAllComment()
         {
-           return SqlControl.GetDataTable("select * from BLOG_Album_COMMENT order by COMMENTTIME desc");
+           return SqlControl.GetDataTable("select * from BLOG_Album_COMMENT order by ID desc");
         }
         /// <summary>
         /// 获得指定的相册的评论
@@ -93,7 +93,7 @@ namespace BraneLio.Blog
         /// <returns></returns>
         public static DataTable GetAllComment(int AlbumID)
         {
-            return SqlControl.GetDataTable("select * from BLOG_Album_COMMENT where COMMENTAID='" + AlbumID + "' order by COMMENTTIME desc");
+            return SqlControl.GetDataTable("select * from BLOG_Album_COMMENT where COMMENTAID='" + AlbumID + "' order by ID desc");
         }
         /// <summary>
         /// 获得所有评论
@@ -163,7 +163,7 @@ namespace BraneLio.Blog
             List<AlbumComment> list = new List<AlbumComment>();
             // count receives the album's total comment count for paging, not the number of rows on
             // this page.
-            DataTable dt = SqlControl.GetDataTableByPage("select * from BLOG_Album_COMMENT where COMMENTAID='" + aid + "' order by COMMENTTIME desc", page, pagesize, out count);
+            DataTable dt = SqlControl.GetDataTableByPage("select * from BLOG_Album_COMMENT where COMMENTAID='" + aid + "' order by ID desc", page, pagesize, out count);
             foreach (DataRow dr in dt.Rows)
             {
                 list.Add(GetComment(Convert.ToInt32(dr["ID"])));

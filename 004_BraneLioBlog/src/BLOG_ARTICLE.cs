@@ -265,7 +265,8 @@ namespace BraneLio.Blog
             DateTime begintemp = System.DateTime.Now;
             DateTime endtemp = System.DateTime.Now;
 
-            if ((date.Length == 8) || (date.Length == 6) || (date.Length == 4))
+            // A date that is not a real day, month or year lists all articles, as the unpaged lookup does.
+            if (((date.Length == 8) || (date.Length == 6) || (date.Length == 4)) && DateTime.TryParseExact(date, new string[] { "yyyyMMdd", "yyyyMM", "yyyy" }, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out begintemp))
             {
                 if (date.Length == 8)
                 {
@@ -674,7 +675,7 @@ namespace BraneLio.Blog
             if (id > 0)
             {
                 BLOG_ARTICLE_TYPE ArticleType = BLOG_ARTICLE_TYPE.GetType(id);
-                result = "<a href=\"" + Common.Utils.RelativeWebRoot + "/Category/" + ArticleType.ID + "/1.aspx\" title=\"" + ArticleType.TYPENOTE + "\">" + ArticleType.TYPENAME + "</a>";
+                result = "<a href=\"" + Common.Utils.RelativeWebRoot + "/Category/" + ArticleType.ID + "/1.aspx\" title=\"" + HttpUtility.HtmlAttributeEncode(ArticleType.TYPENOTE) + "\">" + HttpUtility.HtmlEncode(ArticleType.TYPENAME) + "</a>";
             }
             return result;
         }

@@ -109,7 +109,7 @@ namespace BraneLio.Blog
         /// <returns></returns>
         public static DataTable GetAllComment()
         {
-            return SqlControl.GetDataTable("select * from BLOG_ARTICLE_COMMENT order by COMMENTTIME desc");
+            return SqlControl.GetDataTable("select * from BLOG_ARTICLE_COMMENT order by ID desc");
         }
 
         /// <summary>
@@ -119,7 +119,7 @@ namespace BraneLio.Blog
         /// <returns></returns>
         public static DataTable GetAllComment(int ArticleID)
         {
-            return SqlControl.GetDataTable("select * from BLOG_ARTICLE_COMMENT where COMMENTAID='" + ArticleID + "' order by COMMENTTIME desc");
+            return SqlControl.GetDataTable("select * from BLOG_ARTICLE_COMMENT where COMMENTAID='" + ArticleID + "' order by ID desc");
         }
 
         /// <summary>
@@ -203,9 +203,10 @@ namespace BraneLio.Blog
         public static List<BLOG_ARTICLE_COMMENT> GetArticleComment(int page, int pagesize, int aid,out int count)
         {
             List<BLOG_ARTICLE_COMMENT> clist = new List<BLOG_ARTICLE_COMMENT>();
-            // Newest comments by time come first. count is set by the paging helper, not by this
+            // Newest comments come first: IDs rise with each comment, while the stored time is
+            // text that does not sort by date. count is set by the paging helper, not by this
             // loop.
-            DataTable dt = SqlControl.GetDataTableByPage("select * from BLOG_ARTICLE_COMMENT where COMMENTAID='" + aid + "' order by COMMENTTIME desc", page, pagesize, out count);
+            DataTable dt = SqlControl.GetDataTableByPage("select * from BLOG_ARTICLE_COMMENT where COMMENTAID='" + aid + "' order by ID desc", page, pagesize, out count);
             foreach (DataRow row in dt.Rows)
             {
                 clist.Add(BLOG_ARTICLE_COMMENT.GetComment(Convert.ToInt32(row["ID"])));

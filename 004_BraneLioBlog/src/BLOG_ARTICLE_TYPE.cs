@@ -226,10 +226,17 @@ namespace BraneLio.Blog
             }
             if (type.ID > 0)
             {
-                // Only a category set as its own direct parent is refused here.
+                // A category cannot be its own parent, nor the child of one of its descendants.
                 if (type.ID == type.PreID)
                 {
                     return "自己的上级分类不能是自己";
+                }
+                for (int pid = type.PreID; pid > 0; pid = GetType(pid).PreID)
+                {
+                    if (pid == type.ID)
+                    {
+                        return "上级分类不能是自己的下级分类";
+                    }
                 }
                 strSql = "update BLOG_ARTICLE_TYPE set TYPECODE=@TYPECODE,TYPENAME=@TYPENAME,TYPENOTE=@TYPENOTE,TYPEORDER='" + type.TYPEORDER + "',preid='" + type.PreID + "' where ID='" + type.ID + "'";
             }
@@ -277,10 +284,10 @@ namespace BraneLio.Blog
             foreach (BLOG_ARTICLE_TYPE type in lstTypes)
             {
 
-                // New objects are returned, and TYPENAME holds HTML markup, not the plain name.
+                // New objects are returned, and TYPENAME holds HTML markup around the encoded name.
                 // TYPEORDER, TYPENOTE and PreID stay at their defaults.
                 BLOG_ARTICLE_TYPE ty = new BLOG_ARTICLE_TYPE();
-                ty.TYPENAME = "<span style=\"padding-left:" + (level - 1) + "em\"><span class=\"subtype\">" + (level == 1 ? "" : pading) + type.TYPENAME + "</span></span>";
+                ty.TYPENAME = "<span style=\"padding-left:" + (level - 1) + "em\"><span class=\"subtype\">" + (level == 1 ? "" : pading) + System.Web.HttpUtility.HtmlEncode(type.TYPENAME) + "</span></span>";
                 ty.ID = type.ID;
                 ty.TYPECODE = type.TYPECODE;
                 ty.ArticleNum = type.ArticleNum;

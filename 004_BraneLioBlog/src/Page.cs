@@ -20,8 +20,9 @@ namespace BraneLio.Blog
                 string CacheName = "Template";
                 string CacheItemName = "";
                 // Each case sets the template page and its cache key. The key is the type name
-                // followed by the raw query values, e.g. type=Post&id=5 gives "Post5". If "type"
-                // is missing or not listed, both stay empty.
+                // followed by the raw query values, two values kept apart by "-", e.g. type=Post&id=5
+                // gives "Post5" and type=Category&id=1&page=23 "Category1-23". If "type" is missing
+                // or not listed, both stay empty.
                 switch (Request.QueryString["type"])
                 {
                     case "Index":
@@ -30,7 +31,7 @@ namespace BraneLio.Blog
                         break;
                     case "Category":
                         TempFileUrl = "Category.aspx?cateID=" + HttpUtility.UrlEncode(Request.QueryString["id"]) + "&page=" + HttpUtility.UrlEncode(Request.QueryString["page"]);
-                        CacheItemName = "Category" + Request.QueryString["id"] + Request.QueryString["page"];
+                        CacheItemName = "Category" + Request.QueryString["id"] + "-" + Request.QueryString["page"];
                         break;
                     case "Post":
                         TempFileUrl = "Post.aspx?id=" + HttpUtility.UrlEncode(Request.QueryString["id"]);
@@ -38,15 +39,15 @@ namespace BraneLio.Blog
                         break;
                     case "Tag":
                         TempFileUrl = "Tag.aspx?tag=" + HttpUtility.UrlEncode(Request.QueryString["tag"]) + "&page=" + HttpUtility.UrlEncode(Request.QueryString["page"]);
-                        CacheItemName = "Tag" + Request.QueryString["tag"] + Request.QueryString["page"];
+                        CacheItemName = "Tag" + Request.QueryString["tag"] + "-" + Request.QueryString["page"];
                         break;
                     case "Archive":
                         TempFileUrl = "Archive.aspx?date=" + HttpUtility.UrlEncode(Request.QueryString["date"]) + "&page=" + HttpUtility.UrlEncode(Request.QueryString["page"]);
-                        CacheItemName = "Archive" + Request.QueryString["date"] + Request.QueryString["page"];
+                        CacheItemName = "Archive" + Request.QueryString["date"] + "-" + Request.QueryString["page"];
                         break;
                     case "Search":
                         TempFileUrl = "Search.aspx?key=" + HttpUtility.UrlEncode(Request.QueryString["key"]) + "&page=" + HttpUtility.UrlEncode(Request.QueryString["page"]);
-                        CacheItemName = "Search" + Request.QueryString["key"] + Request.QueryString["page"];
+                        CacheItemName = "Search" + Request.QueryString["key"] + "-" + Request.QueryString["page"];
                         break;
                     case "File":
                         TempFileUrl = "File.aspx?code=" + HttpUtility.UrlEncode(Request.QueryString["code"]);

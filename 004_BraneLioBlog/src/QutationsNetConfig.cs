@@ -71,7 +71,7 @@ namespace BraneLio.Blog
                         }
                         else
                         {
-                            subArtTags.id = rss.Attributes["id"].Value;
+                            subArtTags.id = rss.Attributes["id"] == null ? null : rss.Attributes["id"].Value;
                             System.Xml.XmlNodeList rssItems;
                             rssItems = rss.ChildNodes;
                             foreach (System.Xml.XmlNode rssSubNode in rssItems)

@@ -76,12 +76,13 @@ namespace BraneLio.Blog
                     //判断是哪一类RSS
                     DataTable dt = new DataTable();
                     // A missing or unknown para falls to the default case and lists all articles.
-                    // For "type", Convert.ToInt32 maps a null id to 0 and throws on a non-numeric
-                    // id.
+                    // For "type", a null or non-numeric id is taken as 0.
                     switch (para)
                     {
                         case "type":
-                            dt = BLOG_ARTICLE.GetAllArticle(Convert.ToInt32(id));
+                            int typeID;
+                            int.TryParse(id, out typeID);
+                            dt = BLOG_ARTICLE.GetAllArticle(typeID);
                             break;
                         case "tag":
                             dt = BLOG_ARTICLE.GetAllArticleByTag(id);

@@ -249,10 +249,10 @@ namespace BraneLio.Blog
             }
             if (System.IO.File.Exists(filePath))
             {
-                // A file counts as fresh while its creation time is within config().CacheTime
-                // minutes. With CacheTime 10, a file created 9 minutes ago is served. A stale file
+                // A file counts as fresh while its last write is within config().CacheTime
+                // minutes. With CacheTime 10, a file written 9 minutes ago is served. A stale file
                 // is left in place until SetCacheFile replaces it.
-                if (DateTime.Now.AddMinutes(-1 * config().CacheTime) < new System.IO.FileInfo(filePath).CreationTime)
+                if (DateTime.Now.AddMinutes(-1 * config().CacheTime) < new System.IO.FileInfo(filePath).LastWriteTime)
                     return System.IO.File.ReadAllText(filePath, Encoding.UTF8);
                 return null;
             }
@@ -262,6 +262,8 @@ namespace BraneLio.Blog
             }
         }
 
+        // One writer at a time, so two requests renewing the same page cannot both append to it.
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
         public static void SetCacheFile(string cachename, string cachekey, string content)
         {
             string filePath = MapCacheFilePath(cachename, cachekey);

@@ -52,10 +52,10 @@ namespace BraneLio.Blog
             {
                 try
                 {
-                    // The sum is divided by 1024 with integer division, so 5000 becomes 4. On an
-                    // empty table the sum is null, Convert.ToInt32 throws on it, and the catch
-                    // returns 0.
-                    return Convert.ToInt32(SqlControl.GetScalar("select sum(filesize) from Files")) / 1024;
+                    // The sum is divided by 1024 with integer division, so 5000 becomes 4. It is read
+                    // as a long, so a total above 2 GB still counts. On an empty table the sum is
+                    // null, Convert throws on it, and the catch returns 0.
+                    return (int)(Convert.ToInt64(SqlControl.GetScalar("select sum(filesize) from Files")) / 1024);
                 }
                 catch{
                 return 0;

@@ -198,10 +198,11 @@ namespace BraneLio.Common
         /// 随机生成长度为len的编码，
         /// </summary>
         /// <returns></returns>
+        private static readonly Random rnd = new Random();
         public static string RndNum(int len)
         {
-            //构造随机功能
-            Random rd = new Random();
+            //构造随机功能：共用一个生成器，同一时刻的两次调用不会得到相同的数
+            Random rd = rnd;
             // Building 10^len as text lets the bound grow with len without a separate power
             // calculation.
             string strRnd = "1";
@@ -212,7 +213,9 @@ namespace BraneLio.Common
             // Random.Next(n) returns 0 to n-1, so the bound is 10^len. For len 6 the bound is
             // 1000000, giving at most six digits. A len of 10 or more makes "1" plus the zeros too
             // large for Int32 and Convert throws OverflowException.
-            string rStr = rd.Next(Convert.ToInt32(strRnd)).ToString();
+            string rStr;
+            lock (rd)
+                rStr = rd.Next(Convert.ToInt32(strRnd)).ToString();
             // Short results are left-padded so the code is always exactly len characters. For
             // example, 4271 with len 6 becomes "004271".
             if (rStr.Length < len)
@@ -391,9 +394,9 @@ namespace BraneLio.Common
             if (type.IsSystem != 1)  //非系统基础数据类型
             {
                 // Child items are deleted before the type so no BA_TYPE_DETAIL rows are left
-                // pointing at a missing TYPEID. The IsSystem<>1 guard repeats the check inside the
-                // statement itself, so a type marked system after it was read is still kept.
-                string myStr = "delete from BA_TYPE_DETAIL where TYPEID='" + ID + "';delete from BA_TYPE where ID='" + ID + "' and IsSystem<>1;";
+                // pointing at a missing TYPEID. The IsSystem<>1 guard repeats the check inside both
+                // statements, so a type marked system after it was read is still kept with its items.
+                string myStr = "delete from BA_TYPE_DETAIL where TYPEID=(select ID from BA_TYPE where ID='" + ID + "' and IsSystem<>1);delete from BA_TYPE where ID='" + ID + "' and IsSystem<>1;";
                 SqlControl.NonQuery(myStr);
                 return "1";
             }

@@ -41,6 +41,11 @@ namespace BraneLio.Controller
             GroupInfor GroupInfor = new GroupInfor();
             string SQLString = "select * from BraneLio_Group where id='" + groupID + "'";
             DataTable dt = SqlControl.GetDataTable(SQLString);
+            // A group that no longer exists gives an empty GroupInfor, as a missing user does.
+            if (dt.Rows.Count == 0)
+            {
+                return GroupInfor;
+            }
 
             GroupInfor.GroupID = groupID;
             GroupInfor.GroupName = dt.Rows[0]["GroupName"].ToString();

@@ -6,8 +6,8 @@ using System.Data.SQLite;
 namespace BraneLio
 {
     /// <summary>
-    /// Each method opens its own connection to the file at DataPath and runs a single text command
-    /// on it.
+    /// Each method opens its own connection to the file at DataPath, runs a single text command
+    /// on it and closes it again, also when the command fails.
     /// </summary>
     public class SQLiteHelper
     {
@@ -56,8 +56,8 @@ namespace BraneLio
             PrepareCommand(cmd, commandText, commandParameters);
             SQLiteDataAdapter adapter = new SQLiteDataAdapter(cmd);
             DataTable data = new DataTable();
-            adapter.Fill(data);
-            cmd.Connection.Dispose();
+            using (cmd.Connection)
+                adapter.Fill(data);
             // The parameters are cleared after execution so the command holds none once the result
             // is returned.
             cmd.Parameters.Clear();
@@ -84,8 +84,9 @@ namespace BraneLio
         {
             SQLiteCommand cmd = new SQLiteCommand();
             PrepareCommand(cmd, commandText, commandParameters);
-            int val = cmd.ExecuteNonQuery();
-            cmd.Connection.Dispose();
+            int val;
+            using (cmd.Connection)
+                val = cmd.ExecuteNonQuery();
             cmd.Parameters.Clear();
             return val;
         }
@@ -110,8 +111,9 @@ namespace BraneLio
         {
             SQLiteCommand cmd = new SQLiteCommand();
             PrepareCommand(cmd, commandText, commandParameters);
-            object val = cmd.ExecuteScalar();
-            cmd.Connection.Dispose();
+            object val;
+            using (cmd.Connection)
+                val = cmd.ExecuteScalar();
             cmd.Parameters.Clear();
             return val;
         }
@@ -219,8 +221,8 @@ namespace BraneLio
             // pageSize 20 skips 40 rows and keeps at most 20. The full query still runs and the
             // skipped rows are read and dropped. A pageIndex below 1 gives a negative start, which
             // Fill rejects.
-            adapter.Fill(ds, (pageIndex - 1) * pageSize, pageSize, "result");
-            cmd.Connection.Dispose();
+            using (cmd.Connection)
+                adapter.Fill(ds, (pageIndex - 1) * pageSize, pageSize, "result");
             return ds.Tables[0];
         }
 

@@ -537,13 +537,13 @@ namespace BraneLio.WebControl
                 }
                 else
                 {
-                    // Any other source type turns paging off. Then view stays null, and setting
-                    // SortField makes the sort line fail.
+                    // Any other source type turns paging off. Then view stays null, and the sort
+                    // below is skipped.
                     AllowPaging = false;
                 }
 
             }
-            if (SortField != null)
+            if (SortField != null && view != null)
             {
                 view.Sort = SortField + " " + SortDirection;
                 for (int i = 0; i < Columns.Count; i++)

@@ -145,7 +145,7 @@ namespace BraneLio.WebControl
 		/// <returns></returns>
 		public static System.Data.DataTable GetFiles(int UserID, string type)
 		{
-			return GetFiles(UserID,type,true);
+			return GetFiles(UserID,type,false);
 		}
 		/// <summary>
 		/// 获取某个用户上传的文件
@@ -346,11 +346,11 @@ namespace BraneLio.WebControl
 				string FileHTML="";
 				if(GetFileType(file.EXTENSION)=="IMAGE")
 				{
-					FileHTML="<a target=_blank href=\""+BraneLio.Common.Utils.RelativeWebRoot+"/File/"+file.FileCode+".aspx\" title="+file.FILENOTE+">"+file.OLDNAME+"</a>";
+					FileHTML="<a target=_blank href=\""+BraneLio.Common.Utils.RelativeWebRoot+"/File/"+file.FileCode+".aspx\" title=\""+System.Web.HttpUtility.HtmlAttributeEncode(file.FILENOTE)+"\">"+System.Web.HttpUtility.HtmlEncode(file.OLDNAME)+"</a>";
 				}
 				else
 				{
-					FileHTML="<a target=_blank href=\""+BraneLio.Common.Utils.RelativeWebRoot+"/File/"+file.FileCode+".aspx\" title="+file.FILENOTE+">"+file.OLDNAME+"</a>";
+					FileHTML="<a target=_blank href=\""+BraneLio.Common.Utils.RelativeWebRoot+"/File/"+file.FileCode+".aspx\" title=\""+System.Web.HttpUtility.HtmlAttributeEncode(file.FILENOTE)+"\">"+System.Web.HttpUtility.HtmlEncode(file.OLDNAME)+"</a>";
 				}
 				return FileHTML;
 			}
@@ -449,7 +449,7 @@ namespace BraneLio.WebControl
 						startBytes = Convert.ToInt64(range[1]);  //设置起始点位置startBytes
 					}
 					_Response.AddHeader("Content-Length", (fileLength - startBytes).ToString()); //指定文件长度
-					if (startBytes != 0)
+					if (_Request.Headers["Range"] != null)
 					{
 						_Response.AddHeader("Content-Range", string.Format(" bytes {0}-{1}/{2}", startBytes, fileLength - 1, fileLength));
 					}
@@ -463,6 +463,7 @@ namespace BraneLio.WebControl
 						if (_Response.IsClientConnected)                  //判断客户端连接状态
 						{
 							_Response.BinaryWrite(br.ReadBytes(int.Parse(pack.ToString())));
+							System.Threading.Thread.Sleep(sleep);
 						}
 						else
 						{
@@ -593,10 +594,11 @@ namespace BraneLio.WebControl
 		{
 			folder=System.Web.HttpContext.Current.Server.MapPath(BraneLio.Common.Utils.RelativeWebRoot+folder);
 			Files fi=GetFile(fid);
+			System.IO.Directory.CreateDirectory(folder);
 			System.IO.Compression.ZipStorer zip=System.IO.Compression.ZipStorer.Create(System.IO.Path.Combine(folder,zipname),note);
 			string f0=System.Web.HttpContext.Current.Server.MapPath(fi.SAVEPATH+"/"+fi.FILENAME);
-			zip.AddFile(System.IO.Compression.ZipStorer.Compression.Store,f0,fi.OLDNAME,fi.FILENOTE);
-			zip.Close();
+			try{zip.AddFile(System.IO.Compression.ZipStorer.Compression.Store,f0,fi.OLDNAME,fi.FILENOTE);}
+			finally{zip.Close();}
 		}
 		/// <summary>
 		/// 压缩指定ID集合的文件
@@ -608,15 +610,17 @@ namespace BraneLio.WebControl
 		public static void ZipCompression(int[] fids,string folder,string zipname,string note)
 		{
 			folder=System.Web.HttpContext.Current.Server.MapPath(BraneLio.Common.Utils.RelativeWebRoot+folder);
+			System.IO.Directory.CreateDirectory(folder);
 			System.IO.Compression.ZipStorer zip=System.IO.Compression.ZipStorer.Create(System.IO.Path.Combine(folder,zipname),note);
+			try{
 			foreach(int id in fids)
 			{
 				Files fi=GetFile(id);
 				string f0=System.Web.HttpContext.Current.Server.MapPath(fi.SAVEPATH+"/"+fi.FILENAME);
 				zip.AddFile(System.IO.Compression.ZipStorer.Compression.Store,f0,fi.OLDNAME,fi.FILENOTE);	
 			}		
-
-			zip.Close();
+			}
+			finally{zip.Close();}
 		}
 		/// <summary>
 		/// 保存压缩包
@@ -629,7 +633,7 @@ namespace BraneLio.WebControl
 		{
 			if(fids.Length>0)
 			{
-				string[] fs=fids.Split(',');
+				string[] fs=fids.Split(new char[]{','},StringSplitOptions.RemoveEmptyEntries);
 				int[] ids=new int[fs.Length];
 				for(int i=0;i<fs.Length;i++)
 					ids[i]=Int32.Parse(fs[i]);

@@ -23,6 +23,12 @@ namespace BraneLio.WebControl
 		
 		public void ProcessRequest(HttpContext context)
 		{
+			//只接受已登录用户的上传
+			if(context.Session["UserID"]==null)
+			{
+				context.Response.StatusCode=403;
+				return;
+			}
 			if(context.Request.Files.Count>0)
 			{
 				//目录格式
@@ -32,7 +38,7 @@ namespace BraneLio.WebControl
 				string FileCode=txt[1];//用于生成文件名的码
 				string REFTABLE=txt[2];//功能目录
 				int REFID=Convert.ToInt32(txt[3]);//功能目录ID
-				int UPUID=Convert.ToInt32(txt[4]);//用户ID
+				int UPUID=Convert.ToInt32(context.Session["UserID"]);//用户ID（当前登录用户）
 
 				bool IsThum=(txt[5]=="1");//是否生成缩略图
 				int ThumW=Convert.ToInt32(txt[6]);//缩略图宽
@@ -40,6 +46,12 @@ namespace BraneLio.WebControl
                 string ThumMode = txt[8]; //缩略方式
 
 				string savep=context.Server.MapPath(BraneLio.Common.Utils.RelativeWebRoot+folder+"/");
+				//只能保存到 ~/Files 目录下
+				if(!savep.StartsWith(context.Server.MapPath("~/Files").TrimEnd('/','\\')+System.IO.Path.DirectorySeparatorChar,StringComparison.OrdinalIgnoreCase))
+				{
+					context.Response.StatusCode=403;
+					return;
+				}
 
 				if(!System.IO.Directory.Exists(savep))System.IO.Directory.CreateDirectory(savep);
 				

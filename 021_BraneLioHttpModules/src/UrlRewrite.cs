@@ -46,8 +46,10 @@ namespace BraneLio.HttpModules
         }
         private void RewriteTab(HttpContext context, string url)
         {
-            // The key is taken between the last '-' and the last '.', so "/TAB-ABC.ASPX" yields
-            // "ABC". It comes from the upper-cased raw URL, so it is always upper case.
+            // The key is taken between the last '-' and the last '.' before any query string, so
+            // "/TAB-ABC.ASPX?A=1.2" yields "ABC". It comes from the upper-cased raw URL, so it is
+            // always upper case.
+            url = url.Split('?')[0];
             string strKey = url.Substring(url.LastIndexOf("-") + 1, url.LastIndexOf(".") - url.LastIndexOf("-") - 1);
             string strUrl = Tab.GetTabModuleURL(strKey);
             // The false argument keeps the client file path unchanged, so relative links still

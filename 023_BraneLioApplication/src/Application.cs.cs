@@ -13,7 +13,7 @@ namespace BraneLio.Application
         protected void Application_BeginRequest(Object sender, EventArgs e)
         {
 
-            string url = HttpContext.Current.Request.Path.Replace(Request.ApplicationPath, "");
+            string url = HttpContext.Current.Request.Path.Replace(Request.ApplicationPath.TrimEnd('/') + "/", "/");
 
             Regex regUrl = new Regex(".*/Tab-(\\d+)(.*).aspx", RegexOptions.IgnoreCase);
             Match tabMatch = regUrl.Match(url);
@@ -21,7 +21,7 @@ namespace BraneLio.Application
             if (tabMatch.Success)
             {
                 url = url.ToLower();
-                url = url.Replace(Request.ApplicationPath.ToLower(), "");
+                url = url.Replace(Request.ApplicationPath.TrimEnd('/').ToLower() + "/", "/");
                 url = url.Replace("/tab-", "");
                 url = url.Replace(".aspx", "");
 

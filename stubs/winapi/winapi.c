@@ -136,6 +136,6 @@ int SetSuspendState(int hibernate, int force, int disableWakeEvent)
 }
 
 /* user32: no desktop windows here */
-int setforegroundwindow(void *window) { return 0; }
-int showwindowasync(void *window, int show) { return 0; }
-int isiconic(void *window) { return 0; }
+int SetForegroundWindow(void *window) { return 0; }
+int ShowWindowAsync(void *window, int show) { return 0; }
+int IsIconic(void *window) { return 0; }

@@ -118,6 +118,7 @@ namespace BraneLio.Tests
             Assert.Contains(">新闻<", site.NewClient().Get("/Top.aspx").Body);
             Assert.Contains("successmessage", c.Post("/Admin/Tab/Define.aspx", Form("cmd", "savetree", "code", "NEWS2", "name", "子栏目", "orderid", "1", "preid", id, "state", "1", "showinmenu", "1", "mid", "1")).Body);
             Assert.Contains("子栏目", c.Get("/Admin/Tab/Define.aspx").Body);
+            Assert.Equal("1", site.Sql("select ModuleID from BraneLio_Tab_Module where TabID=(select ID from BraneLio_Tab where TabCode='NEWS2')"));
             Assert.Contains("该页面还存在下级页面，不可删除", c.Post("/Admin/Tab/Define.aspx", Form("cmd", "delete", "id", id)).Body);
             c.Post("/Admin/Tab/Define.aspx", Form("cmd", "disable", "id", id));
             Assert.DoesNotContain(">新闻<", site.NewClient().Get("/Top.aspx").Body);

@@ -53,6 +53,10 @@ namespace BraneLio.Tests
             Assert.Contains("该分类代码或名称已经存在", c.Post("/Admin/Blog/Types.aspx", Form("typename", "子分类", "typecode", "X", "preid", "0")).Body);
             Assert.Contains("该分类下还有子分类，不可删除", c.Post("/Admin/Blog/Types.aspx", Form("cmd", "delete", "id", parent)).Body);
             Assert.Contains("padding-left:1em", c.Get("/Admin/Blog/Types.aspx").Body);
+            Assert.Contains("上级分类不能是自己的下级分类", c.Post("/Admin/Blog/Types.aspx", Form("id", parent, "typename", "父分类", "typecode", "PARENT", "typeorder", "1", "preid", site.Sql("select ID from BLOG_ARTICLE_TYPE where TYPECODE='CHILD'"))).Body);
+            Assert.Equal("0", site.Sql("select PREID from BLOG_ARTICLE_TYPE where TYPECODE='PARENT'"));
+            c.Post("/Admin/Blog/Types.aspx", Form("typename", "<i>斜</i>", "typecode", "MARKUP", "typeorder", "9", "preid", "0"));
+            Assert.Contains("&lt;i&gt;斜&lt;/i&gt;", site.NewClient().Get("/Blog.aspx?type=Index").Body);
         }
 
         [Fact]

@@ -89,13 +89,15 @@ namespace BraneLio.Tests
             try
             {
                 Caching("1", "60");
+                Assert.Contains("分类：<a href=\"/Category/1/1.aspx\"", Get("/Blog.aspx?type=Category&id=1&page=23"));
+                Assert.DoesNotContain("分类：<a href=\"/Category/1/1.aspx\"", Get("/Blog.aspx?type=Category&id=12&page=3"));
                 string first = Regex.Match(Get("/Blog.aspx?type=Search&key=memory"), "Cached:[^\\r\\n]*").Value;
                 Assert.NotEqual("", first);
                 Assert.Contains(first, Get("/Blog.aspx?type=Search&key=memory"));
-                Assert.Contains("Template_Searchmemory", site.Admin().Get("/Admin/Cache.aspx").Body.Replace(">Template</td><td>Searchmemory<", "Template_Searchmemory"));
+                Assert.Contains("Template_Searchmemory-", site.Admin().Get("/Admin/Cache.aspx").Body.Replace(">Template</td><td>Searchmemory-<", "Template_Searchmemory-"));
                 Caching("2", "60");
                 string firstFile = Regex.Match(Get("/Blog.aspx?type=Search&key=file"), "Cached:[^\\r\\n]*").Value;
-                Assert.True(File.Exists(Path.Combine(site.WebDir, "Cache/Template/Searchfile.temp")));
+                Assert.True(File.Exists(Path.Combine(site.WebDir, "Cache/Template/Searchfile-.temp")));
                 Assert.Contains(firstFile, Get("/Blog.aspx?type=Search&key=file"));
             }
             finally
@@ -224,6 +226,10 @@ namespace BraneLio.Tests
             string list = c.Get("/Script/CommentList.aspx?id=" + aid).Body;
             Assert.Contains("很好的文章 1+1=2", list);
             Assert.Contains("id=\"comments" + id + "\">1<", list);
+            string other = Article("文章06");
+            site.Sql("insert into BLOG_ARTICLE_COMMENT(COMMENTCONTENT,COMMENTTIME,COMMENTUSERNAME,COMMENTMAIL,COMMENTAID,COMMENTIP) values('九月的评论','2025/9/30 10:00:00','a','a@b.c'," + other + ",'x'),('十月的评论','2025/10/1 10:00:00','a','a@b.c'," + other + ",'x')");
+            string ordered = c.Get("/Script/CommentList.aspx?id=" + other).Body;
+            Assert.InRange(ordered.IndexOf("十月的评论"), 0, ordered.IndexOf("九月的评论"));
         }
 
         [Fact]

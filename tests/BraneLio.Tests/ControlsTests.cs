@@ -66,6 +66,13 @@ namespace BraneLio.Tests
         }
 
         [Fact]
+        public void DataGridBindsASourceThatIsNoTableWhileASortIsSet()
+        {
+            var grid = new BraneLio.WebControl.DataGrid { DataSource = new List<string> { "b", "a" }, SortField = "x" };
+            Assert.Null(Record.Exception(() => grid.DataBind()));
+        }
+
+        [Fact]
         public void TreeViewGivesBackTheTickedNodesAfterAPost()
         {
             var c = site.Admin();
@@ -143,6 +150,21 @@ namespace BraneLio.Tests
         }
 
         [Fact]
+        public void UploadNeedsASignedInUserRecordsThatUserAndStaysInTheFilesFolder()
+        {
+            Upload(site.NewClient(), "anon", "HW", "anon.png");
+            Assert.Equal("", site.Sql("select ID from Files where OLDNAME='anon.png'"));
+            var c = site.Admin();
+            var other = new MultipartFormDataContent { { Png(10, 10), "f", "byadmin.png" } };
+            c.Send(new HttpRequestMessage(HttpMethod.Post, "/Upload.axd?folder=" + System.Net.WebUtility.UrlEncode("/Files/Upload|u||-1|7|0|0|0|HW")) { Content = other });
+            Assert.Equal("1", site.Sql("select UPUID from Files where OLDNAME='byadmin.png'"));
+            var outside = new MultipartFormDataContent { { Png(10, 10), "f", "outside.png" } };
+            var r = c.Send(new HttpRequestMessage(HttpMethod.Post, "/Upload.axd?folder=" + System.Net.WebUtility.UrlEncode("/Admin|out||-1|1|0|0|0|HW")) { Content = outside });
+            Assert.Equal(System.Net.HttpStatusCode.Forbidden, r.Status);
+            Assert.False(Directory.Exists(Path.Combine(site.WebDir, "Admin", System.DateTime.Now.ToString("yyyyMM"))));
+        }
+
+        [Fact]
         public void FilesAreListedNotedMarkedInUseZippedAndDeletedFromDisk()
         {
             var c = site.Admin();
@@ -158,6 +180,10 @@ namespace BraneLio.Tests
             c.PostBack("/Admin/Files.aspx", Form("NotInUseButton", "全部设为未使用"));
             Assert.Contains("renamed.txt", c.Get("/Admin/Files.aspx?unused=1").Body);
 
+            // The first zip of a month: its folder does not exist yet.
+            string month = System.DateTime.Now.ToString("yyyyMM");
+            Directory.Move(Path.Combine(site.WebDir, "Files/Upload", month), Path.Combine(site.WebDir, "Files/Kept"));
+            site.Sql("update Files set SAVEPATH='/Files/Kept' where SAVEPATH='/Files/Upload/" + month + "'");
             Assert.Contains("已压缩", c.PostBack("/Admin/Files.aspx", Form("ZipButton", "压缩选中的文件"), "renamed.txt", "second.png").Body);
             string zip = site.Sql("select SAVEPATH||'/'||FILENAME from Files where EXTENSION='zip' order by ID desc limit 1");
             var unzip = Process.Start(new ProcessStartInfo("unzip", "-l \"" + Path.Combine(site.WebDir, zip.TrimStart('/')) + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
@@ -172,6 +198,9 @@ namespace BraneLio.Tests
             c.PostBack("/Admin/Files.aspx", Form("DeleteButton", "删除选中的文件"), "second.png");
             Assert.False(File.Exists(file) || File.Exists(thumb));
             Assert.Equal("", site.Sql("select ID from Files where ID=" + second));
+
+            c.PostBack("/Admin/Files.aspx", Form("noteid", first, "oldname", "<i>r</i>", "note", "a b", "NoteButton", "保存"));
+            Assert.Contains("title=\"a b\">&lt;i&gt;r&lt;/i&gt;.txt</a>", c.Get("/Admin/Files.aspx").Body);
         }
     }
 }

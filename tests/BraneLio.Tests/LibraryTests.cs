@@ -137,10 +137,23 @@ namespace BraneLio.Tests
             Assert.Equal("t6", helper.ExecutePageDataTable(out count, 1, 5, "select * from TAG where TAG_COUNT>@min order by ID", "select * from TAG where TAG_COUNT>@min", p).Rows[0]["TAG_NAME"]);
             Assert.Equal(7L, helper.ExecuteScalar("select count(*) from TAG"));
             Assert.Equal(7, helper.ExecuteDataTable("select * from TAG").Rows.Count);
+            int open = Directory.GetFileSystemEntries("/proc/self/fd").Length;
+            for (int i = 0; i < 20; i++)
+                Assert.ThrowsAny<Exception>(() => helper.ExecuteNonQuery("insert into NO_SUCH_TABLE values(1)"));
+            Assert.InRange(Directory.GetFileSystemEntries("/proc/self/fd").Length, 0, open + 5);
             string made = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".db");
             Assert.Equal("1", SQLiteHelper.CreatDataFile(made));
             Assert.True(File.Exists(made));
             Assert.NotEqual("1", SQLiteHelper.CreatDataFile(Path.Combine(made, "inside-a-file.db")));
+        }
+
+        [Fact]
+        public void AUsersUnusedFilesLeaveOutTheFilesInUse()
+        {
+            SqlControl.NonQuery("insert into Files(FILECODE,OLDNAME,UPUID,REFTABLE,REFID,EXTENSION) values('u','used.txt',3,'ADMIN',1,'txt'),('f','free.txt',3,null,-1,'txt')");
+            DataTable files = BraneLio.WebControl.Files.GetFiles(3);
+            Assert.Equal(1, files.Rows.Count);
+            Assert.Equal("free.txt", files.Rows[0]["OLDNAME"]);
         }
 
         [Fact]

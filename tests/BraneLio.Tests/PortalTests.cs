@@ -64,7 +64,7 @@ namespace BraneLio.Tests
         public void TabUrlsReachTheModulePage()
         {
             var c = site.NewClient();
-            foreach (string url in new[] { "/Tab-1.aspx", "/TAB-1.aspx", "/Tabs/1.aspx", "/Tab/1/TabControl/list/Params/page/2/Default.aspx" })
+            foreach (string url in new[] { "/Tab-1.aspx", "/TAB-1.aspx", "/Tab-1.aspx?v=1.2", "/Tabs/1.aspx", "/Tab/1/TabControl/list/Params/page/2/Default.aspx" })
                 Assert.Contains("id=\"module\">首页<", c.Get(url).Body);
             Assert.Contains("栏目 1 ", c.Get("/Tab/1/TabControl/list/Params/page/2/Default.aspx").Body);
             Assert.Equal("/Blog.aspx?key=1", c.Get("/Modules/Default.aspx?key=1&go=/Blog.aspx").Location);
@@ -107,6 +107,7 @@ namespace BraneLio.Tests
             site.Sql("insert into BraneLio_User(UserName,PassWord,State,SuperAdmin,Email) values('member','" + Security.MD5("m") + "',1,0,'m@example.com')");
             var c = site.NewClient();
             Assert.Contains("用户名或密码错误", c.Post("/Login.aspx", Form("cmd", "login", "username", "member", "password", "bad")).Body);
+            Assert.Equal("/Index.aspx", c.Post("/Login.aspx?url=http%3A%2F%2Fexample.com%2F", Form("cmd", "login", "username", "member", "password", "m")).Location);
             Assert.Equal("/Modules/Default.aspx?key=1", c.Post("/Login.aspx?url=%2FModules%2FDefault.aspx%3Fkey%3D1", Form("cmd", "login", "username", "member", "password", "m")).Location);
             Assert.Contains("id=\"username\">member<", c.Get("/Modules/Default.aspx?key=1").Body);
             var admin = site.Admin();
@@ -119,6 +120,26 @@ namespace BraneLio.Tests
         public void CopyRightControlShowsTheSetupCopyRightAndVersion()
         {
             Assert.Contains("Powered by <a href=http://www.branelio.example target=_blank>BraneLio</a> 1.0.0", site.NewClient().Get("/Login.aspx").Body);
+        }
+
+        [Fact]
+        public void OnlineListTakesLoginsFromManyThreadsWhileItIsRead()
+        {
+            var list = new System.Collections.Generic.List<LoginInfor>();
+            var writers = new System.Threading.Tasks.Task[4];
+            for (int t = 0; t < writers.Length; t++)
+            {
+                int first = t * 1000;
+                writers[t] = System.Threading.Tasks.Task.Run(() =>
+                {
+                    for (int i = first; i < first + 1000; i++)
+                        LoginInfor.Insert(list, new LoginInfor { SessionID = "s" + i, UserID = i });
+                });
+            }
+            while (!System.Threading.Tasks.Task.WhenAll(writers).IsCompleted)
+                LoginInfor.GetLoginInfor(list, "none");
+            System.Threading.Tasks.Task.WaitAll(writers);
+            Assert.Equal(4000, list.Count);
         }
 
         [Fact]

@@ -20,7 +20,7 @@
     }
     TreeNode Node(BLOG_ARTICLE_TYPE t)
     {
-        TreeNode node = new TreeNode(t.TYPENAME, t.ID.ToString());
+        TreeNode node = new TreeNode(Server.HtmlEncode(t.TYPENAME), t.ID.ToString());
         foreach (BLOG_ARTICLE_TYPE child in BLOG_ARTICLE_TYPE.GetUseType(t.ID))
             node.ChildNodes.Add(Node(child));
         return node;

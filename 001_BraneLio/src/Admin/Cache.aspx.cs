@@ -20,7 +20,7 @@ namespace BraneLio.Admin
             foreach (string key in ks)
             {
                 string cacheName = key.Split('_')[0];
-                CacheManage.RemoveCacheItem(cacheName,key.Replace(key.Split('_')[0]+"_",""));
+                CacheManage.RemoveCacheItem(cacheName,key.Substring(key.IndexOf('_')+1));
             }
         }
         public DataTable GetCacheFiles()

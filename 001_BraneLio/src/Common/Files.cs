@@ -10,8 +10,8 @@ namespace BraneLio.Common
         {
             if (File.Exists(System.Web.HttpContext.Current.Server.MapPath(relPath)))
             {
-                StreamReader myFile = new StreamReader(System.Web.HttpContext.Current.Server.MapPath(relPath));
-                return myFile.ReadToEnd();
+                using (StreamReader myFile = new StreamReader(System.Web.HttpContext.Current.Server.MapPath(relPath)))
+                    return myFile.ReadToEnd();
             }
             else
             {

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
@@ -23,9 +24,11 @@ namespace BraneLio.Portals
         /// </summary>
         protected void Logined()
         {
-            if (!string.IsNullOrEmpty(Request.QueryString["url"]))
+            string url = Request.QueryString["url"];
+            // Only a path on this site is followed, so a link cannot send the user elsewhere.
+            if (!string.IsNullOrEmpty(url) && url.StartsWith("/") && !url.Replace('\\', '/').StartsWith("//") && !url.Any(char.IsControl))
             {
-                this.Response.Redirect(Request.QueryString["url"]);
+                this.Response.Redirect(url);
             }
             else
             {

@@ -9,11 +9,11 @@ namespace BraneLio.Server
     {
 
         private const int sw_restore = 9;
-        [DllImport("user32.dll")]
+        [DllImport("user32.dll", EntryPoint = "SetForegroundWindow")]
         private static extern bool setforegroundwindow(IntPtr hwnd);
-        [DllImport("user32.dll")]
+        [DllImport("user32.dll", EntryPoint = "ShowWindowAsync")]
         private static extern bool showwindowasync(IntPtr hwnd, int ncmdshow);
-        [DllImport("user32.dll")]
+        [DllImport("user32.dll", EntryPoint = "IsIconic")]
         private static extern bool isiconic(IntPtr hwnd);
 
         /// <summary>

@@ -55,11 +55,11 @@ namespace BraneLio.Server
         private static extern int OpenProcessToken(IntPtr processhandle,
         int desiredaccess, ref IntPtr tokenhandle);
 
-        [DllImport("advapi32.dll")]
+        [DllImport("advapi32.dll", SetLastError = true)]
         private static extern int LookupPrivilegeValue(string lpSystemname,
         string lpname, ref luid lpluid);
 
-        [DllImport("advapi32.dll")]
+        [DllImport("advapi32.dll", SetLastError = true)]
         private static extern int AdjustTokenPrivileges(IntPtr tokenhandle, int disableallprivileges, ref token_privileges newstate,
         int bufferlength, ref token_privileges previousstate, ref int returnlength);
 

@@ -111,7 +111,7 @@ namespace BraneLio.Web
             catch { }
 
 
-            return BraneLio.Common.Utils.RelativeWebRoot + url;
+            return url == null ? null : BraneLio.Common.Utils.RelativeWebRoot + url;
         }
     }
 }

@@ -11,7 +11,7 @@
         if (!IsPostBack)
         {
             foreach (BLOG_ARTICLE_TYPE t in BLOG_ARTICLE_TYPE.GetTreeType(0, 1, ""))
-                typeid.Items.Add(new ListItem(BraneLio.Common.Utils.StripHtml(t.TYPENAME), t.ID.ToString()));
+                typeid.Items.Add(new ListItem(HttpUtility.HtmlDecode(BraneLio.Common.Utils.StripHtml(t.TYPENAME)), t.ID.ToString()));
             if (id > 0)
             {
                 BLOG_ARTICLE a = BLOG_ARTICLE.GetArticle(id);

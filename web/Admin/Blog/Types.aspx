@@ -35,7 +35,7 @@
 <label>代码</label><input name="typecode" value="<%= Server.HtmlEncode(edit.TYPECODE ?? "") %>" /><br />
 <label>说明</label><input name="typenote" value="<%= Server.HtmlEncode(edit.TYPENOTE ?? "") %>" /><br />
 <label>排序</label><input name="typeorder" value="<%= edit.TYPEORDER %>" /><br />
-<label>上级分类</label><select name="preid"><option value="0">无</option><% foreach (BLOG_ARTICLE_TYPE t in BLOG_ARTICLE_TYPE.GetTreeType(0, 1, "")) { %><option value="<%= t.ID %>"<%= t.ID == edit.PreID ? " selected" : "" %>><%= Server.HtmlEncode(BraneLio.Common.Utils.StripHtml(t.TYPENAME)) %></option><% } %></select><br />
+<label>上级分类</label><select name="preid"><option value="0">无</option><% foreach (BLOG_ARTICLE_TYPE t in BLOG_ARTICLE_TYPE.GetTreeType(0, 1, "")) { %><option value="<%= t.ID %>"<%= t.ID == edit.PreID ? " selected" : "" %>><%= BraneLio.Common.Utils.StripHtml(t.TYPENAME) %></option><% } %></select><br />
 <input type="submit" value="保存" /></fieldset></form>
 <% } %>
 </body></html>
