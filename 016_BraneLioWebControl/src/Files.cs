@@ -597,8 +597,14 @@ namespace BraneLio.WebControl
 			System.IO.Directory.CreateDirectory(folder);
 			System.IO.Compression.ZipStorer zip=System.IO.Compression.ZipStorer.Create(System.IO.Path.Combine(folder,zipname),note);
 			string f0=System.Web.HttpContext.Current.Server.MapPath(fi.SAVEPATH+"/"+fi.FILENAME);
-			try{zip.AddFile(System.IO.Compression.ZipStorer.Compression.Store,f0,fi.OLDNAME,fi.FILENOTE);}
-			finally{zip.Close();}
+			try
+			{
+				zip.AddFile(System.IO.Compression.ZipStorer.Compression.Store,f0,fi.OLDNAME,fi.FILENOTE);
+			}
+			finally
+			{
+				zip.Close();
+			}
 		}
 		/// <summary>
 		/// 压缩指定ID集合的文件
@@ -612,15 +618,20 @@ namespace BraneLio.WebControl
 			folder=System.Web.HttpContext.Current.Server.MapPath(BraneLio.Common.Utils.RelativeWebRoot+folder);
 			System.IO.Directory.CreateDirectory(folder);
 			System.IO.Compression.ZipStorer zip=System.IO.Compression.ZipStorer.Create(System.IO.Path.Combine(folder,zipname),note);
-			try{
-			foreach(int id in fids)
+			try
 			{
-				Files fi=GetFile(id);
-				string f0=System.Web.HttpContext.Current.Server.MapPath(fi.SAVEPATH+"/"+fi.FILENAME);
-				zip.AddFile(System.IO.Compression.ZipStorer.Compression.Store,f0,fi.OLDNAME,fi.FILENOTE);	
-			}		
+				foreach(int id in fids)
+				{
+					Files fi=GetFile(id);
+					string f0=System.Web.HttpContext.Current.Server.MapPath(fi.SAVEPATH+"/"+fi.FILENAME);
+					zip.AddFile(System.IO.Compression.ZipStorer.Compression.Store,f0,fi.OLDNAME,fi.FILENOTE);	
+				}
 			}
-			finally{zip.Close();}
+			finally
+			{
+				//出错时也关闭压缩包，不留下未关闭的文件
+				zip.Close();
+			}
 		}
 		/// <summary>
 		/// 保存压缩包
