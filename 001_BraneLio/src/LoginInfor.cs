@@ -111,15 +111,7 @@ namespace BraneLio
         /// <returns></returns>
         public static List<LoginInfor> Delete(LoginInfor login)
         {
-            List<LoginInfor> list= (List<LoginInfor>)HttpContext.Current.Application["Online"];
-            lock (list)
-            {
-                LoginInfor infor = GetLoginInfor(list, login.SessionID);
-                list.Remove(infor);
-                LoginInfor infor2 = GetLoginInfor(list, login.UserID);
-                list.Remove(infor2);
-                return list;
-            }
+            return Delete((List<LoginInfor>)HttpContext.Current.Application["Online"], login);
         }
 
         /// <summary>

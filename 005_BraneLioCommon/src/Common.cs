@@ -194,15 +194,14 @@ namespace BraneLio.Common
             return FormatDateTime(obj, "long");
         }
 
+        //构造随机功能：共用一个生成器，同一时刻的两次调用不会得到相同的数
+        private static readonly Random rnd = new Random();
         /// <summary>
         /// 随机生成长度为len的编码，
         /// </summary>
         /// <returns></returns>
-        private static readonly Random rnd = new Random();
         public static string RndNum(int len)
         {
-            //构造随机功能：共用一个生成器，同一时刻的两次调用不会得到相同的数
-            Random rd = rnd;
             // Building 10^len as text lets the bound grow with len without a separate power
             // calculation.
             string strRnd = "1";
@@ -214,8 +213,8 @@ namespace BraneLio.Common
             // 1000000, giving at most six digits. A len of 10 or more makes "1" plus the zeros too
             // large for Int32 and Convert throws OverflowException.
             string rStr;
-            lock (rd)
-                rStr = rd.Next(Convert.ToInt32(strRnd)).ToString();
+            lock (rnd)
+                rStr = rnd.Next(Convert.ToInt32(strRnd)).ToString();
             // Short results are left-padded so the code is always exactly len characters. For
             // example, 4271 with len 6 becomes "004271".
             if (rStr.Length < len)

@@ -125,7 +125,7 @@ namespace BraneLio.Tests
         [Fact]
         public void OnlineListTakesLoginsFromManyThreadsWhileItIsRead()
         {
-            var list = new System.Collections.Generic.List<LoginInfor>();
+            var list = new List<LoginInfor>();
             var writers = new System.Threading.Tasks.Task[4];
             for (int t = 0; t < writers.Length; t++)
             {
@@ -136,9 +136,8 @@ namespace BraneLio.Tests
                         LoginInfor.Insert(list, new LoginInfor { SessionID = "s" + i, UserID = i });
                 });
             }
-            while (!System.Threading.Tasks.Task.WhenAll(writers).IsCompleted)
+            while (!System.Threading.Tasks.Task.WaitAll(writers, 0))
                 LoginInfor.GetLoginInfor(list, "none");
-            System.Threading.Tasks.Task.WaitAll(writers);
             Assert.Equal(4000, list.Count);
         }
 
