@@ -37,7 +37,7 @@ namespace BraneLio.Admin
         /// </summary>
         public string GetServerIP
         {
-            get{return HttpContext.Current.Request.ServerVariables.Get("Local_Addr").ToString();}
+            get{return HttpContext.Current.Request.ServerVariables.Get("Local_Addr");}
         }
         /// <summary>
         /// 获取.net框架版本
@@ -90,14 +90,11 @@ namespace BraneLio.Admin
         {
             get
             {
-                string str = "";
                 GetSystem.MEMORY_INFO mem=GetSystem.GetMemory_Info();
-                double used=(double)(mem.dwTotalPhys-mem.dwAvailPhys)/(double)mem.dwTotalPhys;
+                double used=(double)(mem.dwTotalPhys-mem.dwAvailPhys)/mem.dwTotalPhys;
                
-                str = str +
+                return
                     "<div style=\"width:400px;\" class=\"Total\"><span class=\"Used\" style=\"width:" + (int)(used * 400) + "px\"></span></div><span>" + string.Format("{0:n0}",(mem.dwAvailPhys ) / 1024) + " K / " + string.Format("{0:n0}",(mem.dwTotalPhys ) / 1024) + " K</span>";
-              
-                return str;
             }
         }
 
@@ -144,13 +141,10 @@ namespace BraneLio.Admin
         {
             get
             {
-                string str = "";
                 float used= GetSystem.GetCPUVal();
 
-                str = str +
+                return
                     "<div style=\"width:400px;\" class=\"Total\"><span class=\"Used\" style=\"width:" + (int)((used / 100) * 400) + "px\"></span></div><span>" +used.ToString("0.0") + " %</span>";
-
-                return str;
             }
         }
 
@@ -185,10 +179,8 @@ namespace BraneLio.Admin
         /// <returns>返回所指定驱动器的剩余空间总大小</returns>
         private static UInt64 GetFreeSpace(string driveDirectoryName)
         {
-            UInt64 totalFreeSpace = 0;
             System.IO.DriveInfo driveInfo = new System.IO.DriveInfo(driveDirectoryName);
-            totalFreeSpace = (ulong)driveInfo.AvailableFreeSpace;
-            return totalFreeSpace;
+            return (ulong)driveInfo.AvailableFreeSpace;
         }
         #endregion
 

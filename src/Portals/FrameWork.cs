@@ -5,7 +5,7 @@ namespace BraneLio.Portals
 
         #region 私有变量
         private string m_Title;
-        private string s_title;
+        private string m_SecondTitle;
         private string m_Url;
         private string m_Description;
         private string m_AdminEmail;
@@ -38,11 +38,11 @@ namespace BraneLio.Portals
         {
             get
             {
-                return s_title;
+                return m_SecondTitle;
             }
             set
             {
-                s_title = value;
+                m_SecondTitle = value;
             }
         }
         public string Url

@@ -59,9 +59,8 @@ namespace BraneLio.Server
                         setforegroundwindow(handle);
                     }
                 }
-                catch (System.Exception e)
+                catch
                 {
-                    string c = e.ToString();
                 }
             }
             // Only 0 (shut down) and 1 (restart) do anything; any other value returns without a
