@@ -50,59 +50,59 @@ namespace BraneLio
         /// <returns>地址</returns>
         public static Address getAddress(int ID)
         {
-            Address addver = new Address();
+            Address address = new Address();
             string strsql = "select * from BA_AREA where ID='" + ID + "'";
             System.Data.DataTable dt = SqlControl.GetDataTable(strsql);
             if (dt.Rows.Count == 1)
             {
-                addver.AddressID = ID;
-                addver.CountryID = Convert.ToInt32(dt.Rows[0]["COUNTRYID"]);
-                addver.ProvinceID = Convert.ToInt32(dt.Rows[0]["PROVINCEID"]);
-                addver.CityID = Convert.ToInt32(dt.Rows[0]["CITYID"]);
-                addver.CountyID = Convert.ToInt32(dt.Rows[0]["COUNTYID"]);
-                addver.PostCode = dt.Rows[0]["POSTCODE"].ToString();
-                addver.AddessDetail = dt.Rows[0]["ADDRESS"].ToString();
-                addver.RefTypeID = Convert.ToInt32(dt.Rows[0]["REFTYPEID"]);
-                addver.RefCode = dt.Rows[0]["REFCODE"].ToString();
-                addver.RefID = Convert.ToInt32(dt.Rows[0]["REFID"]);
+                address.AddressID = ID;
+                address.CountryID = Convert.ToInt32(dt.Rows[0]["COUNTRYID"]);
+                address.ProvinceID = Convert.ToInt32(dt.Rows[0]["PROVINCEID"]);
+                address.CityID = Convert.ToInt32(dt.Rows[0]["CITYID"]);
+                address.CountyID = Convert.ToInt32(dt.Rows[0]["COUNTYID"]);
+                address.PostCode = dt.Rows[0]["POSTCODE"].ToString();
+                address.AddressDetail = dt.Rows[0]["ADDRESS"].ToString();
+                address.RefTypeID = Convert.ToInt32(dt.Rows[0]["REFTYPEID"]);
+                address.RefCode = dt.Rows[0]["REFCODE"].ToString();
+                address.RefID = Convert.ToInt32(dt.Rows[0]["REFID"]);
             }
-            return addver;
+            return address;
         }
         /// <summary>
         /// 保存地址
         /// </summary>
         /// <param name="add">地址</param>
         /// <returns>保存成功返回1</returns>
-        public static string AddAddress(Address add)
+        public static string AddAddress(Address address)
         {
             string strsql;
-            if (add.RefCode == null || add.RefCode == "" || add.RefID < 1)
+            if (address.RefCode == null || address.RefCode == "" || address.RefID < 1)
             {
                 return "地址引用信息不正确";
             }
-            if (add.CountryID < 1 && add.ProvinceID < 1 && add.CityID < 1 && add.CountyID < 1 && (add.AddessDetail == null || add.AddessDetail == ""))
+            if (address.CountryID < 1 && address.ProvinceID < 1 && address.CityID < 1 && address.CountyID < 1 && (address.AddressDetail == null || address.AddressDetail == ""))
             {
                 return "地址信息不能完全为空";
             }
-            strsql = "select count(id) from BA_AREA where COUNTRYID='" + add.CountryID + "' and PROVINCEID='" + add.ProvinceID + "' and CITYID='" + add.CityID + "' and COUNTYID='" + add.CountyID + "' and ADDRESS='" + SqlEscape(add.AddessDetail) + "' and REFCODE='" + SqlEscape(add.RefCode) + "' and REFID='" + add.RefID + "' and REFTYPEID='" + add.RefTypeID + "'";
-            if (add.AddressID > 0)
+            strsql = "select count(id) from BA_AREA where COUNTRYID='" + address.CountryID + "' and PROVINCEID='" + address.ProvinceID + "' and CITYID='" + address.CityID + "' and COUNTYID='" + address.CountyID + "' and ADDRESS='" + SqlEscape(address.AddressDetail) + "' and REFCODE='" + SqlEscape(address.RefCode) + "' and REFID='" + address.RefID + "' and REFTYPEID='" + address.RefTypeID + "'";
+            if (address.AddressID > 0)
             {
-                strsql += " and ID<>'" + add.AddressID + "'";
+                strsql += " and ID<>'" + address.AddressID + "'";
             }
             if (Convert.ToInt32(SqlControl.GetScalar(strsql)) > 0)
             {
                 return "该地址信息已经存在";
             }
-            if (add.AddressID > 0)
+            if (address.AddressID > 0)
             {
-                strsql = "update BA_AREA set COUNTRYID='" + add.CountryID + "',PROVINCEID='" + add.ProvinceID + "',CITYID='" + add.CityID + "',COUNTYID='" + add.CountyID + "',";
-                strsql += "ADDRESS='" + SqlEscape(add.AddessDetail) + "',POSTCODE='" + SqlEscape(add.PostCode) + "',REFCODE='" + SqlEscape(add.RefCode) + "',REFID='" + add.RefID + "',REFTYPEID='" + add.RefTypeID + "' where ID='" + add.AddressID + "'";
+                strsql = "update BA_AREA set COUNTRYID='" + address.CountryID + "',PROVINCEID='" + address.ProvinceID + "',CITYID='" + address.CityID + "',COUNTYID='" + address.CountyID + "',";
+                strsql += "ADDRESS='" + SqlEscape(address.AddressDetail) + "',POSTCODE='" + SqlEscape(address.PostCode) + "',REFCODE='" + SqlEscape(address.RefCode) + "',REFID='" + address.RefID + "',REFTYPEID='" + address.RefTypeID + "' where ID='" + address.AddressID + "'";
             }
             else
             {
                 strsql = "insert into BA_AREA(COUNTRYID,PROVINCEID,CITYID,COUNTYID,ADDRESS,POSTCODE,REFCODE,REFID,REFTYPEID) values (";
-                strsql += "'" + add.CountryID + "','" + add.ProvinceID + "','" + add.CityID + "','" + add.CountyID + "','" + SqlEscape(add.AddessDetail) + "',";
-                strsql += "'" + SqlEscape(add.PostCode) + "','" + SqlEscape(add.RefCode) + "','" + add.RefID + "','" + add.RefTypeID + "')";
+                strsql += "'" + address.CountryID + "','" + address.ProvinceID + "','" + address.CityID + "','" + address.CountyID + "','" + SqlEscape(address.AddressDetail) + "',";
+                strsql += "'" + SqlEscape(address.PostCode) + "','" + SqlEscape(address.RefCode) + "','" + address.RefID + "','" + address.RefTypeID + "')";
             }
             if (SqlControl.NonQueryInt(strsql) == 1)
             {
@@ -253,14 +253,14 @@ namespace BraneLio
             get { return this.m_CountyID; }
             set { this.m_CountyID = value; }
         }
-        private string m_AddessDetail;
+        private string m_AddressDetail;
         /// <summary>
         /// 获取或设置详细地址
         /// </summary>
-        public string AddessDetail
+        public string AddressDetail
         {
-            get { return this.m_AddessDetail; }
-            set { this.m_AddessDetail = value; }
+            get { return this.m_AddressDetail; }
+            set { this.m_AddressDetail = value; }
         }
         private string m_PostCode;
         /// <summary>

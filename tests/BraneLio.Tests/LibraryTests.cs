@@ -18,7 +18,7 @@ namespace BraneLio.Tests
         {
             var a = new Address();
             a.AddressID = id; a.RefCode = "USER"; a.RefID = 7; a.RefTypeID = 1;
-            a.CountryID = 1; a.ProvinceID = 2; a.CityID = 3; a.CountyID = 4; a.AddessDetail = "长安街1号"; a.PostCode = "100000";
+            a.CountryID = 1; a.ProvinceID = 2; a.CityID = 3; a.CountyID = 4; a.AddressDetail = "长安街1号"; a.PostCode = "100000";
             return a;
         }
 
@@ -32,9 +32,9 @@ namespace BraneLio.Tests
             Assert.Equal("1", AddressController.AddAddress(Home()));
             Assert.Equal("该地址信息已经存在", AddressController.AddAddress(Home()));
             int id = Convert.ToInt32(AddressController.getAddress("USER", 7).Rows[0]["ID"]);
-            var moved = Home(id); moved.AddessDetail = "长安街2号";
+            var moved = Home(id); moved.AddressDetail = "长安街2号";
             Assert.Equal("1", AddressController.AddAddress(moved));
-            Assert.Equal("长安街2号", AddressController.getAddress(id).AddessDetail);
+            Assert.Equal("长安街2号", AddressController.getAddress(id).AddressDetail);
             Assert.Equal(1, AddressController.getAddress("USER", 7, 1).Rows.Count);
             Assert.Equal("1", AddressController.DeleteAddress("USER", 7));
             Assert.Equal(0, AddressController.getAddress("USER", 7).Rows.Count);
