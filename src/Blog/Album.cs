@@ -143,8 +143,8 @@ namespace BraneLio.Blog
             ps[1] = new DBParameter( System.Data.DbType.String, "desc", Desc );
             SqlControl.NonQuery(strSql, ps);
             //添加标签
-            string tsgs=TAGS.Replace("，",",");
-            TagHelper.AddTag(tsgs.Split(new char[]{','}), "BLOG_ALBUM", ID);
+            string tags=TAGS.Replace("，",",");
+            TagHelper.AddTag(tags.Split(new char[]{','}), "BLOG_ALBUM", ID);
             return "1";
         }
         /// <summary>
@@ -321,7 +321,7 @@ namespace BraneLio.Blog
         private int _aid = 0;
         private int _fid = 0;
         private string _desc = "";
-        private string _camadd = "";
+        private string _camaddr = "";
         private DateTime _camtime = DateTime.Now;
         private int _orderid = 0;
         private string _thumburl = "";
@@ -363,8 +363,8 @@ namespace BraneLio.Blog
         /// </summary>
         public string CamAddr
         {
-            set { _camadd = value; }
-            get { return _camadd; }
+            set { _camaddr = value; }
+            get { return _camaddr; }
         }
         /// <summary>
         /// 拍摄时间

@@ -172,12 +172,12 @@ namespace BraneLio.Blog
             {
                 sql += " where ";
                 keyword = keyword.Replace("  ", " ");
-                string[] temparry = keyword.Split(' ');
+                string[] words = keyword.Split(' ');
 
-                foreach (string tmpCnd in temparry)
+                foreach (string word in words)
                 {
-                    string safeCnd = tmpCnd.Replace("'", "''");
-                    sql += "(ARTICLETITLE like '%" + safeCnd + "%' or ARTICLECONTENT like '%" + safeCnd + "%') and ";
+                    string safeWord = word.Replace("'", "''");
+                    sql += "(ARTICLETITLE like '%" + safeWord + "%' or ARTICLECONTENT like '%" + safeWord + "%') and ";
                 }
 
                 sql = sql.Substring(0, sql.Length - 4);
@@ -197,12 +197,12 @@ namespace BraneLio.Blog
             if (keyword.Length > 0)
             {
                 keyword = keyword.Replace("  ", " ");
-                string[] temparry = keyword.Split(' ');
+                string[] words = keyword.Split(' ');
 
-                foreach (string tmpCnd in temparry)
+                foreach (string word in words)
                 {
-                    string safeCnd = tmpCnd.Replace("'", "''");
-                    searchSql += "(ARTICLETITLE like '%" + safeCnd + "%' or ARTICLECONTENT like '%" + safeCnd + "%') and ";
+                    string safeWord = word.Replace("'", "''");
+                    searchSql += "(ARTICLETITLE like '%" + safeWord + "%' or ARTICLECONTENT like '%" + safeWord + "%') and ";
                 }
 
                 searchSql = searchSql.Substring(0, searchSql.Length - 4);
@@ -219,30 +219,30 @@ namespace BraneLio.Blog
         public static DataTable GetAllArticleByDate(string date)
         {
             //获取日期
-            DateTime begintemp = System.DateTime.Now;
-            DateTime endtemp = System.DateTime.Now;
+            DateTime beginDate = System.DateTime.Now;
+            DateTime endDate = System.DateTime.Now;
 
             try
             {
                 if (date.Length == 8)
                 {
-                    begintemp = Convert.ToDateTime(date.Substring(0, 4) + "-" + date.Substring(4, 2) + "-" + date.Substring(6, 2));
-                    endtemp = begintemp.AddDays(1);
-                    return GetAllArticle(begintemp, endtemp);
+                    beginDate = Convert.ToDateTime(date.Substring(0, 4) + "-" + date.Substring(4, 2) + "-" + date.Substring(6, 2));
+                    endDate = beginDate.AddDays(1);
+                    return GetAllArticle(beginDate, endDate);
                 }
                 else
                     if (date.Length == 6)
                     {
-                        begintemp = Convert.ToDateTime(date.Substring(0, 4) + "-" + date.Substring(4, 2) + "-1");
-                        endtemp = begintemp.AddMonths(1);
-                        return GetAllArticle(begintemp, endtemp);
+                        beginDate = Convert.ToDateTime(date.Substring(0, 4) + "-" + date.Substring(4, 2) + "-1");
+                        endDate = beginDate.AddMonths(1);
+                        return GetAllArticle(beginDate, endDate);
                     }
                     else
                         if (date.Length == 4)
                         {
-                            begintemp = Convert.ToDateTime(date + "-1-1");
-                            endtemp = begintemp.AddYears(1);
-                            return GetAllArticle(begintemp, endtemp);
+                            beginDate = Convert.ToDateTime(date + "-1-1");
+                            endDate = beginDate.AddYears(1);
+                            return GetAllArticle(beginDate, endDate);
                         }
                         else
                             return BLOG_ARTICLE.GetAllArticle();
@@ -262,31 +262,31 @@ namespace BraneLio.Blog
         public static DataTable GetAllArticleByDate(int Page, string date, out int count)
         {
             //获取日期
-            DateTime begintemp = System.DateTime.Now;
-            DateTime endtemp = System.DateTime.Now;
+            DateTime beginDate = System.DateTime.Now;
+            DateTime endDate = System.DateTime.Now;
 
             // A date that is not a real day, month or year lists all articles, as the unpaged lookup does.
-            if (((date.Length == 8) || (date.Length == 6) || (date.Length == 4)) && DateTime.TryParseExact(date, new string[] { "yyyyMMdd", "yyyyMM", "yyyy" }, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out begintemp))
+            if (((date.Length == 8) || (date.Length == 6) || (date.Length == 4)) && DateTime.TryParseExact(date, new string[] { "yyyyMMdd", "yyyyMM", "yyyy" }, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out beginDate))
             {
                 if (date.Length == 8)
                 {
-                    begintemp = Convert.ToDateTime(date.Substring(0, 4) + "-" + date.Substring(4, 2) + "-" + date.Substring(6, 2));
-                    endtemp = begintemp.AddDays(1);
+                    beginDate = Convert.ToDateTime(date.Substring(0, 4) + "-" + date.Substring(4, 2) + "-" + date.Substring(6, 2));
+                    endDate = beginDate.AddDays(1);
                 }
                 else
                     if (date.Length == 6)
                     {
-                        begintemp = Convert.ToDateTime(date.Substring(0, 4) + "-" + date.Substring(4, 2) + "-1");
-                        endtemp = begintemp.AddMonths(1);
+                        beginDate = Convert.ToDateTime(date.Substring(0, 4) + "-" + date.Substring(4, 2) + "-1");
+                        endDate = beginDate.AddMonths(1);
                     }
                     else
                         if (date.Length == 4)
                         {
-                            begintemp = Convert.ToDateTime(date + "-1-1");
-                            endtemp = begintemp.AddYears(1);
+                            beginDate = Convert.ToDateTime(date + "-1-1");
+                            endDate = beginDate.AddYears(1);
                         }
 
-                return GetAllArticle(Page, begintemp, endtemp, out count);
+                return GetAllArticle(Page, beginDate, endDate, out count);
             }
             else
             {
@@ -413,12 +413,12 @@ namespace BraneLio.Blog
         /// <returns></returns>
         public static string GetTopStr(int top)
         {
-            string tp = "";
+            string topLabel = "";
             if (top > 0)
             {
-                tp = "<span class=\"maketop\">[置顶]</span>";
+                topLabel = "<span class=\"maketop\">[置顶]</span>";
             }
-            return tp;
+            return topLabel;
         }
 
         //获得文章浏览数
@@ -645,12 +645,12 @@ namespace BraneLio.Blog
             DataTable dt = TagHelper.getTagsDataTable("BLOG_ARTICLE");
             if (dt.Rows.Count > 0)
             {
-                int temres = top;
-                if (dt.Rows.Count < temres)
+                int tagCount = top;
+                if (dt.Rows.Count < tagCount)
                 {
-                    temres = dt.Rows.Count;
+                    tagCount = dt.Rows.Count;
                 }
-                for (int i = 0; i < temres; i++)
+                for (int i = 0; i < tagCount; i++)
                 {
                     result += "<a href=\"" + Utils.GetUrl("Tag", dt.Rows[i]["TAG_NAME"].ToString()) + "\" target=\"_blank\">" + dt.Rows[i]["TAG_NAME"] + "(" + dt.Rows[i]["TAG_COUNT"] + ")</a> ";
                 }

@@ -271,38 +271,38 @@ namespace BraneLio.Blog
         /// 获取树型结构分类
         /// </summary>
         /// <param name="level"></param>
-        /// <param name="pading"></param>
+        /// <param name="padding"></param>
         /// <returns></returns>
-        public static List<BLOG_ARTICLE_TYPE> GetTreeType(int preid, int level, string pading)
+        public static List<BLOG_ARTICLE_TYPE> GetTreeType(int preid, int level, string padding)
         {
             // Builds the tree depth-first, so each category is followed at once by its whole
             // subtree. Level n gets padding-left of n-1 em, so level 3 gives 2em. Levels above 1
-            // also get the pading prefix.
+            // also get the padding prefix.
             List<BLOG_ARTICLE_TYPE> lstTypes = GetUseType(preid);
-            List<BLOG_ARTICLE_TYPE> tyTypes = new List<BLOG_ARTICLE_TYPE>();
+            List<BLOG_ARTICLE_TYPE> treeTypes = new List<BLOG_ARTICLE_TYPE>();
 
             foreach (BLOG_ARTICLE_TYPE type in lstTypes)
             {
 
                 // New objects are returned, and TYPENAME holds HTML markup around the encoded name.
                 // TYPEORDER, TYPENOTE and PreID stay at their defaults.
-                BLOG_ARTICLE_TYPE ty = new BLOG_ARTICLE_TYPE();
-                ty.TYPENAME = "<span style=\"padding-left:" + (level - 1) + "em\"><span class=\"subtype\">" + (level == 1 ? "" : pading) + System.Web.HttpUtility.HtmlEncode(type.TYPENAME) + "</span></span>";
-                ty.ID = type.ID;
-                ty.TYPECODE = type.TYPECODE;
-                ty.ArticleNum = type.ArticleNum;
-                tyTypes.Add(ty);
+                BLOG_ARTICLE_TYPE treeType = new BLOG_ARTICLE_TYPE();
+                treeType.TYPENAME = "<span style=\"padding-left:" + (level - 1) + "em\"><span class=\"subtype\">" + (level == 1 ? "" : padding) + System.Web.HttpUtility.HtmlEncode(type.TYPENAME) + "</span></span>";
+                treeType.ID = type.ID;
+                treeType.TYPECODE = type.TYPECODE;
+                treeType.ArticleNum = type.ArticleNum;
+                treeTypes.Add(treeType);
                 // This check avoids a recursive call for leaf categories. The recursion itself
                 // would also return an empty list for them.
                 if (HasChileType(type.ID))
                 {
-                    foreach (BLOG_ARTICLE_TYPE ct in GetTreeType(type.ID, level + 1, pading))
+                    foreach (BLOG_ARTICLE_TYPE childType in GetTreeType(type.ID, level + 1, padding))
                     {
-                        tyTypes.Add(ct);
+                        treeTypes.Add(childType);
                     }
                 }
             }
-            return tyTypes;
+            return treeTypes;
         }
 
 

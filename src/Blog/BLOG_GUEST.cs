@@ -16,7 +16,7 @@ namespace BraneLio.Blog
         DateTime _guesttime = DateTime.Now;
         string _guestemail = "";
         string _guestname = "";
-        string _replay = "";
+        string _reply = "";
         DateTime _replaytime = DateTime.Now;
 
 
@@ -56,8 +56,8 @@ namespace BraneLio.Blog
         }
         public string Reply
         {
-            get { return _replay; }
-            set { _replay = value; }
+            get { return _reply; }
+            set { _reply = value; }
         }
         public DateTime ReplyTime
         {

@@ -167,10 +167,10 @@ namespace BraneLio.Blog
             }
             else
             {
-                System.Timers.Timer time = (System.Timers.Timer)sender;
+                System.Timers.Timer timer = (System.Timers.Timer)sender;
                 // Once disabled, the timer is never restarted here. SetQQAuto must be called
                 // again, which creates a new timer.
-                time.Enabled = false;
+                timer.Enabled = false;
 
             }
         }
@@ -183,12 +183,12 @@ namespace BraneLio.Blog
         {
             // Each call starts another independent timer. Calling it twice runs the import twice
             // per minute.
-            System.Timers.Timer time = new System.Timers.Timer();  //实例化Timer类，设置间隔时间为60000毫秒(1秒=1000毫秒)              
-            time.Interval = 60000;
-            time.Enabled = true;//是否执行System.Timers.Timer.Elapsed事件；    
+            System.Timers.Timer timer = new System.Timers.Timer();  //实例化Timer类，设置间隔时间为60000毫秒(1秒=1000毫秒)              
+            timer.Interval = 60000;
+            timer.Enabled = true;//是否执行System.Timers.Timer.Elapsed事件；    
             // The handler is attached after Enabled is set. The first tick comes only after the
-            // interval, so it is attached in time.
-            time.Elapsed += new System.Timers.ElapsedEventHandler(time_Elapsed);//到达时间的时候执行事件；          
+            // interval, so it is attached in timer.
+            timer.Elapsed += new System.Timers.ElapsedEventHandler(time_Elapsed);//到达时间的时候执行事件；          
         }
         #endregion
         #endregion
