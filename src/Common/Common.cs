@@ -204,28 +204,28 @@ namespace BraneLio.Common
         {
             // Building 10^len as text lets the bound grow with len without a separate power
             // calculation.
-            string strRnd = "1";
+            string bound = "1";
             for (int i = 0; i < len; i++)
             {
-                strRnd += "0";
+                bound += "0";
             }
             // Random.Next(n) returns 0 to n-1, so the bound is 10^len. For len 6 the bound is
             // 1000000, giving at most six digits. A len of 10 or more makes "1" plus the zeros too
             // large for Int32 and Convert throws OverflowException.
-            string rStr;
+            string code;
             lock (rnd)
-                rStr = rnd.Next(Convert.ToInt32(strRnd)).ToString();
+                code = rnd.Next(Convert.ToInt32(bound)).ToString();
             // Short results are left-padded so the code is always exactly len characters. For
             // example, 4271 with len 6 becomes "004271".
-            if (rStr.Length < len)
+            if (code.Length < len)
             {
-                int padding = len - rStr.Length;
+                int padding = len - code.Length;
                 for (int i = 0; i < padding; i++)
                 {
-                    rStr = "0" + rStr;
+                    code = "0" + code;
                 }
             }
-            return rStr;
+            return code;
         }
 
         /// <summary>
@@ -320,19 +320,19 @@ namespace BraneLio.Common
         public static BasicCodeType GetBaseCodeType(int ID)
         {
             BasicCodeType type = new BasicCodeType();
-            string myStr = "select * from BA_TYPE where ID='" + ID + "'";
-            DataTable d = SqlControl.GetDataTable(myStr);
+            string sql = "select * from BA_TYPE where ID='" + ID + "'";
+            DataTable table = SqlControl.GetDataTable(sql);
 
             // With zero rows, or more than one, a default object is returned with ID 0 and
             // IsSystem 0.
-            if (d.Rows.Count == 1)
+            if (table.Rows.Count == 1)
             {
                 type.ID = ID;
                 // int.Parse throws if ISSYSTEM is DBNull.
-                type.IsSystem = int.Parse(d.Rows[0]["ISSYSTEM"].ToString());
-                type.TypeCode = d.Rows[0]["TYPECODE"].ToString();
-                type.TypeName = d.Rows[0]["TYPENAME"].ToString();
-                type.TypeNote = d.Rows[0]["TYPENOTE"].ToString();
+                type.IsSystem = int.Parse(table.Rows[0]["ISSYSTEM"].ToString());
+                type.TypeCode = table.Rows[0]["TYPECODE"].ToString();
+                type.TypeName = table.Rows[0]["TYPENAME"].ToString();
+                type.TypeNote = table.Rows[0]["TYPENOTE"].ToString();
             }
             return type;
         }
@@ -343,15 +343,15 @@ namespace BraneLio.Common
         /// <returns></returns>
         public static string AddBaseCode(BasicCodeType code)
         {
-            string myStr = "select count(id) from BA_TYPE where TYPECODE='" + RegLib.SqlEscape(code.TypeCode) + "'";
+            string sql = "select count(id) from BA_TYPE where TYPECODE='" + RegLib.SqlEscape(code.TypeCode) + "'";
 
             if (code.ID > 0)
             {
                 // When editing, the type's own row is excluded so it does not clash with its
                 // unchanged code.
-                myStr += " and ID<>'" + code.ID + "'";  //修改某个基础数据项
+                sql += " and ID<>'" + code.ID + "'";  //修改某个基础数据项
             }
-            if (Convert.ToInt32(SqlControl.GetScalar(myStr)) > 0)
+            if (Convert.ToInt32(SqlControl.GetScalar(sql)) > 0)
             {
                 return "该基础数据类型编码已经存在";
             }
@@ -359,17 +359,17 @@ namespace BraneLio.Common
             {
                 if (code.ID > 0)  //修改某个基础数据项
                 {
-                    myStr = "update BA_TYPE set TYPECODE='" + RegLib.SqlEscape(code.TypeCode) + "',";
-                    myStr += "TYPENAME='" + RegLib.SqlEscape(code.TypeName) + "',TYPENOTE='" + RegLib.SqlEscape(code.TypeNote) + "',";
-                    myStr += "IsSystem='" + code.IsSystem + "' where ID='" + code.ID + "'";
+                    sql = "update BA_TYPE set TYPECODE='" + RegLib.SqlEscape(code.TypeCode) + "',";
+                    sql += "TYPENAME='" + RegLib.SqlEscape(code.TypeName) + "',TYPENOTE='" + RegLib.SqlEscape(code.TypeNote) + "',";
+                    sql += "IsSystem='" + code.IsSystem + "' where ID='" + code.ID + "'";
                 }
                 else //新增基础数据项
                 {
-                    myStr = "insert into BA_TYPE(IsSystem,TYPECODE,TYPENAME,TYPENOTE) values (";
-                    myStr += "'" + code.IsSystem + "','" + RegLib.SqlEscape(code.TypeCode) + "','" + RegLib.SqlEscape(code.TypeName) + "','" + RegLib.SqlEscape(code.TypeNote) + "')";
+                    sql = "insert into BA_TYPE(IsSystem,TYPECODE,TYPENAME,TYPENOTE) values (";
+                    sql += "'" + code.IsSystem + "','" + RegLib.SqlEscape(code.TypeCode) + "','" + RegLib.SqlEscape(code.TypeName) + "','" + RegLib.SqlEscape(code.TypeNote) + "')";
                 }
 
-                if (SqlControl.NonQueryInt(myStr) == 1)
+                if (SqlControl.NonQueryInt(sql) == 1)
                 {
                     return "1";
                 }
@@ -395,8 +395,8 @@ namespace BraneLio.Common
                 // Child items are deleted before the type so no BA_TYPE_DETAIL rows are left
                 // pointing at a missing TYPEID. The IsSystem<>1 guard repeats the check inside both
                 // statements, so a type marked system after it was read is still kept with its items.
-                string myStr = "delete from BA_TYPE_DETAIL where TYPEID=(select ID from BA_TYPE where ID='" + ID + "' and IsSystem<>1);delete from BA_TYPE where ID='" + ID + "' and IsSystem<>1;";
-                SqlControl.NonQuery(myStr);
+                string sql = "delete from BA_TYPE_DETAIL where TYPEID=(select ID from BA_TYPE where ID='" + ID + "' and IsSystem<>1);delete from BA_TYPE where ID='" + ID + "' and IsSystem<>1;";
+                SqlControl.NonQuery(sql);
                 return "1";
             }
             else
