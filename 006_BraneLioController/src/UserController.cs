@@ -32,27 +32,26 @@ namespace BraneLio.Controller
         public static DataTable getGroups(int preID)
         {
             string SQLString = "select * from GetChildUserGroup(" + preID + ") order by GroupName asc";
-            DataTable dt = SqlControl.GetDataTable(SQLString);
-            return dt;
+            return SqlControl.GetDataTable(SQLString);
         }
 
         public static GroupInfor getGroupInfor(int groupID)
         {
-            GroupInfor GroupInfor = new GroupInfor();
+            GroupInfor groupInfor = new GroupInfor();
             string SQLString = "select * from BraneLio_Group where id='" + groupID + "'";
             DataTable dt = SqlControl.GetDataTable(SQLString);
             // A group that no longer exists gives an empty GroupInfor, as a missing user does.
             if (dt.Rows.Count == 0)
             {
-                return GroupInfor;
+                return groupInfor;
             }
 
-            GroupInfor.GroupID = groupID;
-            GroupInfor.GroupName = dt.Rows[0]["GroupName"].ToString();
-            GroupInfor.GroupCode = dt.Rows[0]["GroupCode"].ToString();
-            GroupInfor.GroupDesc = dt.Rows[0]["GroupDesc"].ToString();
-            GroupInfor.PreGroupID = Convert.ToInt32(dt.Rows[0]["PreID"].ToString());
-            return GroupInfor;
+            groupInfor.GroupID = groupID;
+            groupInfor.GroupName = dt.Rows[0]["GroupName"].ToString();
+            groupInfor.GroupCode = dt.Rows[0]["GroupCode"].ToString();
+            groupInfor.GroupDesc = dt.Rows[0]["GroupDesc"].ToString();
+            groupInfor.PreGroupID = Convert.ToInt32(dt.Rows[0]["PreID"].ToString());
+            return groupInfor;
         }
 
         public static string AddGroup(GroupInfor group)
@@ -64,12 +63,12 @@ namespace BraneLio.Controller
 
             string SQLString;
 
-            if (!(GroupCode.Trim().Length >= 1))
+            if (GroupCode.Trim().Length < 1)
             {
                 return "请输入分组编码";
             }
 
-            if (!(GroupName.Trim().Length >= 1))
+            if (GroupName.Trim().Length < 1)
             {
                 return "请输入分组名称";
             }
@@ -97,22 +96,22 @@ namespace BraneLio.Controller
 
             string SQLString;
 
-            if (!(groupID >= 1))
+            if (groupID < 1)
             {
                 return "用户组不存在";
             }
 
-            if ((groupID == PreID))
+            if (groupID == PreID)
             {
                 return "自己不能作为自己的上级页面";
             }
 
-            if (!(GroupCode.Trim().Length >= 1))
+            if (GroupCode.Trim().Length < 1)
             {
                 return "请输入分组编码";
             }
 
-            if (!(GroupName.Trim().Length >= 1))
+            if (GroupName.Trim().Length < 1)
             {
                 return "请输入分组名称";
             }
