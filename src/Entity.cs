@@ -12,8 +12,7 @@ namespace BraneLio{
 	{
         public static string ErrorAlert(string msg, string url, string type)
         {
-            string str = "";
-            str = "<link href=\"" + Utils.RelativeWebRoot + "/Admin/Style/Message.css\" rel=\"stylesheet\" type=\"text/css\" />";
+            string str = "<link href=\"" + Utils.RelativeWebRoot + "/Admin/Style/Message.css\" rel=\"stylesheet\" type=\"text/css\" />";
             if (type == "url")
             {
                 str += "<meta http-equiv=\"refresh\" content=\"3;url=" + HttpUtility.HtmlAttributeEncode(url) + "\">";
@@ -38,8 +37,7 @@ namespace BraneLio{
 
         public static string SuccessAlert(string msg, string url, string type)
         {
-            string str = "";
-            str = "<link href=\"" + Utils.RelativeWebRoot + "/Admin/Style/Message.css\" rel=\"stylesheet\" type=\"text/css\" />";
+            string str = "<link href=\"" + Utils.RelativeWebRoot + "/Admin/Style/Message.css\" rel=\"stylesheet\" type=\"text/css\" />";
             if (type == "url")
             {
                 str += "<meta http-equiv=\"refresh\" content=\"3;url=" + HttpUtility.HtmlAttributeEncode(url) + "\">";

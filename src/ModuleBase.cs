@@ -172,10 +172,10 @@ namespace BraneLio
             Header.Controls.Add(m_key);
 
 
-            HtmlMeta m_desr = new HtmlMeta();
-            m_desr.Name = "description";
-            m_desr.Content = MetaDescription + ",Powered by BraneLio";
-            Header.Controls.Add(m_desr);
+            HtmlMeta m_desc = new HtmlMeta();
+            m_desc.Name = "description";
+            m_desc.Content = MetaDescription + ",Powered by BraneLio";
+            Header.Controls.Add(m_desc);
 
             HtmlMeta m_author = new HtmlMeta();
             m_author.Name = "Author";
