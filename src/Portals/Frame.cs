@@ -21,7 +21,6 @@ namespace BraneLio.Portals
         {
             // 获取站点信息
             FrameWork fw = FrameWorkController.PortalFrameWork();
-            string MainPageName;
 
             // 判断是否允许访问
             if (fw.IsClose || !fw.IsAllowAll)
@@ -38,7 +37,6 @@ namespace BraneLio.Portals
                 // title.
                 if (! IsPostBack)
                 {
-                    MainPageName = "Main.aspx";
                     // Top row is 47 pixels high for the header frame; the rest holds the menu and
                     // content.
                     Response.Write("<frameset rows=\"47,*\" frameborder=\"no\" border=\"0\" framespacing=\"0\">");
@@ -48,7 +46,7 @@ namespace BraneLio.Portals
                     Response.Write("<frameset id=\"content\" cols=\"160,*\" bordercolor=\"#8db1d5\" frameborder=\"no\" border=\"2\" framespacing=\"2\">");
 
                     Response.Write("<frame src=\"Menu.aspx\" name=\"leftFrame\" bordercolor=\"#8db1d5\" border=\"2\" framespacing=\"2\" id=\"leftFrame\" />");
-                    Response.Write("<frame src=\"" + MainPageName + "\" scrolling=\"yes\" name=\"mainFrame\" id=\"mainFrame\" />");
+                    Response.Write("<frame src=\"Main.aspx\" scrolling=\"yes\" name=\"mainFrame\" id=\"mainFrame\" />");
 
                     Response.Write("</frameset>");
                     Response.Write("</frameset>");

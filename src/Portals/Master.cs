@@ -20,8 +20,8 @@ namespace BraneLio.Portals
         /// </summary>
         protected void Page_Load(object sender, EventArgs e)
         {
-            // Settings are read again from the database on every request, so closing the site in
-            // the setup table takes effect on the next page load.
+            // Settings come from FrameWorkController's cache, which the setup page clears on save,
+            // so closing the site there takes effect on the next page load.
             FrameWork fw = FrameWorkController.PortalFrameWork();
             if (fw.IsClose)
             {
