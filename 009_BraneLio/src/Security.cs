@@ -19,8 +19,7 @@ namespace BraneLio
         {
             bool Result = false;
             
-            string SQLString1;
-            SQLString1 = "select allowall from BraneLio_Setup";
+            string SQLString1 = "select allowall from BraneLio_Setup";
             try
             {
                 if (SqlControl.GetScalar(SQLString1).ToString() == "1")
@@ -31,8 +30,7 @@ namespace BraneLio
             catch
             {
             }
-            string SQLString;
-            SQLString= "select count(id) from BraneLio_Tab_User where (UID='"+UserID+"' or GID in (select GID from BraneLio_User_Group where UID='"+UserID+"')) and type=2 and TMID='"+ModuleID+"'";
+            string SQLString = "select count(id) from BraneLio_Tab_User where (UID='"+UserID+"' or GID in (select GID from BraneLio_User_Group where UID='"+UserID+"')) and type=2 and TMID='"+ModuleID+"'";
             try
             {
                 if (Convert.ToInt32(SqlControl.GetScalar(SQLString)) > 0)
@@ -54,8 +52,7 @@ namespace BraneLio
         /// <returns>true yes/false no</returns>
         public static bool AllowAllVisit()
         {
-            string SQLString;
-            SQLString = "select allowall from BraneLio_Setup";
+            string SQLString = "select allowall from BraneLio_Setup";
             try
             {
                 if (SqlControl.GetScalar(SQLString).ToString() == "1")
