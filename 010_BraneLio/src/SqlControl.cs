@@ -7,15 +7,14 @@ namespace BraneLio
     {
         public static string KillSQL(string str)
         {
-            string str1 = str;
             if (str != null)
             {
-                if (str1.Trim().Length > 0)
+                if (str.Trim().Length > 0)
                 {
-                    str1 = str1.Replace("'", "''");
+                    str = str.Replace("'", "''");
                 }
             }
-            return str1;
+            return str;
         }
         public static string ConnectionString = System.Configuration.ConfigurationManager.ConnectionStrings["Conn.BraneLio"].ToString();
         public static DataSet GetDataSet(string sql)
@@ -46,7 +45,7 @@ namespace BraneLio
 
         public static bool NonQueryBool(string sql)
         {
-            return (NonQueryInt(sql)) > 0;
+            return NonQueryInt(sql) > 0;
         }
 
         public static void NonQuery(string sql)
