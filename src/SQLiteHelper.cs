@@ -23,13 +23,13 @@ namespace BraneLio
         /// <returns>Sqlite连接</returns>
         public SQLiteConnection GetSQLiteConnection()
         {
-            SQLiteConnection forimpl = new SQLiteConnection();
+            SQLiteConnection connection = new SQLiteConnection();
             SQLiteConnectionStringBuilder builder = new SQLiteConnectionStringBuilder();
             // Only the data source is set, so every other connection setting keeps the provider
             // default.
             builder.DataSource = DataPath;
-            forimpl.ConnectionString = builder.ToString();
-            return forimpl;
+            connection.ConnectionString = builder.ToString();
+            return connection;
         }
 
         /// <summary>
@@ -254,9 +254,9 @@ namespace BraneLio
         private SQLiteParameter GetSQLiteParameter(DBParameter para)
         {
             // ParaName must match the placeholder used in the SQL text, for example "@id".
-            SQLiteParameter Para = new SQLiteParameter(para.ParaName, para.DBType);
-            Para.Value = para.ParaValue;
-            return Para;
+            SQLiteParameter parameter = new SQLiteParameter(para.ParaName, para.DBType);
+            parameter.Value = para.ParaValue;
+            return parameter;
         }
 
         /// <summary>
