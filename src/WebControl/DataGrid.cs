@@ -24,9 +24,9 @@ namespace BraneLio.WebControl
         #region 属性
         private string _HoverCssClass = "hover";
 
-        private CheckBoxColumn cbh = new CheckBoxColumn();
+        private CheckBoxColumn checkBoxColumn = new CheckBoxColumn();
 
-        private ChildTemlate cbb = new ChildTemlate();
+        private ChildTemlate childColumn = new ChildTemlate();
 
         [Category("数据")]
         public String SortDirection
@@ -339,7 +339,7 @@ namespace BraneLio.WebControl
                || e.Item.ItemType == ListItemType.Item
                || e.Item.ItemType == ListItemType.AlternatingItem)
             {
-                cbh.ControlID = this.ClientID + "$Item$" + (e.Item.ItemIndex + 1).ToString();
+                checkBoxColumn.ControlID = this.ClientID + "$Item$" + (e.Item.ItemIndex + 1).ToString();
                 if (e.Item.ItemType == ListItemType.Item)
                 {
                     e.Item.Attributes.Add("onmouseover", "DataGridItemOver(this,'" + _HoverCssClass + "')");
@@ -490,14 +490,14 @@ namespace BraneLio.WebControl
                 }
                 catch
                 {
-                    cbh.AlternatingCssClass = this.AlternatingItemStyle.CssClass;
-                    cbh.HoverCssClass = _HoverCssClass;
-                    cbh.ItemCssClass = this.ItemStyle.CssClass;
-                    cbh.SelectCssClass = this.SelectedItemStyle.CssClass;
-                    cbh.GridID = this.ClientID;
+                    checkBoxColumn.AlternatingCssClass = this.AlternatingItemStyle.CssClass;
+                    checkBoxColumn.HoverCssClass = _HoverCssClass;
+                    checkBoxColumn.ItemCssClass = this.ItemStyle.CssClass;
+                    checkBoxColumn.SelectCssClass = this.SelectedItemStyle.CssClass;
+                    checkBoxColumn.GridID = this.ClientID;
                     // The checkbox column is inserted before the child-button column, which then
                     // also takes index 0 and pushes it to index 1.
-                    Columns.AddAt(0, cbh);
+                    Columns.AddAt(0, checkBoxColumn);
                 }
 
 
@@ -512,7 +512,7 @@ namespace BraneLio.WebControl
                 }
                 catch
                 {
-                    Columns.AddAt(0, cbb);
+                    Columns.AddAt(0, childColumn);
                 }
             }
         }
