@@ -12,13 +12,13 @@ namespace BraneLio.WebControl
         /// This flag is a plain field, not ViewState, so ReadOnly must be set again on every
         /// request or it falls back to false.
         /// </summary>
-        private bool _RealOnly = false;
+        private bool _ReadOnly = false;
 
         [Description("设置控件只读属性"), Category("扩展"), DefaultValue(false)]
         public  bool ReadOnly
         {
-            get { return _RealOnly; }
-            set { _RealOnly = value; }
+            get { return _ReadOnly; }
+            set { _ReadOnly = value; }
         }
 
         [Bindable(true), Description("日期值"), Category("扩展"), Localizable(true), DefaultValue("")]
