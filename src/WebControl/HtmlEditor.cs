@@ -13,16 +13,16 @@ namespace BraneLio.WebControl
 	public class HtmlEditor : System.Web.UI.WebControls.WebControl , IPostBackDataHandler
 	{
 
-		private bool _RealOnly = false;
+		private bool _ReadOnly = false;
 		public bool ReadOnly 
 		{
 			get
 			{
-				return this._RealOnly;
+				return this._ReadOnly;
 			}
 			set
 			{
-				this._RealOnly = value;
+				this._ReadOnly = value;
 			}
 		}
 
