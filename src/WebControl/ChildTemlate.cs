@@ -48,8 +48,7 @@ namespace BraneLio.WebControl
             {
                 // A narrow fixed width keeps the icon column from taking space away from the data
                 // columns.
-                Unit width = new Unit(15);
-                cell.Width = width;
+                cell.Width = new Unit(15);
                 cell.HorizontalAlign = HorizontalAlign.Center;
                 base.InitializeCell(cell, columnIndex, itemType);
                 HtmlImage button = new HtmlImage();
