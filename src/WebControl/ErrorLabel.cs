@@ -10,7 +10,7 @@ namespace BraneLio.WebControl
         {
             // Falls back to Error when ViewState holds nothing, so a label whose type was never
             // set renders with the alert style.
-            get { return ViewState["AlertType"] == (null) ? _alertType.Error : (_alertType)ViewState["AlertType"]; }
+            get { return ViewState["AlertType"] == null ? _alertType.Error : (_alertType)ViewState["AlertType"]; }
             set { ViewState["AlertType"] = value; }
         }
 
