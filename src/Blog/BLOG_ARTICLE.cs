@@ -389,12 +389,12 @@ namespace BraneLio.Blog
             }
             else
             {
-                int temps = count / PageSize;
+                int pageCount = count / PageSize;
                 if (count % PageSize > 0)
                 {
-                    temps++;
+                    pageCount++;
                 }
-                pages = temps;
+                pages = pageCount;
             }
             return list_article;
         }

@@ -229,11 +229,11 @@ namespace BraneLio.Blog
             {
                 // A full-width comma is turned into an ASCII comma, so either separator splits the
                 // list.
-                string uader = conf.QQ.Replace("，",",");
-                string[] strs = uader.Split(',');
-                foreach (string quin in strs)
+                string qqList = conf.QQ.Replace("，",",");
+                string[] qqNumbers = qqList.Split(',');
+                foreach (string qqNumber in qqNumbers)
                 {
-                    string strUrl = "http://taotao.qq.com/v1/qz_first/firstxml?uin=" + quin;
+                    string strUrl = "http://taotao.qq.com/v1/qz_first/firstxml?uin=" + qqNumber;
                     ArtTags subArtTags;
                     subArtTags = ArtTags.LoadRSS(strUrl);
                     // LoadRSS leaves id null on any failure, so an unreachable or empty feed is
