@@ -364,13 +364,13 @@ namespace BraneLio.WebControl
 		public static string GetFileType(string FileType)
 		{
 			string strSql="select typecode from File_Type where ID in (select typeid from FILE_TYPE_EXTENSION where EXTENSION='"+SqlStr(FileType)+"')";
-			object rt=SqlControl.GetScalar(strSql);
-			if(rt==null)
+			object typeCode=SqlControl.GetScalar(strSql);
+			if(typeCode==null)
 			{
 				return null;
 			}
 			else
-				return rt.ToString();
+				return typeCode.ToString();
 		}
 		/// <summary>
 		/// 获取文件上传类型
@@ -380,7 +380,7 @@ namespace BraneLio.WebControl
 		{
 			string strSql="select * from File_Type where typecode='"+SqlStr(typecode)+"'";
 			System.Data.DataTable dt=SqlControl.GetDataTable(strSql);
-            string tp = "";typesize=0;
+            string extensions = "";typesize=0;
 			if (dt.Rows.Count==1)
 			{
 				typedesc=dt.Rows[0]["TYPENAME"].ToString()+"("+dt.Rows[0]["TYPENOTE"].ToString()+")";
@@ -390,7 +390,7 @@ namespace BraneLio.WebControl
 				{
 					for(int y=0;y<t.Rows.Count;y++)
 					{
-						tp+="*"+t.Rows[y]["EXTENSION"].ToString()+";";
+						extensions+="*"+t.Rows[y]["EXTENSION"].ToString()+";";
 					}
 				}
 			}
@@ -398,7 +398,7 @@ namespace BraneLio.WebControl
 			{
 				typedesc="";
 			}
-			return tp;
+			return extensions;
 		}
 
 		
@@ -596,10 +596,10 @@ namespace BraneLio.WebControl
 			Files fi=GetFile(fid);
 			System.IO.Directory.CreateDirectory(folder);
 			System.IO.Compression.ZipStorer zip=System.IO.Compression.ZipStorer.Create(System.IO.Path.Combine(folder,zipname),note);
-			string f0=System.Web.HttpContext.Current.Server.MapPath(fi.SAVEPATH+"/"+fi.FILENAME);
+			string filePath=System.Web.HttpContext.Current.Server.MapPath(fi.SAVEPATH+"/"+fi.FILENAME);
 			try
 			{
-				zip.AddFile(System.IO.Compression.ZipStorer.Compression.Store,f0,fi.OLDNAME,fi.FILENOTE);
+				zip.AddFile(System.IO.Compression.ZipStorer.Compression.Store,filePath,fi.OLDNAME,fi.FILENOTE);
 			}
 			finally
 			{
@@ -623,8 +623,8 @@ namespace BraneLio.WebControl
 				foreach(int id in fids)
 				{
 					Files fi=GetFile(id);
-					string f0=System.Web.HttpContext.Current.Server.MapPath(fi.SAVEPATH+"/"+fi.FILENAME);
-					zip.AddFile(System.IO.Compression.ZipStorer.Compression.Store,f0,fi.OLDNAME,fi.FILENOTE);	
+					string filePath=System.Web.HttpContext.Current.Server.MapPath(fi.SAVEPATH+"/"+fi.FILENAME);
+					zip.AddFile(System.IO.Compression.ZipStorer.Compression.Store,filePath,fi.OLDNAME,fi.FILENOTE);	
 				}
 			}
 			finally
@@ -648,25 +648,25 @@ namespace BraneLio.WebControl
 				int[] ids=new int[fs.Length];
 				for(int i=0;i<fs.Length;i++)
 					ids[i]=Int32.Parse(fs[i]);
-				string f=string.Format("{0:yyyyMM}",DateTime.Now);
+				string month=string.Format("{0:yyyyMM}",DateTime.Now);
 				string name=Security.MD5(Guid.NewGuid().ToString()+uid.ToString()+System.DateTime.Now.ToLongTimeString())+".zip";
-				Files.ZipCompression(ids,folder+"/"+f,name,"");
+				Files.ZipCompression(ids,folder+"/"+month,name,"");
 				Files zip=new Files();
 				zip.EXTENSION="zip";
 				zip.FileCode=Security.MD5(name+Guid.NewGuid().ToString());
 				zip.FILENAME=name;
 				zip.FILENOTE="";
-				zip.FILESIZE=Convert.ToInt32(new System.IO.FileInfo(System.Web.HttpContext.Current.Server.MapPath(BraneLio.Common.Utils.RelativeWebRoot+folder+"/"+f+"/"+name)).Length);
+				zip.FILESIZE=Convert.ToInt32(new System.IO.FileInfo(System.Web.HttpContext.Current.Server.MapPath(BraneLio.Common.Utils.RelativeWebRoot+folder+"/"+month+"/"+name)).Length);
 				zip.LASTUPDATE=DateTime.Now;
 				zip.OLDNAME=string.Format("{0:yyyyMMddHHmmss}",DateTime.Now)+"压缩包.zip";
-				zip.SAVEPATH=BraneLio.Common.Utils.RelativeWebRoot+folder+"/"+f;
+				zip.SAVEPATH=BraneLio.Common.Utils.RelativeWebRoot+folder+"/"+month;
 				zip.UPTIME=DateTime.Now;
 				zip.UPUID=uid;
-				string rt=AddFiles(zip);
-				if (rt=="1")
+				string result=AddFiles(zip);
+				if (result=="1")
 					return "1";
 				else
-					return rt;
+					return result;
 			}
 			return "请选择需要压缩的文件";
 		}

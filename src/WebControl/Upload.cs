@@ -45,15 +45,15 @@ namespace BraneLio.WebControl
 				int ThumH=Convert.ToInt32(txt[7]);//缩略图高
                 string ThumMode = txt[8]; //缩略方式
 
-				string savep=context.Server.MapPath(BraneLio.Common.Utils.RelativeWebRoot+folder+"/");
+				string saveFolder=context.Server.MapPath(BraneLio.Common.Utils.RelativeWebRoot+folder+"/");
 				//只能保存到 ~/Files 目录下
-				if(!savep.StartsWith(context.Server.MapPath("~/Files").TrimEnd('/','\\')+System.IO.Path.DirectorySeparatorChar,StringComparison.OrdinalIgnoreCase))
+				if(!saveFolder.StartsWith(context.Server.MapPath("~/Files").TrimEnd('/','\\')+System.IO.Path.DirectorySeparatorChar,StringComparison.OrdinalIgnoreCase))
 				{
 					context.Response.StatusCode=403;
 					return;
 				}
 
-				if(!System.IO.Directory.Exists(savep))System.IO.Directory.CreateDirectory(savep);
+				if(!System.IO.Directory.Exists(saveFolder))System.IO.Directory.CreateDirectory(saveFolder);
 				
 				for(int i=0;i<context.Request.Files.Count;i++)
 				{
@@ -64,14 +64,14 @@ namespace BraneLio.WebControl
 						if(EXTENSION.Length==0 || Files.GetFileType(EXTENSION)==null)
 							continue;
                         string FILENAME =Security.MD5(FileCode+"_"+i+"_"+file.FileName)+"."+EXTENSION;
-						file.SaveAs(System.IO.Path.Combine(savep,FILENAME));
+						file.SaveAs(System.IO.Path.Combine(saveFolder,FILENAME));
 
 						if(IsThum)
 						{
 							//生成缩略图
 							try
 							{
-								Files.MakeThumbnail(System.IO.Path.Combine(savep,FILENAME),System.IO.Path.Combine(savep,"Thumb_"+FILENAME),ThumW,ThumH,ThumMode);
+								Files.MakeThumbnail(System.IO.Path.Combine(saveFolder,FILENAME),System.IO.Path.Combine(saveFolder,"Thumb_"+FILENAME),ThumW,ThumH,ThumMode);
 							}
 							catch{}
 						}
