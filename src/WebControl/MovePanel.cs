@@ -66,16 +66,16 @@ namespace BraneLio.WebControl
             base.OnInit(e);
 
             // Keyed on the title bar's ClientID so each panel instance gets its own drag setup.
-            bool b = Page.ClientScript.IsStartupScriptRegistered("RegDrag" + c.ClientID);
-            if (!b)
+            bool registered = Page.ClientScript.IsStartupScriptRegistered("RegDrag" + c.ClientID);
+            if (!registered)
             {
                 // The try/catch keeps a missing or failing drag function from stopping later
                 // startup scripts.
                 Page.ClientScript.RegisterStartupScript(this.GetType(), "RegDrag" + c.ClientID, "try{drag('" + c.ClientID + "','" + ClientID + "','" + left.ClientID + "','" + top.ClientID + "');}catch(e){}", true);
             }
 
-            b = Page.ClientScript.IsStartupScriptRegistered("SetCenter" + c.ClientID);
-            if (!b)
+            registered = Page.ClientScript.IsStartupScriptRegistered("SetCenter" + c.ClientID);
+            if (!registered)
             {
                 Page.ClientScript.RegisterStartupScript(this.GetType(), "SetCenter" + c.ClientID, "try{SetCenter('" + ClientID + "','" + left.ClientID + "','" + top.ClientID + "');}catch(e){}", true);
             }
