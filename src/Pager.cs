@@ -52,24 +52,24 @@ namespace BraneLio
             }
 
             //添加标签
-            Label lableTip = new Label();
-            lableTip.Text = "共 " + Total + " 条记录，共 " + PageCount + " 页";
-            Label lablePageIndex = new Label();
-            lablePageIndex.ID = "page";
-            lablePageIndex.Text = "，第 " + PageIndex + " 页";
-            Controls.Add(lableTip);
-            Controls.Add(lablePageIndex);
+            Label tipLabel = new Label();
+            tipLabel.Text = "共 " + Total + " 条记录，共 " + PageCount + " 页";
+            Label pageIndexLabel = new Label();
+            pageIndexLabel.ID = "page";
+            pageIndexLabel.Text = "，第 " + PageIndex + " 页";
+            Controls.Add(tipLabel);
+            Controls.Add(pageIndexLabel);
 
             //添加链接按钮控件
             for (int pIndex = 1; pIndex <= PageCount; ++pIndex)
             {
-                LinkButton lbk = new LinkButton();
+                LinkButton pageLink = new LinkButton();
                 // The ID has to stay the same across requests so the posted event finds this
                 // button.
-                lbk.ID = "Page_" + pIndex.ToString();
-                lbk.Click += new EventHandler(lbk_Click);
-                lbk.Text = pIndex.ToString();
-                Controls.Add(lbk);
+                pageLink.ID = "Page_" + pIndex.ToString();
+                pageLink.Click += new EventHandler(pageLink_Click);
+                pageLink.Text = pIndex.ToString();
+                Controls.Add(pageLink);
             }
         }
 
@@ -89,11 +89,11 @@ namespace BraneLio
         }
 
         //事件handle
-        protected void lbk_Click(object sender, EventArgs e)
+        protected void pageLink_Click(object sender, EventArgs e)
         {
-            LinkButton lbk = (LinkButton)sender;
+            LinkButton pageLink = (LinkButton)sender;
             // The page number comes from the link text, so the text must stay the bare number.
-            PageIndex = int.Parse(lbk.Text);
+            PageIndex = int.Parse(pageLink.Text);
             // Rebinding after PageIndex changes makes the label show the new page before handlers
             // reload their data.
             DataBind();
