@@ -68,9 +68,9 @@ namespace BraneLio.WebControl
                 {
                     node.Checked = true;
                 }
-                foreach (TreeNode tn in node.ChildNodes)
+                foreach (TreeNode child in node.ChildNodes)
                 {
-                    SetNodeChecked(tn);
+                    SetNodeChecked(child);
                 }
             }
         }
@@ -102,9 +102,9 @@ namespace BraneLio.WebControl
             }
             if (node.ChildNodes.Count > 0)
             {
-                foreach (TreeNode n in node.ChildNodes)
+                foreach (TreeNode child in node.ChildNodes)
                 {
-                    value += GetNodeValue(n);
+                    value += GetNodeValue(child);
                 }
             }
             return value;
