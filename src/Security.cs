@@ -65,9 +65,9 @@ namespace BraneLio
         /// </summary>
         public static void UserLoginOut()
         {
-            LoginInfor l = new LoginInfor();
-            l.SessionID = HttpContext.Current.Session.SessionID;
-            HttpContext.Current.Application["Online"] = LoginInfor.Delete((List<LoginInfor>)HttpContext.Current.Application["Online"], l);
+            LoginInfor login = new LoginInfor();
+            login.SessionID = HttpContext.Current.Session.SessionID;
+            HttpContext.Current.Application["Online"] = LoginInfor.Delete((List<LoginInfor>)HttpContext.Current.Application["Online"], login);
             HttpContext.Current.Session.Abandon();
         }
 

@@ -82,31 +82,31 @@ namespace BraneLio.Server
         /// <returns></returns>
         public static DataTable GetProcess()
         {
-            DataTable pro = new DataTable();
+            DataTable table = new DataTable();
             DataColumn ProID = new DataColumn("ProcessID", typeof(Int32));
             DataColumn ProName = new DataColumn("ProcessName", typeof(String));
             DataColumn ProTime = new DataColumn("ProcessorTime", typeof(String));
             DataColumn Start = new DataColumn("StartTime", typeof(System.DateTime));
             DataColumn Memory = new DataColumn("WorkingSet", typeof(Decimal));
-            pro.Columns.Add(ProID);
-            pro.Columns.Add(ProName);
-            pro.Columns.Add(ProTime);
-            pro.Columns.Add(Start);
-            pro.Columns.Add(Memory);
+            table.Columns.Add(ProID);
+            table.Columns.Add(ProName);
+            table.Columns.Add(ProTime);
+            table.Columns.Add(Start);
+            table.Columns.Add(Memory);
             Process[] pr = Process.GetProcesses();
             foreach (Process p in pr)
             {
                 // Only the ProcessID, ProcessName and WorkingSet columns are filled.
-                DataRow DR = pro.NewRow();
+                DataRow DR = table.NewRow();
                 DR[0] = p.Id;
                 DR[1] = p.ProcessName;
                 // Working set in kilobytes, truncated by integer division; 10485760 bytes gives
                 // 10240.
                 DR[4] = (p.WorkingSet64 / 1024);
-                pro.Rows.Add(DR);
+                table.Rows.Add(DR);
             }
 
-            return pro;
+            return table;
         }
 
         /// <summary>
